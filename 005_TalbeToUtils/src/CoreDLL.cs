@@ -18,7 +18,7 @@ namespace TalbeTo.Utils {
         [DllImport("coredll.dll")]
         public static extern int DeleteDC(IntPtr hdc);
         [DllImport("coredll.dll")]
-        internal static extern IntPtr ReleaseDC(IntPtr hWnd, IntPtr hDC);
+        public static extern IntPtr ReleaseDC(IntPtr hWnd, IntPtr hDC);
         [DllImport("coredll.dll")]
         public static extern IntPtr DeleteObject(IntPtr hObject);
         [DllImport("coredll.dll")]
