@@ -321,6 +321,9 @@ namespace TalbeTo.GpsAssembly
 		private GpsReader()
 		{
 			updateDataHandler = new EventHandler(UpdateData);
+			// Invoke needs the hidden form's window; it is made here, on the (UI) thread that first
+			// asks for the reader.
+			IntPtr formHandle = form.Handle;
 			gps.DeviceStateChanged += new DeviceStateChangedEventHandler(gps_DeviceStateChanged);
 			gps.LocationChanged += new LocationChangedEventHandler(gps_LocationChanged);
 			mapLoader = GpsMapLoader.Instance;
