@@ -1284,7 +1284,7 @@ namespace TalbeTo.GpsAssembly
                     int byteOffset = (12 * (int)veCount + 4);
                     // The seek is relative to position 16, past the 8-byte header, the first x
                     // name and the first y name; that is why two 4-byte amounts are subtracted.
-                    int seekTo = ((int)horCount - 2) * byteOffset - 4 - 4;
+                    int seekTo = ((int)horCount - 1) * byteOffset - 4 - 4;
                     reader.BaseStream.Seek((long)seekTo, SeekOrigin.Current);
                     maxXName = reader.ReadInt32();
 
@@ -1369,9 +1369,13 @@ namespace TalbeTo.GpsAssembly
                 // Example: packedSize 40, first number 100, wanted 103 gives 3*40-4 = 116 bytes
                 // forward.
                 int seekTo = (numberToFind - numberIn) * packedSize - 4;
-                // Only forward jumps are taken. When the wanted number equals the first one,
-                // seekTo is -4 and the result is false; smaller numbers are also false.
-                if (seekTo > 0)
+                // Only forward jumps are taken. The first entry itself is found where it was read;
+                // smaller numbers are false.
+                if (numberIn == numberToFind)
+                {
+                    found = true;
+                }
+                else if (seekTo > 0)
                 {
                     reader.BaseStream.Seek(seekTo, SeekOrigin.Current);
                     // A jump past the end of the file leaves found false instead of reading.
