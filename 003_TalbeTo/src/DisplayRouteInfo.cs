@@ -307,6 +307,7 @@ namespace TalbeTo
             this.Font = new System.Drawing.Font("MS Mincho", 8F, System.Drawing.FontStyle.Regular);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Location = new System.Drawing.Point(0, 0);
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Name = "DisplayRouteInfo";
             this.Text = "DisplayRouteInfo";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;

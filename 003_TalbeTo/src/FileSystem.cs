@@ -20,7 +20,8 @@ namespace TalbeTo {
                 Uri uri = new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase);
                 // GetDirectoryName drops the file name, so this is the folder that holds the
                 // running assembly.
-                startup = Path.GetDirectoryName(uri.LocalPath);
+                // Backslashes as on the device, so the markers below also match on other hosts.
+                startup = Path.GetDirectoryName(uri.LocalPath).Replace(Path.DirectorySeparatorChar, '\\');
                 return startup;
             }
         }

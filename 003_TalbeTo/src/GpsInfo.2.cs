@@ -20,24 +20,14 @@ namespace TalbeTo
     /// </summary>
     public partial class GpsInfo : Form
     {
-        DateTime lastUpdateTime = DateTime.UtcNow;
         bool gpsInfovisible = false;
         bool updateMapAtMinMaxZoom = true;
-        bool updateAfterLostGps = false;
         bool loadPreviousTrack = false;
-        bool initialized = false;
-        DateTime prevMinMapRetry = DateTime.UtcNow;
-        double updateTime = 0;
-        bool skipPreCreateTrackHandler = false;
-        bool updateOnActivation = false;
-        bool updateNeeded = false;
         bool loadLastPositionAndMap = false;
 
         DataTable imageNameTable = new DataTable();
         DataTable satImageNameTable = new DataTable();
 
-        ArrayList mapNamesAL = new ArrayList();
-        ArrayList baseDirsAL = new ArrayList();
 
         delegate void TrackDelegate(List<PointLatLng> points);
 

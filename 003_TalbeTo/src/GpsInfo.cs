@@ -118,12 +118,12 @@ namespace TalbeTo {
       NoButton,
       ButtonPanning,
       ButtonQuickMenu,
-      ButtonZoomIn,
-      ButtonZoomOut,
-      ButtonMakeCall,
-      ButtonGpsMenu,
-      ButtonMinimize,
-      ButtonMenu
+      ZoomIn,
+      ZoomOut,
+      MakeCall,
+      GpsMenu,
+      Minimize,
+      Menu
     };
 
     private int mouseMoveStartX = 0;
@@ -132,6 +132,7 @@ namespace TalbeTo {
     private Buttons mouseUpButton = Buttons.NoButton;
     private Buttons mouseMoveButton = Buttons.NoButton;
     private bool mouseMoveBusy = false;
+    enum StartupLatLonEntryBox {None, CountryCity, Latitude, Longitude}
     private StartupLatLonEntryBox startupLatLonEntryBox;
     private DateTime prevMinMapRetry = DateTime.UtcNow;
     private double updateTime = 7.0;
@@ -150,7 +151,7 @@ namespace TalbeTo {
     private double prevLongitude = 0;
     private double prevLatitude = 0;
 
-    public enum NavigationEnum {Straight, Left, Right, UTurn, Unknown};
+    public enum NavigationEnum {StraitOn, Left, Right, UTurn, Unknown, SharpLeft, SlightLeft, SlightRight, SharpRight, Roundabout1, Roundabout2, Roundabout3, Roundabout4, Roundabout5, Roundabout6, Roundabout7, Roundabout8, RoundaboutEmpty, None};
     private NavigationEnum navigationDirection = NavigationEnum.Unknown;
 
     private string distanceText = "";
@@ -175,7 +176,7 @@ namespace TalbeTo {
 
     private bool reroutePictureBoxVisible = false;
 
-    enum ZoomInZoomOutRequest {ZoomIn, ZoomOut, NoZoom}
+    enum ZoomInZoomOutRequest {ZoomIn, ZoomOut, None}
     private ZoomInZoomOutRequest zoomRequest;
 
     DateTime lastCheckIfNearEnoughToRouteTime = DateTime.UtcNow;
@@ -192,7 +193,7 @@ namespace TalbeTo {
 
     private System.Threading.Thread checkIfStillOnRouteThread;
 
-    struct ReRouteSub1Vars
+    class ReRouteSub1Vars
     {
       public ArrayList gl            ;
       public ArrayList la            ;
@@ -203,6 +204,12 @@ namespace TalbeTo {
       public double lastLat     ;
       public bool rv            ;
       public double nearestDist ;
+      public List<GpsTracker.Route> routes = new List<GpsTracker.Route>();
+      public List<double> destLat = new List<double>();
+      public List<double> destLng = new List<double>();
+      public List<TalbeTo.GMapCF.PointLatLng> route;
+      public bool useCache;
+      public TalbeTo.GMapCF.GoogleMaps.BaseRouteDescriptions routeDescription;
     };
 
     ReRouteSub1Vars reRouteSub1Vars = new ReRouteSub1Vars();

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using System.IO;
+using TalbeTo.Utils;
 
 
 namespace TalbeTo

@@ -96,6 +96,7 @@ namespace TalbeTo
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.KeyPreview = true;
             this.Location = new System.Drawing.Point( 0, 0 );
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Name = "SelectTransportationType";
             this.Text = "Traveler : Select way to travel.";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using ControlLibrary;
+using TalbeTo.ControlLibrary;
 using TalbeTo.TravelerXmlAssembly;
 
 namespace TalbeTo

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using System.Drawing;
 using System.Windows.Forms;
-using TalbeTo.TravelerXmlAssembly.Reader;
+using static TalbeTo.TravelerXmlAssembly.Reader;
 using TalbeTo.GpsAssembly;
 namespace TalbeTo
 {
@@ -245,9 +245,9 @@ namespace TalbeTo
             // uxGps
             // 
             this.uxGps.BackColor = System.Drawing.Color.FromArgb(192, 255, 192);
-            this.uxGps.Location = new System.Drawing.Point(192, 208);
+            this.uxGps.Location = new System.Drawing.Point(257, 208);
             this.uxGps.Name = "uxGps";
-            this.uxGps.Size = new System.Drawing.Size(120, 26);
+            this.uxGps.Size = new System.Drawing.Size(55, 26);
             this.uxGps.TabIndex = 17;
             this.uxGps.Text = "Gps";
             this.uxGps.Click += new System.EventHandler(this.uxGps_Click);
@@ -270,6 +270,7 @@ namespace TalbeTo
             this.Font = new System.Drawing.Font("MS Mincho", 8F, System.Drawing.FontStyle.Regular);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Location = new System.Drawing.Point(0, 0);
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.MinimizeBox = false;
             this.Name = "TrainLineVisualization";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
@@ -375,11 +376,11 @@ namespace TalbeTo
 
                 if (station.PhotoCount > 0)
                 {
-                    uxPhoto.Visible = true;
+                    uxPhotoBtn.Visible = true;
                 }
                 else
                 {
-                    uxPhoto.Visible = false;
+                    uxPhotoBtn.Visible = false;
                 }
                 if (station.Gps == null)
                 {
@@ -490,11 +491,11 @@ namespace TalbeTo
             uxPanelTransfer.ResumeLayout();
             if (station.PhotoCount > 0)
             {
-                uxPhoto.Visible = true;
+                uxPhotoBtn.Visible = true;
             }
             else
             {
-                uxPhoto.Visible = false;
+                uxPhotoBtn.Visible = false;
             }
             if (station.Gps == null)
             {
@@ -527,7 +528,7 @@ namespace TalbeTo
             uxPanelPrevNextClosePhoto.Left = 1;
             uxPanelPrevNextClosePhoto.Top = 1;
             uxPanelPrevNextClosePhoto.Width = uxPanelPhotoAndButtons.Width - 2;
-            uxPanelPrevNextClosePhoto.Height = 22;
+            uxPanelPrevNextClosePhoto.Height = 22 * System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height / 240;
             uxPanelPrevNextClosePhoto.Visible = true;
             // With a single photo there is nothing to page to, so the paging buttons are hidden.
             if (this.station.PhotoCount == 1)
@@ -567,7 +568,7 @@ namespace TalbeTo
                     // reclaimed before the next one is allocated.
                     uxPhoto.Image = null;
                     GC.Collect();
-                    Bitmap bitmap = new Bitmap(Instance.PhotoPath + station.PhotoName(photoNo));
+                    Bitmap bitmap = new Bitmap((Instance.PhotoPath + station.PhotoName(photoNo)).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                     // The picture box takes the bitmap's own size, so the AutoScroll photo panel
                     // can scroll over photos larger than the screen.
                     uxPhoto.Width = bitmap.Width;

@@ -226,6 +226,7 @@ namespace TalbeTo
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.KeyPreview = true;
             this.Location = new System.Drawing.Point(0, 0);
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Name = "TravelerMainApp";
             this.Text = "Traveler";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
