@@ -138,9 +138,9 @@ static int unlinkDc(void *hdc, int memory) {
     return 0;
 }
 
-int ReleaseDC(unsigned long hWnd, void *hdc) {
+intptr_t ReleaseDC(unsigned long hWnd, void *hdc) {
     pthread_mutex_lock(&lock);
-    int result = unlinkDc(hdc, 0);
+    intptr_t result = unlinkDc(hdc, 0);
     pthread_mutex_unlock(&lock);
     return result;
 }
