@@ -702,10 +702,12 @@ namespace TalbeTo
             {
                 case FromOrToEnum.From:
                     uxFromTextTyped.Text = "";
+                    uxTrainStationsFrom.SelectedIndex = -1;
                     uxTrainStationsFrom.Text = "Select starting point";
                     break;
                 case FromOrToEnum.To:
                     uxToTextTyped.Text = "";
+                    uxTrainStationsTo.SelectedIndex = -1;
                     uxTrainStationsTo.Text = "Select destination";
                     break;
             }
