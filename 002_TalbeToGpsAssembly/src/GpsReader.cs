@@ -4,11 +4,8 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Threading;
 
-using Core.Geometry;
 using TalbeTo.GMapCF;
 
-using TalbeTo.Data;
-using TalbeTo.Forms;
 using TalbeTo.Utils;
 using TalbeTo.GpsAssembly;
 
