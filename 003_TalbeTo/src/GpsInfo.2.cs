@@ -555,6 +555,8 @@ namespace TalbeTo
             }
 
             mapLoader.Load(cacheDir, _baseDirs, _mapNames);
+            // The map file manager, made before the cache folder was known, keeps its tiles there too.
+            GpsMapFileManager.Instance.GoogleMapManager.Cache.CacheLocation = mapLoader.CachePath;
             this.uxMapPanel.Enabled = true;
             this.uxGpsStatusPanel.Enabled = true;
             this.uxControlPanel.Enabled = true;

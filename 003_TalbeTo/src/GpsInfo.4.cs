@@ -880,6 +880,8 @@ namespace TalbeTo
 
 		private void uxPictureMap_MouseMove(object sender, MouseEventArgs e)
 		{
+			// Only a drag pans: a pointer hovering without a button is no stylus on the screen.
+			if (e.Button == MouseButtons.None) return;
 			mouseMoveButton = GetButton(e.X, e.Y);
 			IntPtr dcPictureMap = CoreDLL.GetDC(uxPictureMap.Handle);
 

@@ -688,6 +688,12 @@ namespace TalbeTo {
           mapLoader.Direction = heading;
         }
         GpsTracker.Instance.Speed = this.speed;
+        // While tracking is on, a fix of the receiver grows the recorded track; the simulation
+        // replays that track, so its positions are not recorded.
+        if (!gpsReader.Simulation)
+        {
+          GpsTracker.Instance.AddGpsPos(longitude, latitude, heading);
+        }
         // While the update timer runs, the timer redraws the map. When it is stopped, as it is
         // behind the status or control panel, each fix redraws the map directly.
         if (uxGpsUpdateTimer.Enabled == false)
