@@ -11,12 +11,9 @@ while (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; do port=$((port + 1)); don
 mono stubs/MapServer/bin/Debug/net48/MapServer.exe $port $$ &
 for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.2; done
 export http_proxy=http://127.0.0.1:$port
-# The shell stand-in activates the shown window where no window manager does (it ends with the program).
-shell=stubs/shell/obj/shell
-[ "$shell" -nt stubs/shell/shell.c ] || { mkdir -p stubs/shell/obj && gcc -O2 -o "$shell" stubs/shell/shell.c -lX11; }
+# Under Xvfb a window manager (matchbox) activates the shown window and maximizes the forms that ask so.
 if [ -z "$DISPLAY" ]; then
-    exec xvfb-run -a -s "-screen 0 800x600x24" sh -c '"$0" $$ & exec mono "$@"' "$shell" "$exe" "$@"
+    exec xvfb-run -a -s "-screen 0 800x600x24" sh -c 'matchbox-window-manager -use_titlebar no & exec mono "$@"' sh "$exe" "$@"
 else
-    "$shell" $$ &
     exec mono "$exe" "$@"
 fi

@@ -44,6 +44,7 @@ namespace TalbeTo
         }
         private void uxPictureMap_Paint(object sender, PaintEventArgs e)
         {
+            BeginInvoke(new ThreadStart(RepaintMap));
         }
 
         /// <summary>
@@ -818,6 +819,8 @@ namespace TalbeTo
                 TalbeTo.GpsAssembly.GpsTracker.Instance.PostCreateTrackHandler += new TalbeTo.GpsAssembly.GpsTracker.PostCreateTrackDelegate(PostCreateTrackHandler);
                 preCreateTrackHandlerInstalled = true;
             }
+            // The map panel shows the start position; the map is drawn once the map list is loaded.
+            ShowMapPanel(false);
         }
 
         private void uxSearchStartupLatLonFromByName_Click(object sender, EventArgs e)

@@ -84,8 +84,9 @@ namespace TalbeTo
         }
 
         /// <summary>
-        /// Returns true when any tile of picBox changed; all looks every tile up again. The shadow
-        /// name holds the map type, so tiles of another map type are not taken for these.
+        /// Returns true when any tile of picBox changed; all looks every tile up again, and a tile
+        /// not found before is looked up on every run. The shadow name holds the map type, so tiles
+        /// of another map type are not taken for these.
         /// </summary>
         private bool LoadTiles(int depth, double lon, double lat, bool all)
         {
@@ -99,7 +100,7 @@ namespace TalbeTo
                     string xName, yName;
                     string name = mapType + "_" + mapLoader.GetPictureForCoords(depth, lon, lat, x, y, out rectangle, out xName, out yName, centerX, centerY);
                     lonLatRect[x, y] = rectangle;
-                    if (!all && depth == prevDepth && picBox[x, y] != null && name.Equals(imageNameBox[x, y, depth]))
+                    if (!all && depth == prevDepth && picBox[x, y] != null && !picBox[x, y].Equals(noImage) && name.Equals(imageNameBox[x, y, depth]))
                     {
                         continue;
                     }
@@ -112,11 +113,18 @@ namespace TalbeTo
                     {
                         string usedMapFileName;
                         tile = GpsMapFileManager.Instance.ReadImage(xName, yName, depth, lon, lat, out usedMapFileName);
-                        lastUsedMapFile = usedMapFileName;
+                        if (tile != null)
+                        {
+                            lastUsedMapFile = usedMapFileName;
+                        }
                     }
-                    picBox[x, y] = (tile == null) ? noImage : tile;
+                    if (tile == null)
+                    {
+                        tile = noImage;
+                    }
+                    changed |= depth != prevDepth || !tile.Equals(picBox[x, y]) || !name.Equals(imageNameBox[x, y, depth]);
+                    picBox[x, y] = tile;
                     imageNameBox[x, y, depth] = name;
-                    changed = true;
                     progressPanelValue = 100 * (y * nX + x + 1) / (nX * nY);
                 }
             }
@@ -155,6 +163,20 @@ namespace TalbeTo
                 Graphics g = Graphics.FromHdc(hMapDC);
                 DrawTrainStations(g, nearbyTrainStations, nearbyTrainFont, nearbyTrainBrush);
                 DrawTrainStations(g, trainStations, trainFont, trainBrush);
+                PaintMap(false, false);
+            }
+        }
+
+        /// <summary>
+        /// The picture box paints its background over the map whenever it is uncovered, after its
+        /// Paint handlers (Mono paints it double-buffered and sends it to the screen with the next
+        /// messages); the map is then put back from the map bitmap.
+        /// </summary>
+        private void RepaintMap()
+        {
+            Application.DoEvents();
+            if (hMapDC != IntPtr.Zero && !mouseMoveBusy && GpsReader.Instance.GpsDevice.Enabled)
+            {
                 PaintMap(false, false);
             }
         }

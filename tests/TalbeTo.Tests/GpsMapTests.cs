@@ -113,13 +113,20 @@ namespace TalbeTo.Tests
 
         /// <summary>
         /// Starts the program, leaves the registration with Cancel, taps the car picture and
-        /// answers the network question; then the shell makes the map the active window (Xvfb has
-        /// no window manager to do it) and the map worker loads and paints the tiles.
+        /// answers the network question; then the map becomes the active window, as a window manager
+        /// makes it (the tests run without one), and the map worker loads and paints the tiles.
         /// </summary>
-        internal static Ui OpenMap(bool network)
+        internal static Ui OpenMap(bool network, Action setup = null)
         {
             return new Ui()
-                .Then<EnterRegistrationCode>(f => Ui.Press(f, "uxCancel"))
+                .Then<EnterRegistrationCode>(f =>
+                {
+                    if (setup != null)
+                    {
+                        setup();
+                    }
+                    Ui.Press(f, "uxCancel");
+                })
                 .Then<TravelerMainApp>(f => Ui.Press(f, "uxCar"))
                 // Meanwhile the map screen made behind the question has loaded the map list.
                 .Wait<YesNoForm>(f => GpsMapLoader.Instance.IsInitialized)
@@ -205,6 +212,56 @@ namespace TalbeTo.Tests
             return shot;
         }
 
+        /// <summary>
+        /// A stylus on the map picture: down, moved (when dx or dy), and up again.
+        /// </summary>
+        internal static void Touch(GpsInfo map, int x, int y, int dx = 0, int dy = 0)
+        {
+            Control picture = Ui.Find(map, "uxPictureMap");
+            Mouse(picture, "OnMouseDown", x, y);
+            if (dx != 0 || dy != 0)
+            {
+                Mouse(picture, "OnMouseMove", x + dx / 2, y + dy / 2);
+                Mouse(picture, "OnMouseMove", x + dx, y + dy);
+            }
+            Mouse(picture, "OnMouseUp", x + dx, y + dy);
+        }
+
+        internal static void Mouse(Control control, string on, int x, int y)
+        {
+            typeof(Control).GetMethod(on, Any).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+        }
+
+        /// <summary>
+        /// A tap on one of the buttons drawn on the map (ZoomIn, ZoomOut, GpsMenu, Minimize, Menu).
+        /// </summary>
+        internal static void Press(GpsInfo map, string button)
+        {
+            Touch(map, Get<int>(map, "x" + button) + Get<int>(map, "w" + button) / 2, Get<int>(map, "y" + button) + Get<int>(map, "h" + button) / 2);
+        }
+
+        /// <summary>
+        /// Picks an entry of the program's list form as a tap on it does, and closes the list.
+        /// </summary>
+        internal static void Choose(DropDownListForm list, string entry)
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                if (list[i] == entry)
+                {
+                    list.uxDropDownList_SelectionChanged(list, i);
+                    Ui.Press(list, "pictureBox1");
+                    return;
+                }
+            }
+            throw new Exception("no entry " + entry);
+        }
+
+        private static string CentreTile(GpsInfo map)
+        {
+            return Get<string[,,]>(map, "imageNameBox")[Get<int>(map, "centerX"), Get<int>(map, "centerY"), map.mapLoader.Depth];
+        }
+
         private static string ReplayFile(params string[] lines)
         {
             string file = GpsEngineTests.TempDir() + "trip.txt";
@@ -217,14 +274,18 @@ namespace TalbeTo.Tests
         {
             GpsEngineTests.UseMapServer();
             Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", ReplayFile("35.681236 139.767125 40 270", "35.681236 139.764 40 270", "35.681236 139.762 40 270"));
-            string used = null, tile = null, speed = null;
+            string used = null, tile = null, speed = null, track = null;
+            int recorded = 0;
             Color marker = Color.Empty, scale = Color.Empty, map = Color.Empty;
             try
             {
-                Run(() => CloseMap(OpenMap(true)
-                    .Wait<GpsInfo>(f => f.Longitude < 139.7621 && MapReady(f) && Ui.Find(f, "uxLon").Text == "lon:139.762")
+                // Tracking is on (GpsMenu's track picture; the tracker's setting).
+                Run(() => CloseMap(OpenMap(true, () => GpsTracker.Instance.Enabled = true)
+                    .Wait<GpsInfo>(f => f.Longitude < 139.7621 && MapReady(f) && Ui.Find(f, "uxLon").Text == "lon:139.762" && Ui.Find(f, "uxTrackLength").Text != "track: 0 km")
                     .Then<GpsInfo>(f =>
                     {
+                        recorded = GpsTracker.Instance.Count;
+                        track = Ui.Find(f, "uxTrackLength").Text;
                         used = Get<string>(f, "lastUsedMapFile");
                         int x = Get<int>(f, "centerX"), y = Get<int>(f, "centerY");
                         tile = Get<string[,,]>(f, "imageNameBox")[x, y, f.mapLoader.Depth] + " " + Get<Image[,]>(f, "picBox")[x, y].Width;
@@ -239,6 +300,8 @@ namespace TalbeTo.Tests
             {
                 Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
             }
+            Assert.InRange(recorded, 2, 20);
+            Assert.StartsWith("track: 0.", track);
             Assert.Equal("Network", used);
             // Zoom 15 (depth 2): the tile of 139.762 E, 35.681 N.
             Assert.EndsWith("_15\\gm_29105_12903_15.png 256", tile);
@@ -247,20 +310,268 @@ namespace TalbeTo.Tests
             Assert.Equal(Color.DarkBlue.ToArgb(), scale.ToArgb());
             Assert.NotEqual(Color.White.ToArgb(), map.ToArgb());
         }
-    }
 
-    static class UiWait
-    {
-        /// <summary>
-        /// Waits, without blocking, until the top form is a T that is ready: a step must not wait
-        /// itself, as the driver runs the next steps while it pumps.
-        /// </summary>
-        public static Ui Wait<T>(this Ui ui, Func<T, bool> ready) where T : Form
+        [Fact]
+        public void WithoutAReceiverTheMapFollowsTheProgramsSimulationAlongTheTrack()
         {
-            object steps = typeof(Ui).GetField("steps", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui);
-            steps.GetType().GetMethod("Enqueue").Invoke(steps, new object[] {
-                new System.Collections.Generic.KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T && ready((T)f), f => { }) });
-            return ui;
+            GpsEngineTests.UseMapServer();
+            double start = 0, followed = 0;
+            bool signal = false;
+            Run(() => CloseMap(OpenMap(true, () =>
+                {
+                    for (int i = 0; i <= 20; i++)
+                    {
+                        GpsTracker.Instance.AddGpsPosAlways(139.767 - i * 0.0005, TokyoLat, false);
+                    }
+                })
+                .Then<GpsInfo>(f => start = f.Longitude)
+                .Wait<GpsInfo>(f => f.Longitude < 139.765 && MapReady(f))
+                .Then<GpsInfo>(f =>
+                {
+                    followed = f.Longitude;
+                    signal = Get<bool>(f, "gpsSignalOk");
+                })));
+            Assert.Equal(139.76608, start, 5);
+            Assert.InRange(followed, 139.757, 139.765);
+            Assert.True(signal);
+        }
+
+        [Fact]
+        public void TheMapZoomsWithItsButtonsAndBySpeedWithAutoZoom()
+        {
+            GpsEngineTests.UseMapServer();
+            Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", ReplayFile("35.681236 139.767125 100 270"));
+            string zoomedIn = null, zoomedOut = null, auto = null;
+            try
+            {
+                Run(() => CloseMap(OpenMap(true)
+                    .Then<GpsInfo>(f => Press(f, "ZoomIn"))
+                    .Wait<GpsInfo>(f => f.mapLoader.Depth == 1 && MapReady(f))
+                    .Then<GpsInfo>(f =>
+                    {
+                        zoomedIn = CentreTile(f);
+                        Press(f, "ZoomOut");
+                        Press(f, "ZoomOut");
+                        Press(f, "ZoomOut");
+                    })
+                    .Wait<GpsInfo>(f => f.mapLoader.Depth == 4 && MapReady(f))
+                    .Then<GpsInfo>(f =>
+                    {
+                        zoomedOut = CentreTile(f);
+                        // The level picture of the control panel: its second column from the
+                        // right is level 1, which shows 100 km/h at depth 8.
+                        Press(f, "Menu");
+                        PictureBox level = (PictureBox)Ui.Find(f, "uxPictureBoxAutoZoomLevel");
+                        Mouse(level, "OnMouseDown", level.Width * 9 / 12, level.Height / 2);
+                        Ui.Press(f, "uxPictureBoxAutoZoomLevel");
+                    })
+                    .Wait<GpsInfo>(f => f.mapLoader.Depth == 8 && MapReady(f))
+                    .Then<GpsInfo>(f => auto = CentreTile(f) + " " + Get<int>(f, "autoZoom"))));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
+            }
+            Assert.EndsWith("_16\\gm_58211_25806_16.png", zoomedIn);
+            Assert.EndsWith("_13\\gm_7276_3225_13.png", zoomedOut);
+            Assert.EndsWith("_9\\gm_454_201_9.png 1", auto);
+        }
+
+        [Fact]
+        public void DraggingPansTheMapAndATapCentresIt()
+        {
+            GpsEngineTests.UseMapServer();
+            double[] start = null, dragged = null, tapped = null;
+            string tile = null;
+            // At zoom 15 a pixel is 360 / 2^23 degrees of longitude.
+            double pixel = 360.0 / (1 << 23);
+            Run(() => CloseMap(OpenMap(true)
+                .Then<GpsInfo>(f =>
+                {
+                    start = new[] { f.Longitude, f.Latitude };
+                    Touch(f, 300, 300, 256, 0);
+                })
+                .Wait<GpsInfo>(f => MapReady(f) && f.Longitude < start[0] - pixel * 250)
+                .Then<GpsInfo>(f =>
+                {
+                    dragged = new[] { f.Longitude, f.Latitude };
+                    Touch(f, f.Width / 2 + 100, f.Height / 2);
+                })
+                .Wait<GpsInfo>(f => MapReady(f) && f.Longitude > dragged[0] + pixel * 90)
+                .Then<GpsInfo>(f =>
+                {
+                    tapped = new[] { f.Longitude, f.Latitude };
+                    tile = CentreTile(f);
+                })));
+            Assert.Equal(start[0] - 256 * pixel, dragged[0], 6);
+            Assert.Equal(start[1], dragged[1], 6);
+            Assert.Equal(dragged[0] + 100 * pixel, tapped[0], 6);
+            Assert.EndsWith("_15\\gm_29105_12903_15.png", tile);
+        }
+
+        [Fact]
+        public void TheGpsMenuLocksSimulatesAndSwitchesTheReceiverAndTheStatusPanelShowsTheSatellites()
+        {
+            GpsEngineTests.UseMapServer();
+            Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", ReplayFile("35.681236 139.767125 40 270", "35.681236 139.764 40 270"));
+            System.Collections.Generic.List<string> seen = new System.Collections.Generic.List<string>();
+            string status = null;
+            Color bar = Color.Empty;
+            Action<GpsInfo> note = f => seen.Add(f.mapLoader.GotoCurPosition + " " + GpsReader.Instance.Simulation + " " + GpsReader.Instance.GpsDevice.Opened);
+            try
+            {
+                Run(() => CloseMap(OpenMap(true)
+                    .Then<GpsInfo>(f => { note(f); Press(f, "GpsMenu"); })
+                    .Then<DropDownListForm>(l => Choose(l, "Unlock from GPS position"))
+                    .Then<GpsInfo>(f => { note(f); Press(f, "GpsMenu"); })
+                    .Then<DropDownListForm>(l => Choose(l, "Lock to GPS position"))
+                    .Then<GpsInfo>(f => { note(f); Press(f, "GpsMenu"); })
+                    .Then<DropDownListForm>(l => Choose(l, "Simulate GPS signal"))
+                    .Then<GpsInfo>(f => { note(f); Press(f, "GpsMenu"); })
+                    .Then<DropDownListForm>(l => Choose(l, "Use GPS sensor signal"))
+                    .Then<GpsInfo>(f => { note(f); Press(f, "GpsMenu"); })
+                    .Then<DropDownListForm>(l => Choose(l, "Switch GPS sensor off (less battery use)"))
+                    .Then<GpsInfo>(f => { note(f); Press(f, "GpsMenu"); })
+                    .Then<DropDownListForm>(l => Choose(l, "Turn GPS sensor on (more battery use)"))
+                    .Then<GpsInfo>(f =>
+                    {
+                        note(f);
+                        Press(f, "Menu");
+                        Ui.Press(f, "uxShowGpsStatus");
+                    })
+                    .Wait<GpsInfo>(f => Ui.Find(f, "uxGpsStatus").Text.Contains("Satellite"))
+                    .Then<GpsInfo>(f =>
+                    {
+                        status = Ui.Find(f, "uxGpsStatus").Text;
+                        Control sat = Ui.Find(f, "uxSatStatus0");
+                        Bitmap shot = new Bitmap(1, 1);
+                        using (Graphics g = Graphics.FromImage(shot))
+                        {
+                            g.CopyFromScreen(sat.PointToScreen(new Point(sat.Width / 2, sat.Height - 6)), Point.Empty, shot.Size);
+                        }
+                        bar = shot.GetPixel(0, 0);
+                        Ui.Press(f, "uxCLosePictureBox");
+                    })));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
+            }
+            Assert.Equal(new[] { "True False True", "False False True", "True False True", "True True True", "True False True", "False False False", "True False True" }, seen);
+            Assert.Contains("Replay trip.txt", status);
+            Assert.Contains("Satellite: 4/4/4", status);
+            Assert.Equal(Color.Green.ToArgb(), bar.ToArgb());
+        }
+
+        [Fact]
+        public void TheDisplayOptionsTurnGridLinesFullScreenAndTheCacheOff()
+        {
+            GpsEngineTests.UseMapServer();
+            string before = null, after = null;
+            bool cache = true;
+            Run(() => CloseMap(OpenMap(true)
+                .Then<GpsInfo>(f =>
+                {
+                    before = Get<bool>(f, "drawGridLinesToo") + " " + Get<int>(f, "nX") + "x" + Get<int>(f, "nY") + " " + GrayLines(Shot(f));
+                    Press(f, "Menu");
+                    ((CheckBox)Ui.Find(f, "uxDrawGrid")).Checked = false;
+                    ((CheckBox)Ui.Find(f, "uxUseFullScreen")).Checked = false;
+                    ((CheckBox)Ui.Find(f, "uxUseCache")).Checked = false;
+                    cache = GpsMapLoader.Instance.UseCache;
+                    Ui.Press(f, "uxShowMap");
+                })
+                .Wait<GpsInfo>(f => MapReady(f) && Get<int>(f, "centerX") == 1 && CentreTile(f).Contains("_29105_12903_"))
+                .Then<GpsInfo>(f => after = Get<bool>(f, "drawGridLinesToo") + " " + Get<int>(f, "nX") + "x" + Get<int>(f, "nY") + " " + GrayLines(Shot(f)))));
+            Assert.StartsWith("True 5x5 ", before);
+            Assert.NotEqual("True 5x5 0", before);
+            Assert.Equal("False 3x3 0", after);
+            Assert.False(cache);
+        }
+
+        /// <summary>
+        /// Columns of the picture's middle row drawn in the grid lines' gray.
+        /// </summary>
+        private static int GrayLines(Bitmap shot)
+        {
+            int lines = 0;
+            for (int x = 0; x < shot.Width; x++)
+            {
+                if (shot.GetPixel(x, shot.Height / 2 + 40).ToArgb() == Color.Gray.ToArgb())
+                {
+                    lines++;
+                }
+            }
+            return lines;
+        }
+
+        [Fact]
+        public void AnotherMapTypeReloadsTheTilesOfThatType()
+        {
+            GpsEngineTests.UseMapServer();
+            string before = null, after = null, used = null;
+            Run(() => CloseMap(OpenMap(true)
+                .Then<GpsInfo>(f =>
+                {
+                    before = CentreTile(f);
+                    Press(f, "Menu");
+                    Ui.Press(f, "uxSearchAndRouteMenu");
+                })
+                .Then<FindAndRoutingMenu>(m => Ui.Press(m, "uxMoreButton"))
+                .Then<SelectMapType>(t =>
+                {
+                    ((RadioButton)Ui.Find(t, "uxMapType7")).Checked = true;
+                    Ui.Press(t, "uxLessButton");
+                })
+                .Wait<GpsInfo>(f => MapReady(f) && CentreTile(f) != before)
+                .Then<GpsInfo>(f =>
+                {
+                    after = CentreTile(f);
+                    used = Get<string>(f, "lastUsedMapFile");
+                })));
+            Assert.Equal(GMapType.ROADMAP + "_15\\gm_29105_12903_15.png", before);
+            Assert.Equal(GMapType.OPENSTREETROAD + "_15\\gm_29105_12903_15.png", after);
+            Assert.Equal("Network", used);
+        }
+
+        [Fact]
+        public void AMapArchiveServesItsTilesWithTheNetworkOffAndTheNetworkPictureTurnsDownloadsOn()
+        {
+            GpsEngineTests.UseMapServer();
+            bool[] network = new bool[2];
+            string archive = null, outside = null, downloaded = null;
+            Run(() => CloseMap(OpenMap(false)
+                .Then<GpsInfo>(f =>
+                {
+                    network[0] = GpsMapFileManager.Instance.UseNetwork;
+                    Press(f, "ZoomOut");
+                    Press(f, "ZoomOut");
+                    Press(f, "ZoomOut");
+                })
+                .Wait<GpsInfo>(f => f.mapLoader.Depth == 5 && MapReady(f))
+                .Then<GpsInfo>(f =>
+                {
+                    // The archive holds zoom 12 tiles 3637..3639 x 1611..1613 (maps/Tokyo).
+                    Image[,] tiles = Get<Image[,]>(f, "picBox");
+                    archive = CentreTile(f) + " " + Get<string>(f, "lastUsedMapFile");
+                    outside = (tiles[0, 0] == Get<Bitmap>(f, "noImage")) + " " + (tiles[1, 1] == Get<Bitmap>(f, "noImage"));
+                    Press(f, "Menu");
+                    Ui.Press(f, "uxMoreButton");
+                })
+                .Then<GpsMenu>(m =>
+                {
+                    Ui.Press(m, "uxDisableNetwork");
+                    network[1] = GpsMapFileManager.Instance.UseNetwork;
+                    Ui.Press(m, "uxLessButton");
+                })
+                .Then<GpsInfo>(f => Ui.Press(f, "uxShowMap"))
+                .Wait<GpsInfo>(f => MapReady(f) && Get<Image[,]>(f, "picBox")[0, 0] != Get<Bitmap>(f, "noImage"))
+                .Then<GpsInfo>(f => downloaded = Get<string[,,]>(f, "imageNameBox")[0, 0, 5] + " " + Get<string>(f, "lastUsedMapFile"))));
+            Assert.Equal(new[] { false, true }, network);
+            Assert.EndsWith("_12\\gm_3638_1612_12.png", archive.Split(' ')[0]);
+            Assert.Contains("Tokyo", archive.Split(' ')[1]);
+            Assert.EndsWith("GoogleMap12FileIndexer.mapbin", archive);
+            Assert.Equal("True False", outside);
+            Assert.EndsWith("_12\\gm_3636_1610_12.png Network", downloaded);
         }
     }
 }
