@@ -337,7 +337,7 @@ namespace TalbeTo
       this.uxSimulateGps.Size = new System.Drawing.Size(302, 30);
       this.uxSimulateGps.TabIndex = 18;
       this.uxSimulateGps.Text = "simulate gps signal";
-      this.uxSimulateGps.CheckStateChanged += new System.EventHandler(this.uxSimulateGps_CheckStateChanged);
+      this.uxSimulateGps.CheckedChanged += new System.EventHandler(this.uxSimulateGps_CheckStateChanged);
       // 
       // uxSwitchGpsReceiverOff
       // 
@@ -348,7 +348,7 @@ namespace TalbeTo
       this.uxSwitchGpsReceiverOff.Size = new System.Drawing.Size(302, 30);
       this.uxSwitchGpsReceiverOff.TabIndex = 19;
       this.uxSwitchGpsReceiverOff.Text = "gps receiver off";
-      this.uxSwitchGpsReceiverOff.CheckStateChanged += new System.EventHandler(this.uxSwitchGpsReceiverOff_CheckStateChanged);
+      this.uxSwitchGpsReceiverOff.CheckedChanged += new System.EventHandler(this.uxSwitchGpsReceiverOff_CheckStateChanged);
       // 
       // uxUseGps
       // 
@@ -359,7 +359,7 @@ namespace TalbeTo
       this.uxUseGps.Size = new System.Drawing.Size(302, 30);
       this.uxUseGps.TabIndex = 15;
       this.uxUseGps.Text = "fix to gps position";
-      this.uxUseGps.CheckStateChanged += new System.EventHandler(this.uxUseGps_CheckStateChanged);
+      this.uxUseGps.CheckedChanged += new System.EventHandler(this.uxUseGps_CheckStateChanged);
       // 
       // tabPage4
       // 
@@ -704,7 +704,7 @@ namespace TalbeTo
       this.uxDrawGrid.Size = new System.Drawing.Size(100, 20);
       this.uxDrawGrid.TabIndex = 35;
       this.uxDrawGrid.Text = "Grid lines";
-      this.uxDrawGrid.CheckStateChanged += new System.EventHandler(this.uxDrawGrid_CheckStateChanged);
+      this.uxDrawGrid.CheckedChanged += new System.EventHandler(this.uxDrawGrid_CheckStateChanged);
       // 
       // uxUseGPSTime
       // 
@@ -723,7 +723,7 @@ namespace TalbeTo
       this.uxUseFullScreen.Size = new System.Drawing.Size(100, 20);
       this.uxUseFullScreen.TabIndex = 17;
       this.uxUseFullScreen.Text = "Full screen";
-      this.uxUseFullScreen.CheckStateChanged += new System.EventHandler(this.uxUseFullScreen_CheckStateChanged);
+      this.uxUseFullScreen.CheckedChanged += new System.EventHandler(this.uxUseFullScreen_CheckStateChanged);
       // 
       // uxUseCache
       // 
@@ -734,7 +734,7 @@ namespace TalbeTo
       this.uxUseCache.Size = new System.Drawing.Size(152, 20);
       this.uxUseCache.TabIndex = 8;
       this.uxUseCache.Text = "Use  cache";
-      this.uxUseCache.CheckStateChanged += new System.EventHandler(this.uxUseCache_CheckStateChanged);
+      this.uxUseCache.CheckedChanged += new System.EventHandler(this.uxUseCache_CheckStateChanged);
       // 
       // uxGridImagePictureBox
       // 

@@ -126,7 +126,7 @@ namespace TalbeTo
             this.uxVoiceOn.Size = new System.Drawing.Size( 76, 51 );
             this.uxVoiceOn.TabIndex = 31;
             this.uxVoiceOn.Text = "Voice";
-            this.uxVoiceOn.CheckStateChanged += new System.EventHandler( this.uxVoiceOn_CheckStateChanged );
+            this.uxVoiceOn.CheckedChanged += new System.EventHandler( this.uxVoiceOn_CheckStateChanged );
             // 
             // RoutingServiceAndTravelType
             // 

@@ -111,6 +111,11 @@ namespace TalbeTo.Tests
             files.GoogleMapManager.Cache.CacheLocation = TempDir() + "Cache";
             files.MapType = GMapType.ROADMAP;
             files.UseNetwork = false;
+            // Tiles the map screen kept in RAM come from there, not from the archive.
+            foreach (string cache in new[] { "pictureNameCache", "pictureCache", "usedMapFileNameCache" })
+            {
+                ((System.Collections.IList)typeof(GpsMapFileManager).GetField(cache, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(files)).Clear();
+            }
             foreach (string xy in new[] { "3637_1611", "3639_1613", "3638_1612", "3639_1611" })
             {
                 string used;
