@@ -520,6 +520,10 @@ private void InitializeComponent()
                 // Set the clean method and progress meter
                 GpsTracker.Instance.Progress += new GpsTracker.ProgressDelegate(ProgressHandler);
 
+                // Clear also empties the saved routes, so it comes before the new one is recorded
+                if (deleteCurrentRoute)
+                    GpsTracker.Instance.Clear();
+
                 // Call tracker engine
                 TalbeTo.GMapCF.GoogleMaps.BaseRouteDescriptions baseRouteDescriptions;
                 bool isWaitrouteDownload = false;
@@ -548,9 +552,6 @@ private void InitializeComponent()
                     uxProgressBar.Visible = true;
 
                     GpsTracker gpsTracker = GpsTracker.Instance;
-
-                    if (deleteCurrentRoute)
-                        gpsTracker.Clear();
 
                     gpsTracker.routeDescriptions.Add(baseRouteDescriptions);
 

@@ -246,6 +246,12 @@ namespace TalbeTo
                         Application.DoEvents();
                         GpsTracker.Instance.TravelingType = GpsTracker.Instance.GetTravelTypeFromString(route.RouteTravelType);
                         GoogleMaps.BaseRouteDescriptions baseRouteDescriptions;
+                        // Clear also empties the saved routes, so it comes before the route is
+                        // recorded again
+                        if (firstCall)
+                        {
+                            GpsTracker.Instance.Clear();
+                        }
                         // Longitude comes before latitude for both points. firstCall stays true
                         // until some route produces points.
                         List<PointLatLng> ptsList = GpsTracker.Instance.CreateNewTrackBetweenOrigAndDest(
@@ -262,11 +268,10 @@ namespace TalbeTo
                         {
                             GpsTracker gpsTracker = GpsTracker.Instance;
 
-                            // The first route that yields points clears the tracker. Later routes
+                            // The first route that yields points ends the clearing. Later routes
                             // append to it, so all saved routes end up as one combined track.
                             if (firstCall)
                             {
-                                gpsTracker.Clear();
                                 firstCall = false;
                             }
 

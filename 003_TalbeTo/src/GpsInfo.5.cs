@@ -135,6 +135,8 @@ namespace TalbeTo
                 // The routes are copied into reRouteSub1Vars, so the loop below walks this copy
                 // rather than the tracker's own Routes list.
                 reRouteSub1Vars.routes.Clear();
+                reRouteSub1Vars.destLat.Clear();
+                reRouteSub1Vars.destLng.Clear();
                 foreach (GpsTracker.Route route in GpsTracker.Instance.Routes)
                 {
                     reRouteSub1Vars.routes.Add(new GpsTracker.Route(
@@ -172,6 +174,12 @@ namespace TalbeTo
                         startLat = reRouteSub1Vars.destLat[i - 1];
                     }
                     GoogleMaps.BaseRouteDescriptions routeDescription;
+                    // Clear also empties the saved routes, so it comes before the legs are
+                    // recorded again
+                    if (first)
+                    {
+                        GpsTracker.Instance.Clear();
+                    }
                     reRouteSub1Vars.route = GpsTracker.Instance.CreateNewTrackFromUsingGoogle(
                                  startLng,
                                  startLat,
@@ -181,12 +189,11 @@ namespace TalbeTo
                                  first,
                                  reRouteSub1Vars.destLng[i], reRouteSub1Vars.destLat[i]);
                     reRouteSub1Vars.routeDescription = routeDescription;
-                    // A leg that yields no route, or only a single point, leaves the tracker
-                    // untouched.
+                    // A leg that yields no route, or only a single point, adds nothing to the
+                    // tracker.
                     if (reRouteSub1Vars.route != null && reRouteSub1Vars.route.Count > 1)
                     {
                         GpsTracker gpsTracker = GpsTracker.Instance;
-                        gpsTracker.Clear();
                         gpsTracker.routeDescriptions.Add(reRouteSub1Vars.routeDescription);
 
                         long count = reRouteSub1Vars.route.Count;

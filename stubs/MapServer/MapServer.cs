@@ -290,18 +290,7 @@ namespace TalbeTo.Stubs
         /// </summary>
         private string ReverseGeocode(string ll)
         {
-            double[] position = LatLng(ll);
-            string nearest = null;
-            double best = double.MaxValue;
-            foreach (KeyValuePair<string, double[]> place in places)
-            {
-                double d = Distance(position, place.Value);
-                if (d < best)
-                {
-                    best = d;
-                    nearest = place.Key;
-                }
-            }
+            string nearest = Nearest(LatLng(ll));
             StringBuilder kml = new StringBuilder();
             using (XmlWriter w = XmlWriter.Create(kml, xmlSettings))
             {
@@ -325,6 +314,25 @@ namespace TalbeTo.Stubs
         }
 
         /// <summary>
+        /// The name of the place nearest to a position, null when there are none.
+        /// </summary>
+        private string Nearest(double[] position)
+        {
+            string nearest = null;
+            double best = double.MaxValue;
+            foreach (KeyValuePair<string, double[]> place in places)
+            {
+                double d = Distance(position, place.Value);
+                if (d < best)
+                {
+                    best = d;
+                    nearest = place.Key;
+                }
+            }
+            return nearest;
+        }
+
+        /// <summary>
         /// The route's corners: origin, the turn (origin's latitude, destination's longitude) and
         /// destination, without repeats.
         /// </summary>
@@ -343,9 +351,10 @@ namespace TalbeTo.Stubs
 
         /// <summary>
         /// One instruction a corner: "Head east" at the start, a turn at each corner from the
-        /// change of bearing, "Arrive" at the destination.
+        /// change of bearing, each onto the place nearest to its end (the first part of its name,
+        /// as a street would be), "Arrive" at the destination.
         /// </summary>
-        private static List<string> Instructions(List<double[]> corners, bool html)
+        private List<string> Instructions(List<double[]> corners, bool html)
         {
             string[] compass = { "north", "northeast", "east", "southeast", "south", "southwest", "west", "northwest" };
             string b = html ? "<b>" : "";
@@ -354,19 +363,20 @@ namespace TalbeTo.Stubs
             for (int i = 0; i + 1 < corners.Count; i++)
             {
                 double bearing = Bearing(corners[i], corners[i + 1]);
+                string onto = " onto " + b + (Nearest(corners[i + 1]) ?? "").Split(',')[0] + eb;
                 if (i == 0)
                 {
-                    steps.Add("Head " + b + compass[(int)Math.Round(bearing / 45) % 8] + eb);
+                    steps.Add("Head " + b + compass[(int)Math.Round(bearing / 45) % 8] + eb + onto);
                     continue;
                 }
                 double turn = (bearing - Bearing(corners[i - 1], corners[i]) + 540) % 360 - 180;
                 if (Math.Abs(turn) < 30)
                 {
-                    steps.Add("Continue " + b + "straight" + eb);
+                    steps.Add("Continue " + b + "straight" + eb + onto);
                 }
                 else
                 {
-                    steps.Add("Turn " + b + (turn < 0 ? "left" : "right") + eb);
+                    steps.Add("Turn " + b + (turn < 0 ? "left" : "right") + eb + onto);
                 }
             }
             steps.Add("Arrive at " + b + "destination" + eb);
@@ -377,7 +387,7 @@ namespace TalbeTo.Stubs
         /// Google's directions XML: one route, one leg, a step per instruction (starting at its
         /// corner), the overview polyline; ZERO_RESULTS when origin and destination meet.
         /// </summary>
-        private static string Directions(double[] origin, double[] destination, string mode)
+        private string Directions(double[] origin, double[] destination, string mode)
         {
             List<double[]> corners = Corners(origin, destination);
             List<string> steps = Instructions(corners, true);
@@ -425,7 +435,7 @@ namespace TalbeTo.Stubs
         /// <summary>
         /// CloudMade's GPX answer: the route's points as wpt, the instructions as rte/rtept.
         /// </summary>
-        private static string CloudmadeRoute(double[] origin, double[] destination)
+        private string CloudmadeRoute(double[] origin, double[] destination)
         {
             List<double[]> corners = Corners(origin, destination);
             List<string> steps = Instructions(corners, false);

@@ -24,9 +24,12 @@ namespace TalbeTo.Tests
         readonly Stopwatch clock = new Stopwatch();
         Exception failure;
         bool pending;
+        readonly int seconds;
 
-        public Ui()
+        /// <summary>Gives up after this many seconds (a free version's route waits 120).</summary>
+        public Ui(int seconds = 60)
         {
+            this.seconds = seconds;
             timer.Interval = 20;
             timer.Tick += Tick;
         }
@@ -34,6 +37,13 @@ namespace TalbeTo.Tests
         public Ui Then<T>(Action<T> act) where T : Form
         {
             steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T, f => act((T)f)));
+            return this;
+        }
+
+        /// <summary>Waits, without blocking, until the top form is a T that is ready.</summary>
+        public Ui Wait<T>(Func<T, bool> ready) where T : Form
+        {
+            steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T && ready((T)f), f => { }));
             return this;
         }
 
@@ -62,7 +72,7 @@ namespace TalbeTo.Tests
         void Tick(object sender, EventArgs e)
         {
             Form top = Top();
-            if (failure != null || clock.Elapsed.TotalSeconds > 60)
+            if (failure != null || clock.Elapsed.TotalSeconds > seconds)
             {
                 // Unwind: answer every question and close every form, so the blocked callers return.
                 if (failure == null)
@@ -101,7 +111,7 @@ namespace TalbeTo.Tests
             try
             {
                 start();
-                while ((steps.Count > 0 || Top() != null) && clock.Elapsed.TotalSeconds < 90)
+                while ((steps.Count > 0 || Top() != null) && clock.Elapsed.TotalSeconds < seconds + 30)
                 {
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(5);
