@@ -11,8 +11,9 @@ while (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; do port=$((port + 1)); don
 mono stubs/MapServer/bin/Debug/net48/MapServer.exe $port $$ &
 for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.2; done
 export http_proxy=http://127.0.0.1:$port
+# Under Xvfb a window manager (matchbox) activates the shown window and maximizes the forms that ask so.
 if [ -z "$DISPLAY" ]; then
-    exec xvfb-run -a -s "-screen 0 800x600x24" mono "$exe" "$@"
+    exec xvfb-run -a -s "-screen 0 800x600x24" sh -c 'matchbox-window-manager -use_titlebar no & exec mono "$@"' sh "$exe" "$@"
 else
     exec mono "$exe" "$@"
 fi
