@@ -44,7 +44,7 @@ namespace TalbeTo
         }
         private void uxPictureMap_Paint(object sender, PaintEventArgs e)
         {
-            BeginInvoke(new ThreadStart(RepaintMap));
+            ((Control)sender).BeginInvoke(new ThreadStart(RepaintMap));
         }
 
         /// <summary>

@@ -100,14 +100,34 @@ namespace TalbeTo.Tests
                 ((System.Collections.ArrayList)Field(typeof(GpsMapFileManager), cache, files)).Clear();
             }
             SetField(typeof(GpsMapFileManager), "mapIndexLastUsed", files, -1);
-            if (Directory.Exists(GpsInfo.ImageDir + "CacheTileCache"))
+            // An earlier run's route prefetch may still be writing there.
+            for (int i = 0; Directory.Exists(GpsInfo.ImageDir + "CacheTileCache"); i++)
             {
-                Directory.Delete(GpsInfo.ImageDir + "CacheTileCache", true);
+                try
+                {
+                    Directory.Delete(GpsInfo.ImageDir + "CacheTileCache", true);
+                }
+                catch (IOException)
+                {
+                    if (i > 50)
+                    {
+                        throw;
+                    }
+                    Thread.Sleep(100);
+                }
             }
             GpsInfo old = GpsInfo.InstanceNoAutoCreate;
             if (old != null)
             {
                 SetField(typeof(GpsInfo), "instance", null, null);
+                // The program ended with it: the old map's timers tick no more.
+                foreach (FieldInfo field in typeof(GpsInfo).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+                {
+                    if (field.FieldType == typeof(System.Windows.Forms.Timer) && field.GetValue(old) != null)
+                    {
+                        ((System.Windows.Forms.Timer)field.GetValue(old)).Enabled = false;
+                    }
+                }
             }
         }
 
@@ -116,9 +136,9 @@ namespace TalbeTo.Tests
         /// answers the network question; then the map becomes the active window, as a window manager
         /// makes it (the tests run without one), and the map worker loads and paints the tiles.
         /// </summary>
-        internal static Ui OpenMap(bool network, Action setup = null)
+        internal static Ui OpenMap(bool network, Action setup = null, int seconds = 60)
         {
-            return new Ui()
+            return new Ui(seconds)
                 .Then<EnterRegistrationCode>(f =>
                 {
                     if (setup != null)
@@ -149,7 +169,9 @@ namespace TalbeTo.Tests
         /// </summary>
         internal static Ui CloseMap(Ui ui)
         {
+            // Exit disposes the map, so it waits until the map's modal loop has ended.
             return ui.Then<GpsInfo>(f => Ui.Press(f, "uxCloseMapPicturebox"))
+                     .Wait<TravelerMainApp>(f => !GpsInfo.InstanceNoAutoCreate.Modal)
                      .Then<TravelerMainApp>(f => Ui.Press(f, "uxClose"));
         }
 
@@ -157,7 +179,7 @@ namespace TalbeTo.Tests
         /// Runs the steps from a new start of the program; the driver's timer belongs to the UI
         /// thread too.
         /// </summary>
-        private static void Run(Func<Ui> steps)
+        internal static void Run(Func<Ui> steps)
         {
             OnUiThread(() =>
             {
