@@ -127,7 +127,8 @@ namespace TalbeTo
                 this.uxProgress.Maximum = maxValue;
                 this.uxProgress.Value = 0;
                 this.uxProgress.Visible = true;
-                this.uxProgress.Parent.Visible = true;
+                // The form is not shown here: under Mono a form shown before ShowDialog cannot be
+                // shown modal, and one hidden again no longer ends its dialog on Close.
                 this.uxProgress.Parent.BringToFront();
                 Application.DoEvents();
             }

@@ -67,7 +67,12 @@ namespace TalbeTo.Stubs
                 Console.WriteLine("Map server stand-in on 127.0.0.1:" + server.Port);
                 if (args.Length > 1)
                 {
-                    Process.GetProcessById(int.Parse(args[1])).WaitForExit();
+                    // Mono's WaitForExit returns at once for a process that is not its child.
+                    Process parent = Process.GetProcessById(int.Parse(args[1]));
+                    while (!parent.HasExited)
+                    {
+                        Thread.Sleep(500);
+                    }
                 }
                 else
                 {

@@ -37,6 +37,13 @@ namespace TalbeTo.Tests
             return this;
         }
 
+        /// <summary>As Then, once the form is also ready (e.g. shown as a dialog, done with its work).</summary>
+        public Ui Then<T>(Func<T, bool> ready, Action<T> act) where T : Form
+        {
+            steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T && ready((T)f), f => act((T)f)));
+            return this;
+        }
+
         /// <summary>Expects the program's message box with this text and answers it.</summary>
         public Ui Message(string text, DialogResult answer = DialogResult.OK)
         {

@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using TalbeTo.GpsAssembly;
+using Xunit;
+
+namespace TalbeTo.Tests
+{
+    /// <summary>
+    /// The GPS map's tools: map packages, tracks, KML, POIs, photos, phone, GPS time, browser.
+    /// Each starts at the main menu in the free version and opens the GPS map.
+    /// </summary>
+    public class GpsToolsTests
+    {
+        static string MapsDir
+        {
+            get { return Path.Combine(Path.GetDirectoryName(typeof(TravelerMainApp).Assembly.Location), "maps") + Path.DirectorySeparatorChar; }
+        }
+
+        /// <summary>Registration Cancel, the car picture, no map downloads: the GPS map.</summary>
+        static Ui GpsMap()
+        {
+            return new Ui()
+                .Then<EnterRegistrationCode>(f => Ui.Press(f, "uxCancel"))
+                .Then<TravelerMainApp>(f => Ui.Press(f, "uxCar"))
+                .Then<YesNoForm>(f => Ui.Press(f, "uxNo"))
+                // The map starts from its timer.
+                .Then<GpsInfo>(f => (bool)typeof(GpsInfo).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f), f => { });
+        }
+
+        /// <summary>Closes the map from its control panel and the main menu, and runs it all.</summary>
+        static void Leave(Ui ui)
+        {
+            ui.Then<GpsInfo>(f => Ui.Press(f, "uxCloseMapPicturebox"))
+              .Then<TravelerMainApp>(f => f.Close());
+            ui.Run(() => new TravelerMainApp().Show());
+        }
+
+        /// <summary>A tap on the row with this text, then the list's close picture.</summary>
+        internal static void Pick(DropDownListForm list, string text)
+        {
+            int i = 0;
+            while (list[i] != text)
+            {
+                Assert.True(i < 500, "no row " + text + " in " + string.Join(" | ", Rows(list)));
+                i++;
+            }
+            list.uxDropDownList_SelectionChanged(null, i);
+            Ui.Press(list, "pictureBox1");
+        }
+
+        static List<string> Rows(DropDownListForm list)
+        {
+            List<string> rows = new List<string>();
+            for (int i = 0; i == 0 || list[i] != list[i - 1]; i++)
+                rows.Add(list[i]);
+            return rows;
+        }
+
+        static string DeviceLog()
+        {
+            string log = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("TALBETO_DEVICE_LOG", log);
+            return log;
+        }
+
+        [Fact]
+        public void AMapPackageChosenFromTheServersListIsDownloadedIntoTheMapsFolder()
+        {
+            GpsEngineTests.UseMapServer();
+            List<string> devices = null, maps = null;
+            string shown = null;
+            string[] files = { MapsDir + "GoogleMap12.map", MapsDir + "GoogleMap12FileIndexer.mapbin" };
+            foreach (string file in files)
+                File.Delete(file);
+            try
+            {
+                Ui ui = GpsMap()
+                    .Then<GpsInfo>(f => Ui.Press(f, "uxSearchAndRouteMenu"))
+                    .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxDownLoadMapFromServer"))
+                    .Then<DropDownListForm>(f => f.Modal, f => { devices = Rows(f); Pick(f, "240x320"); })
+                    .Then<DropDownListForm>(f => f.Modal, f => { maps = Rows(f); Pick(f, "Tokyo"); })
+                    .Then<MapDownloadProgressWindow>(f => Ui.Find(f, "uxStop").Text == "Close", f =>
+                    {
+                        shown = Ui.Find(f, "uxFileName").Text;
+                        Ui.Press(f, "uxStop");
+                    })
+                    .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxLessButton"));
+                Leave(ui);
+                Assert.Equal(new[] { "240x320" }, devices);
+                Assert.Equal(new[] { "Tokyo" }, maps);
+                Assert.Equal("Download finished", shown);
+                string package = Path.Combine(Path.GetDirectoryName(typeof(TalbeTo.Stubs.MapServer).Assembly.Location), "packages", "240x320", "Tokyo");
+                Assert.Equal(File.ReadAllBytes(Path.Combine(package, "GoogleMap12.map")), File.ReadAllBytes(files[0]));
+                Assert.Equal(File.ReadAllBytes(Path.Combine(package, "GoogleMap12FileIndexer.mapbin")), File.ReadAllBytes(files[1]));
+            }
+            finally
+            {
+                foreach (string file in files)
+                    File.Delete(file);
+            }
+        }
+
+        static Ui Menu(Ui ui, string button)
+        {
+            // The menu's last button may still be redrawing the map from the menu's own loop.
+            return ui.Then<GpsInfo>(f => !GpsMenu.Instance.Modal, f => Ui.Press(f, "uxMoreButton"))
+                     .Then<GpsMenu>(f => Ui.Press(f, button));
+        }
+
+        static void Activated(Form form)
+        {
+            typeof(Form).GetMethod("OnActivated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { EventArgs.Empty });
+        }
+
+        static List<string> Track()
+        {
+            List<string> points = new List<string>();
+            for (int i = 0; i < GpsTracker.Instance.Count; i++)
+                points.Add(Math.Round(GpsTracker.Instance[i].Latitude, 6) + " " + Math.Round(GpsTracker.Instance[i].Longitude, 6));
+            return points;
+        }
+
+        [Fact]
+        public void ATrackIsRecordedWhileOnSavedClearedAndLoadedBack()
+        {
+            string name = "trip" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".track";
+            List<string> recorded = null, loaded = null;
+            int cleared = -1, afterOff = -1;
+            string centre = null;
+            Ui ui = Menu(GpsMap(), "uxClearTrackPictureBox");
+            ui = Menu(ui, "uxTrackOnPictureBox").Then<GpsInfo>(f =>
+            {
+                // The map is active again once its menu is gone (the phone's shell tells it so),
+                // and it takes the receiver's fixes as "Use GPS sensor signal" does.
+                Activated(f);
+                GpsReader.Instance.Simulation = false;
+                // Fixes as the receiver reports them: 270 m east, then 330 m north.
+                f.NotifyGpsPosition(null, 139.7671, 35.6812, 30, 90);
+                f.NotifyGpsPosition(null, 139.7701, 35.6812, 30, 90);
+                f.NotifyGpsPosition(null, 139.7701, 35.6842, 30, 0);
+                recorded = Track();
+            });
+            ui = Menu(ui, "uxTrackOffPictureBox").Then<GpsInfo>(f =>
+            {
+                Activated(f);
+                f.NotifyGpsPosition(null, 139.7801, 35.6842, 30, 90);
+                afterOff = GpsTracker.Instance.Count;
+            });
+            ui = Menu(ui, "uxSaveTrackPictureBox").Then<Form>(f =>
+            {
+                Assert.Equal("DialogForm", f.GetType().Name);
+                FileDialog dialog = (FileDialog)typeof(GpsMenu).GetField("saveFileDialog1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GpsMenu.Instance);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = MapsDir + name;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+            });
+            ui = Menu(ui, "uxClearTrackPictureBox").Then<GpsInfo>(f => cleared = GpsTracker.Instance.Count);
+            ui = Menu(ui, "uxLoadTrackPictureBox")
+                // Mono lists the files of a backslash folder as "/name".
+                .Then<DropDownListForm>(f => f.Modal, f => Pick(f, Rows(f).Find(r => r.EndsWith(name))))
+                // The chooser comes back after a track; Cancel leaves it.
+                .Then<DropDownListForm>(f => f.Modal, f => Pick(f, "[Cancel..]"))
+                .Then<GpsInfo>(f =>
+                {
+                    loaded = Track();
+                    centre = Math.Round(GpsMapLoader.Instance.Latitude, 4) + " " + Math.Round(GpsMapLoader.Instance.Longitude, 4);
+                });
+            try
+            {
+                Leave(ui);
+                Assert.Equal(6, recorded.Count);
+                Assert.Equal("35.6812 139.7671", recorded[0]);
+                Assert.Equal("35.6842 139.7701", recorded[5]);
+                Assert.Equal(6, afterOff);
+                Assert.Equal(0, cleared);
+                Assert.Equal(recorded, loaded);
+                Assert.Equal("35.6812 139.7671", centre);
+            }
+            finally
+            {
+                File.Delete(MapsDir + name);
+            }
+        }
+
+        [Fact]
+        public void TheAdPageAndTheUpdatePageOpenInTheBrowser()
+        {
+            string log = DeviceLog();
+            try
+            {
+                Ui ui = new Ui()
+                    .Then<EnterRegistrationCode>(f => Ui.Press(f, "uxCancel"))
+                    .Then<TravelerMainApp>(f => Ui.Press(f, "uxUpdate"))
+                    .Then<TravelerMainApp>(f => Ui.Press(f, "uxCar"))
+                    .Then<YesNoForm>(f => Ui.Press(f, "uxNo"))
+                    .Then<GpsInfo>(f => Ui.Press(f, "uxSearchAndRouteMenu"))
+                    .Then<FindAndRoutingMenu>(f =>
+                    {
+                        Ui.Press(f, "uxShowBrowser");
+                        Ui.Press(f, "uxLessButton");
+                    });
+                Leave(ui);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TALBETO_DEVICE_LOG", null);
+            }
+            Assert.Equal(new[] { "CreateProcess iexplore.exe http://www.updates.example/MobileAdsenseUpdate.php",
+                "CreateProcess iexplore.exe http://www.navportal.example/AdPage.php" }, File.ReadAllLines(log));
+        }
+    }
+}
