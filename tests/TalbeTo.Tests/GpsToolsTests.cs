@@ -19,38 +19,6 @@ namespace TalbeTo.Tests
             get { return Path.Combine(Path.GetDirectoryName(typeof(TravelerMainApp).Assembly.Location), "maps") + Path.DirectorySeparatorChar; }
         }
 
-        /// <summary>Registration Cancel, the car picture, no map downloads: the GPS map.</summary>
-        static Ui GpsMap()
-        {
-            return new Ui()
-                .Then<EnterRegistrationCode>(f => Ui.Press(f, "uxCancel"))
-                .Then<TravelerMainApp>(f => Ui.Press(f, "uxCar"))
-                .Then<YesNoForm>(f => Ui.Press(f, "uxNo"))
-                // The map starts from its timer.
-                .Then<GpsInfo>(f => (bool)typeof(GpsInfo).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f), f => { });
-        }
-
-        /// <summary>Closes the map from its control panel and the main menu, and runs it all.</summary>
-        static void Leave(Ui ui)
-        {
-            ui.Then<GpsInfo>(f => Ui.Press(f, "uxCloseMapPicturebox"))
-              .Then<TravelerMainApp>(f => f.Close());
-            ui.Run(() => new TravelerMainApp().Show());
-        }
-
-        /// <summary>A tap on the row with this text, then the list's close picture.</summary>
-        internal static void Pick(DropDownListForm list, string text)
-        {
-            int i = 0;
-            while (list[i] != text)
-            {
-                Assert.True(i < 500, "no row " + text + " in " + string.Join(" | ", Rows(list)));
-                i++;
-            }
-            list.uxDropDownList_SelectionChanged(null, i);
-            Ui.Press(list, "pictureBox1");
-        }
-
         static List<string> Rows(DropDownListForm list)
         {
             List<string> rows = new List<string>();
@@ -77,18 +45,20 @@ namespace TalbeTo.Tests
                 File.Delete(file);
             try
             {
-                Ui ui = GpsMap()
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(GpsMapTests.OpenMap(false)
                     .Then<GpsInfo>(f => Ui.Press(f, "uxSearchAndRouteMenu"))
                     .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxDownLoadMapFromServer"))
-                    .Then<DropDownListForm>(f => f.Modal, f => { devices = Rows(f); Pick(f, "240x320"); })
-                    .Then<DropDownListForm>(f => f.Modal, f => { maps = Rows(f); Pick(f, "Tokyo"); })
-                    .Then<MapDownloadProgressWindow>(f => Ui.Find(f, "uxStop").Text == "Close", f =>
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => { devices = Rows(f); GpsMapTests.Choose(f, "240x320"); })
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => { maps = Rows(f); GpsMapTests.Choose(f, "Tokyo"); })
+                    .Wait<MapDownloadProgressWindow>(f => Ui.Find(f, "uxStop").Text == "Close")
+                    .Then<MapDownloadProgressWindow>(f =>
                     {
                         shown = Ui.Find(f, "uxFileName").Text;
                         Ui.Press(f, "uxStop");
                     })
-                    .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxLessButton"));
-                Leave(ui);
+                    .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxLessButton"))));
                 Assert.Equal(new[] { "240x320" }, devices);
                 Assert.Equal(new[] { "Tokyo" }, maps);
                 Assert.Equal("Download finished", shown);
@@ -105,14 +75,8 @@ namespace TalbeTo.Tests
 
         static Ui Menu(Ui ui, string button)
         {
-            // The menu's last button may still be redrawing the map from the menu's own loop.
-            return ui.Then<GpsInfo>(f => !GpsMenu.Instance.Modal, f => Ui.Press(f, "uxMoreButton"))
+            return ui.Then<GpsInfo>(f => Ui.Press(f, "uxMoreButton"))
                      .Then<GpsMenu>(f => Ui.Press(f, button));
-        }
-
-        static void Activated(Form form)
-        {
-            typeof(Form).GetMethod("OnActivated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { EventArgs.Empty });
         }
 
         static List<string> Track()
@@ -126,16 +90,15 @@ namespace TalbeTo.Tests
         [Fact]
         public void ATrackIsRecordedWhileOnSavedClearedAndLoadedBack()
         {
+            GpsEngineTests.UseMapServer();
             string name = "trip" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".track";
             List<string> recorded = null, loaded = null;
             int cleared = -1, afterOff = -1;
             string centre = null;
-            Ui ui = Menu(GpsMap(), "uxClearTrackPictureBox");
+            Ui ui = Menu(GpsMapTests.OpenMap(false), "uxClearTrackPictureBox");
             ui = Menu(ui, "uxTrackOnPictureBox").Then<GpsInfo>(f =>
             {
-                // The map is active again once its menu is gone (the phone's shell tells it so),
-                // and it takes the receiver's fixes as "Use GPS sensor signal" does.
-                Activated(f);
+                // The map takes the receiver's fixes as "Use GPS sensor signal" does.
                 GpsReader.Instance.Simulation = false;
                 // Fixes as the receiver reports them: 270 m east, then 330 m north.
                 f.NotifyGpsPosition(null, 139.7671, 35.6812, 30, 90);
@@ -145,7 +108,6 @@ namespace TalbeTo.Tests
             });
             ui = Menu(ui, "uxTrackOffPictureBox").Then<GpsInfo>(f =>
             {
-                Activated(f);
                 f.NotifyGpsPosition(null, 139.7801, 35.6842, 30, 90);
                 afterOff = GpsTracker.Instance.Count;
             });
@@ -159,9 +121,11 @@ namespace TalbeTo.Tests
             ui = Menu(ui, "uxClearTrackPictureBox").Then<GpsInfo>(f => cleared = GpsTracker.Instance.Count);
             ui = Menu(ui, "uxLoadTrackPictureBox")
                 // Mono lists the files of a backslash folder as "/name".
-                .Then<DropDownListForm>(f => f.Modal, f => Pick(f, Rows(f).Find(r => r.EndsWith(name))))
+                .Wait<DropDownListForm>(f => f.Modal)
+                .Then<DropDownListForm>(f => GpsMapTests.Choose(f, Rows(f).Find(r => r.EndsWith(name))))
                 // The chooser comes back after a track; Cancel leaves it.
-                .Then<DropDownListForm>(f => f.Modal, f => Pick(f, "[Cancel..]"))
+                .Wait<DropDownListForm>(f => f.Modal)
+                .Then<DropDownListForm>(f => GpsMapTests.Choose(f, "[Cancel..]"))
                 .Then<GpsInfo>(f =>
                 {
                     loaded = Track();
@@ -169,7 +133,7 @@ namespace TalbeTo.Tests
                 });
             try
             {
-                Leave(ui);
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(ui));
                 Assert.Equal(6, recorded.Count);
                 Assert.Equal("35.6812 139.7671", recorded[0]);
                 Assert.Equal("35.6842 139.7701", recorded[5]);
@@ -187,28 +151,30 @@ namespace TalbeTo.Tests
         [Fact]
         public void TheAdPageAndTheUpdatePageOpenInTheBrowser()
         {
+            GpsEngineTests.UseMapServer();
             string log = DeviceLog();
             try
             {
-                Ui ui = new Ui()
-                    .Then<EnterRegistrationCode>(f => Ui.Press(f, "uxCancel"))
-                    .Then<TravelerMainApp>(f => Ui.Press(f, "uxUpdate"))
-                    .Then<TravelerMainApp>(f => Ui.Press(f, "uxCar"))
-                    .Then<YesNoForm>(f => Ui.Press(f, "uxNo"))
+                GpsMapTests.Run(() => GpsMapTests.OpenMap(false)
                     .Then<GpsInfo>(f => Ui.Press(f, "uxSearchAndRouteMenu"))
                     .Then<FindAndRoutingMenu>(f =>
                     {
                         Ui.Press(f, "uxShowBrowser");
                         Ui.Press(f, "uxLessButton");
-                    });
-                Leave(ui);
+                    })
+                    .Then<GpsInfo>(f => Ui.Press(f, "uxCloseMapPicturebox"))
+                    .Then<TravelerMainApp>(f =>
+                    {
+                        Ui.Press(f, "uxUpdate");
+                        Ui.Press(f, "uxClose");
+                    }));
             }
             finally
             {
                 Environment.SetEnvironmentVariable("TALBETO_DEVICE_LOG", null);
             }
-            Assert.Equal(new[] { "CreateProcess iexplore.exe http://www.updates.example/MobileAdsenseUpdate.php",
-                "CreateProcess iexplore.exe http://www.navportal.example/AdPage.php" }, File.ReadAllLines(log));
+            Assert.Equal(new[] { "CreateProcess iexplore.exe http://www.navportal.example/AdPage.php",
+                "CreateProcess iexplore.exe http://www.updates.example/MobileAdsenseUpdate.php" }, File.ReadAllLines(log));
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -24,9 +25,16 @@ namespace TalbeTo.Tests
         readonly Stopwatch clock = new Stopwatch();
         Exception failure;
         bool pending;
+        // The forms open when each running step began: a step may still be running (its dialog
+        // open, or the program's DoEvents), and the next step waits for it unless that step has
+        // opened a new form.
+        readonly Stack<List<Form>> running = new Stack<List<Form>>();
+        readonly int seconds;
 
-        public Ui()
+        /// <summary>Gives up after this many seconds (a free version's route waits 120).</summary>
+        public Ui(int seconds = 60)
         {
+            this.seconds = seconds;
             timer.Interval = 20;
             timer.Tick += Tick;
         }
@@ -37,10 +45,10 @@ namespace TalbeTo.Tests
             return this;
         }
 
-        /// <summary>As Then, once the form is also ready (e.g. shown as a dialog, done with its work).</summary>
-        public Ui Then<T>(Func<T, bool> ready, Action<T> act) where T : Form
+        /// <summary>Waits, without blocking, until the top form is a T that is ready.</summary>
+        public Ui Wait<T>(Func<T, bool> ready) where T : Form
         {
-            steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T && ready((T)f), f => act((T)f)));
+            steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T && ready((T)f), f => { }));
             return this;
         }
 
@@ -69,18 +77,18 @@ namespace TalbeTo.Tests
         void Tick(object sender, EventArgs e)
         {
             Form top = Top();
-            if (failure != null || clock.Elapsed.TotalSeconds > 60)
+            if (failure != null || clock.Elapsed.TotalSeconds > seconds)
             {
                 // Unwind: answer every question and close every form, so the blocked callers return.
                 if (failure == null)
-                    failure = new TimeoutException("waiting for: " + (top == null ? "-" : top.GetType().Name + " " + (top.GetType().Name == "MessageBoxForm" ? MessageText(top) : top.Text)));
+                    failure = new TimeoutException(string.Join(",", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + ":" + x.Visible + ":" + x.IsDisposed)) + " " + steps.Count + " steps left, waiting for: " + (top == null ? "-" : top.GetType().Name + " " + (top.GetType().Name == "MessageBoxForm" ? MessageText(top) : top.Text)));
                 if (top != null && top.GetType().Name == "MessageBoxForm")
                     top.DialogResult = DialogResult.Yes;
                 else if (top != null)
                     top.Close();
                 return;
             }
-            if (pending || steps.Count == 0 || top == null || !steps.Peek().Key(top))
+            if (pending || steps.Count == 0 || top == null || (running.Count > 0 && running.Peek().Contains(top)) || !steps.Peek().Key(top))
                 return;
             Action<Form> act = steps.Dequeue().Value;
             // Posted, so this tick returns at once: Mono does not tick a timer again while its
@@ -89,6 +97,7 @@ namespace TalbeTo.Tests
             top.BeginInvoke((MethodInvoker)delegate
             {
                 pending = false;
+                running.Push(Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList());
                 try
                 {
                     act(top);
@@ -97,6 +106,10 @@ namespace TalbeTo.Tests
                 {
                     if (failure == null)
                         failure = ex;
+                }
+                finally
+                {
+                    running.Pop();
                 }
             });
         }
@@ -108,7 +121,7 @@ namespace TalbeTo.Tests
             try
             {
                 start();
-                while ((steps.Count > 0 || Top() != null) && clock.Elapsed.TotalSeconds < 90)
+                while ((steps.Count > 0 || Top() != null) && clock.Elapsed.TotalSeconds < seconds + 30)
                 {
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(5);
