@@ -81,7 +81,7 @@ namespace TalbeTo.Tests
             {
                 // Unwind: answer every question and close every form, so the blocked callers return.
                 if (failure == null)
-                    failure = new TimeoutException(string.Join(",", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + ":" + x.Visible + ":" + x.IsDisposed)) + " " + steps.Count + " steps left, waiting for: " + (top == null ? "-" : top.GetType().Name + " " + (top.GetType().Name == "MessageBoxForm" ? MessageText(top) : top.Text)));
+                    failure = new TimeoutException("waiting for: " + (top == null ? "-" : top.GetType().Name + " " + (top.GetType().Name == "MessageBoxForm" ? MessageText(top) : top.Text)));
                 if (top != null && top.GetType().Name == "MessageBoxForm")
                     top.DialogResult = DialogResult.Yes;
                 else if (top != null)
