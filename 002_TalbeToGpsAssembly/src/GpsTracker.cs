@@ -660,6 +660,9 @@ namespace TalbeTo.GpsAssembly
               lastDescriptionIndex = 0;
               lastDistance = 9000000;
               this.nPoints = 0;
+              // The next recorded point starts the track afresh, not joined to the cleared one.
+              lastLonAdded = -1000;
+              lastLatAdded = -1000;
               routes.Clear();
               base.Clear();
               Save("default.gpsTracker");          

@@ -265,7 +265,7 @@ namespace TalbeTo.Tests
             return Get<string[,,]>(map, "imageNameBox")[Get<int>(map, "centerX"), Get<int>(map, "centerY"), map.mapLoader.Depth];
         }
 
-        private static string ReplayFile(params string[] lines)
+        internal static string ReplayFile(params string[] lines)
         {
             string file = GpsEngineTests.TempDir() + "trip.txt";
             File.WriteAllLines(file, lines);

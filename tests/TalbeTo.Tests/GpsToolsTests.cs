@@ -149,6 +149,98 @@ namespace TalbeTo.Tests
         }
 
         [Fact]
+        public void GpsTimeSetsTheClockOnceFromTheReceiversFix()
+        {
+            GpsEngineTests.UseMapServer();
+            string log = DeviceLog();
+            Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", GpsMapTests.ReplayFile("35.681236 139.767125 40 270"));
+            DateTime before = DateTime.UtcNow;
+            bool checkedAfter = true;
+            try
+            {
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(GpsMapTests.OpenMap(true)
+                    // A fix of the receiver has come in.
+                    .Wait<GpsInfo>(f => GpsReader.Instance.LastGpsTime.Kind == DateTimeKind.Utc)
+                    .Then<GpsInfo>(f =>
+                    {
+                        GpsMapTests.Press(f, "Menu");
+                        ((CheckBox)Ui.Find(f, "uxUseGPSTime")).Checked = true;
+                    })
+                    .Wait<GpsInfo>(f => !((CheckBox)Ui.Find(f, "uxUseGPSTime")).Checked)
+                    .Then<GpsInfo>(f =>
+                    {
+                        checkedAfter = false;
+                        Ui.Press(f, "uxShowMap");
+                    })));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TALBETO_DEVICE_LOG", null);
+                Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
+            }
+            string[] lines = File.ReadAllLines(log);
+            Assert.False(checkedAfter);
+            Assert.Single(lines);
+            // The receiver's UTC time, to the second.
+            DateTime set = DateTime.ParseExact(lines[0].Substring(14, 23), "yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture);
+            Assert.InRange(set, before.AddSeconds(-1), DateTime.UtcNow);
+            Assert.EndsWith(" UTC (not set)", lines[0]);
+        }
+
+        /// <summary>A tap on a row of the program's DropdownList.</summary>
+        static void Tap(Control list, string row)
+        {
+            ControlLibrary.DropdownList rows = (ControlLibrary.DropdownList)list;
+            int i = 0;
+            while (rows[i] != row)
+            {
+                Assert.True(i < 50, "no row " + row);
+                i++;
+            }
+            BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
+            int height = (int)typeof(ControlLibrary.DropdownList).GetField("selectionItemHeight", any).GetValue(rows);
+            int y = i * height + height / 2 - (int)typeof(ControlLibrary.DropdownList).GetField("heightOffset", any).GetValue(rows);
+            Control picture = Ui.Find(list, "uxPictureBox");
+            GpsMapTests.Mouse(picture, "OnMouseDown", 10, y);
+            GpsMapTests.Mouse(picture, "OnMouseUp", 10, y);
+        }
+
+        [Fact]
+        public void TheMapsCallButtonDialsANumberFromThePhoneBookAndOneTypedOnTheNumpad()
+        {
+            GpsEngineTests.UseMapServer();
+            string contacts = GpsEngineTests.TempDir() + "contacts.txt";
+            File.WriteAllLines(contacts, new[] { "Name\tCategories\tMobileTelephoneNumber", "Hanako Sato\tFriends\t+81 90 1234 5678" });
+            Environment.SetEnvironmentVariable("TALBETO_CONTACTS", contacts);
+            Microsoft.WindowsMobile.Telephony.Phone.DialledNumbers.Clear();
+            try
+            {
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(GpsMapTests.OpenMap(true)
+                    .Then<GpsInfo>(f => GpsMapTests.Press(f, "MakeCall"))
+                    .Then<TelephoneForm>(t =>
+                    {
+                        // The numpad is the next tab; Close steps back to the phone book.
+                        Ui.Press(t, "pictureBox1");
+                        foreach (string key in new[] { "ux0", "ux4", "ux5", "ux9", "uxDelOneDigit", "ux6" })
+                            Ui.Press(t, key);
+                        Ui.Press(t, "uxCallPictureButton");
+                        Ui.Press(t, "uxCloseButton");
+                        Control list = Ui.Find(t, "uxTelephoneNumbersDropDownListbox");
+                        Tap(list, "Friends");
+                        Tap(list, "Hanako Sato");
+                        Tap(list, "+81 90 1234 5678");
+                        Ui.Press(t, "uxCallPictureButton");
+                        Ui.Press(t, "uxCloseButton");
+                    })));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TALBETO_CONTACTS", null);
+            }
+            Assert.Equal(new[] { "0456", "+81 90 1234 5678" }, Microsoft.WindowsMobile.Telephony.Phone.DialledNumbers);
+        }
+
+        [Fact]
         public void TheAdPageAndTheUpdatePageOpenInTheBrowser()
         {
             GpsEngineTests.UseMapServer();
