@@ -605,6 +605,8 @@ namespace TalbeTo.ControlLibrary
 
         private void uxPictureBox_MouseMove(object sender, MouseEventArgs e)
         {
+            // Only a drag scrolls: a pointer hovering without a button is no stylus on the screen.
+            if (e.Button == MouseButtons.None) return;
             // A move of more than 25 px counts as a drag. It cancels the long press and suppresses
             // Click on release.
             if (Math.Abs(lastY - e.Y) > 25)
