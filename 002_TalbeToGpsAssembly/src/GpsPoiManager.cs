@@ -185,6 +185,18 @@ namespace TalbeTo.GpsAssembly
 					doc.AppendChild(doc.CreateElement("PoiList"));
 				}	
 			}
+			FillNodes();
+		}
+		/// <summary>
+		/// Keys the POIs of the loaded document, so Find, Add and Delete reach them.
+		/// </summary>
+		private void FillNodes()
+		{
+			nodes.Clear();
+			foreach (XmlNode n in doc.DocumentElement)
+			{
+				nodes[Key(double.Parse(n.Attributes["lon"].Value, CultureInfo.InvariantCulture), double.Parse(n.Attributes["lat"].Value, CultureInfo.InvariantCulture))] = n;
+			}
 		}
 		/// <summary>
 		/// Each step has its own try, so one failed step does not stop the later ones. The current
@@ -204,7 +216,9 @@ namespace TalbeTo.GpsAssembly
 				}
 				try
 				{
-					File.Copy(poiSubDir + poiFileName + ".firstInstall", poiSubDir + "old_" + poiFileName + ".firstInstall");
+					// The first save has no working copy to back up yet.
+					if (File.Exists(poiSubDir + poiFileName + ".firstInstall"))
+						File.Copy(poiSubDir + poiFileName + ".firstInstall", poiSubDir + "old_" + poiFileName + ".firstInstall");
 				}
 				catch (Exception ex)
 				{
@@ -233,6 +247,7 @@ namespace TalbeTo.GpsAssembly
 				try
 				{
 					doc.Load(poiSubDir + poiFileName + ".firstInstall");
+					FillNodes();
 				}
 				catch (Exception ex)
 				{

@@ -241,6 +241,56 @@ namespace TalbeTo.Tests
         }
 
         [Fact]
+        public void APoiIsAddedAtTheMapsCentreThenEditedAndDeleted()
+        {
+            GpsEngineTests.UseMapServer();
+            string[] files = { GpsInfo.PoiDir + "Poi.poixml.firstInstall", GpsInfo.PoiDir + "old_Poi.poixml.firstInstall" };
+            string added = null, edited = null;
+            Action<GpsInfo> addPoi = f =>
+            {
+                GpsMapTests.Press(f, "Menu");
+                Ui.Press(f, "uxAddPOIPictureBox");
+            };
+            try
+            {
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(GpsMapTests.OpenMap(false)
+                    .Then<GpsInfo>(addPoi)
+                    .Then<PoiInfo>(p =>
+                    {
+                        added = Ui.Find(p, "uxDelete").Visible.ToString();
+                        foreach (string key in new[] { "uxS", "uxU", "uxS", "uxH", "uxI" })
+                            Ui.Press(p, key);
+                        ((ComboBox)Ui.Find(p, "uxSymbol")).SelectedItem = "Restaurant (Sushi)";
+                        Ui.Press(p, "uxSave");
+                    })
+                    .Then<GpsInfo>(addPoi)
+                    .Then<PoiInfo>(p =>
+                    {
+                        added += " " + Ui.Find(p, "uxName").Text + " " + Ui.Find(p, "uxSymbol").Text + " " + Ui.Find(p, "uxDelete").Visible;
+                        Ui.Press(p, "uxBackSpace");
+                        Ui.Press(p, "uxSave");
+                    })
+                    .Then<GpsInfo>(addPoi)
+                    .Then<PoiInfo>(p =>
+                    {
+                        edited = Ui.Find(p, "uxName").Text;
+                        Ui.Press(p, "uxDelete");
+                    })));
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(files[0]);
+                Assert.Equal("False SUSHI Restaurant (Sushi) True", added);
+                Assert.Equal("SUSH", edited);
+                Assert.Equal(1, doc.DocumentElement.ChildNodes.Count);
+                Assert.Equal("DELETED:SUSH", doc.DocumentElement.FirstChild.FirstChild.InnerText);
+            }
+            finally
+            {
+                foreach (string file in files)
+                    File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TheAdPageAndTheUpdatePageOpenInTheBrowser()
         {
             GpsEngineTests.UseMapServer();
