@@ -388,12 +388,12 @@ namespace TalbeTo
                                         break;
                                     case "LineString":
                                         pm.PlacemarkType = PlacemarkTypeEnum.LineString;
-                                        // line
+                                        // line; a line break also separates two points
                                         foreach (XmlNode child3 in child2)
                                         {
                                             if (child3.NodeType == XmlNodeType.Element && child3.Name == "coordinates")
                                             {
-                                                pm.Points = child3.InnerXml.Replace("\n", "").Replace("\r", "").Trim();
+                                                pm.Points = child3.InnerXml.Replace("\n", " ").Replace("\r", "").Trim();
                                             }
                                         }
                                         break;

@@ -291,6 +291,50 @@ namespace TalbeTo.Tests
         }
 
         [Fact]
+        public void AKmlFileListsItsPlacemarksByDistanceAddsItsPointsAsPoisAndTheChosenLineToTheTrack()
+        {
+            GpsEngineTests.UseMapServer();
+            string name = "walk" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string[] files = { MapsDir + name + ".kml", GpsInfo.PoiDir + "Poi.poixml.firstInstall", GpsInfo.PoiDir + "old_Poi.poixml.firstInstall" };
+            File.WriteAllText(files[0], "<?xml version='1.0' encoding='UTF-8'?>\n<kml xmlns='http://www.opengis.net/kml/2.2'><Document><name>Walk</name>\n"
+                + "<Placemark><name>Palace</name><Point><coordinates>139.7528,35.6852,0</coordinates></Point></Placemark>\n"
+                + "<Placemark><name>Station</name><Point><coordinates>139.7671,35.6812,0</coordinates></Point></Placemark>\n"
+                + "<Placemark><name>Route</name><LineString><coordinates>\n\t\t139.7661,35.6812,0\n\t\t139.7600,35.6830,0\n\t\t139.7528,35.6852,0\n\t</coordinates></LineString></Placemark>\n"
+                + "</Document></kml>");
+            List<string> rows = null, track = null;
+            try
+            {
+                Ui ui = Menu(GpsMapTests.OpenMap(false), "uxLoadTrackPictureBox")
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => GpsMapTests.Choose(f, Rows(f).Find(r => r.EndsWith(name + ".kml"))))
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => GpsMapTests.Choose(f, "Sort near current location"))
+                    .Then<YesNoForm>(f => Ui.Press(f, "uxYes"))
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f =>
+                    {
+                        rows = Rows(f);
+                        GpsMapTests.Choose(f, rows.Find(r => r.EndsWith("Route")));
+                    })
+                    .Then<GpsInfo>(f => track = Track());
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(ui));
+                Assert.Equal(new[] { "[Back ..]", "20 m: Route", "94 m: Station", "1.3 km: Palace" }, rows);
+                Assert.Equal(new[] { "35.6812 139.7661", "35.683 139.76", "35.6852 139.7528" }, track);
+                System.Xml.XmlDocument pois = new System.Xml.XmlDocument();
+                pois.Load(files[1]);
+                List<string> added = new List<string>();
+                foreach (System.Xml.XmlNode poi in pois.DocumentElement)
+                    added.Add(poi["name"].InnerText + " " + poi["sym"].InnerText + " " + poi.Attributes["lon"].Value);
+                Assert.Equal(new[] { "Station KML." + name + "Walk 139.7671", "Palace KML." + name + "Walk 139.7528" }, added);
+            }
+            finally
+            {
+                foreach (string file in files)
+                    File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TheAdPageAndTheUpdatePageOpenInTheBrowser()
         {
             GpsEngineTests.UseMapServer();
