@@ -61,6 +61,8 @@ namespace TalbeTo.Tests
         [Fact]
         public void MapLoaderPlacesTokyoStationOnItsTileAndPixelAtTwoDepths()
         {
+            // Road map tiles, whatever map type an earlier test left.
+            GpsMapFileManager.Instance.MapType = GMapType.ROADMAP;
             GpsMapLoader loader = GpsMapLoader.Instance;
             GpsMapLoader.LatLongRectangle rectangle;
             string xName, yName;
