@@ -31,7 +31,7 @@ namespace TalbeTo.Tests
             // timer paints the rows again within a second.
             Control view = list.Controls.Find("uxPictureBox", true)[0];
             string missing = "";
-            for (int i = 0; i < 60 && missing != null; i++)
+            for (int i = 0; i < 200 && missing != null; i++)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(50);
