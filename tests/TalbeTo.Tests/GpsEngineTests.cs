@@ -219,6 +219,8 @@ namespace TalbeTo.Tests
             File.WriteAllText(replay, "35.681236 139.767125 30 270\n35.681236 139.766 30 270\n");
             Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", replay);
             GpsReader reader = Reader();
+            // A receiver an earlier test left open no longer reports its own trip.
+            reader.GpsDevice.Close();
             double lng = 0, lat = 0;
             GpsReader.GpsUpdatePositionDelegate notified = (s, lo, la, speed, heading) => { lng = lo; lat = la; };
             reader.NotifyGpsPosition += notified;
