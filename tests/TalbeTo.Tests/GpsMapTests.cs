@@ -129,6 +129,9 @@ namespace TalbeTo.Tests
                     }
                 }
             }
+            // Nor the menus the map screen makes and owns.
+            SetField(typeof(GpsMenu), "instance", null, null);
+            SetField(typeof(FindAndRoutingMenu), "instance", null, null);
         }
 
         /// <summary>
@@ -284,7 +287,7 @@ namespace TalbeTo.Tests
             return Get<string[,,]>(map, "imageNameBox")[Get<int>(map, "centerX"), Get<int>(map, "centerY"), map.mapLoader.Depth];
         }
 
-        private static string ReplayFile(params string[] lines)
+        internal static string ReplayFile(params string[] lines)
         {
             string file = GpsEngineTests.TempDir() + "trip.txt";
             File.WriteAllLines(file, lines);

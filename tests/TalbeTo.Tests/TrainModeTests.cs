@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -24,6 +25,10 @@ namespace TalbeTo.Tests
         readonly Stopwatch clock = new Stopwatch();
         Exception failure;
         bool pending;
+        // The forms open when each running step began: a step may still be running (its dialog
+        // open, or the program's DoEvents), and the next step waits for it unless that step has
+        // opened a new form.
+        readonly Stack<List<Form>> running = new Stack<List<Form>>();
         readonly int seconds;
 
         /// <summary>Gives up after this many seconds (a free version's route waits 120).</summary>
@@ -83,7 +88,7 @@ namespace TalbeTo.Tests
                     top.Close();
                 return;
             }
-            if (pending || steps.Count == 0 || top == null || !steps.Peek().Key(top))
+            if (pending || steps.Count == 0 || top == null || (running.Count > 0 && running.Peek().Contains(top)) || !steps.Peek().Key(top))
                 return;
             Action<Form> act = steps.Dequeue().Value;
             // Posted, so this tick returns at once: Mono does not tick a timer again while its
@@ -92,6 +97,7 @@ namespace TalbeTo.Tests
             top.BeginInvoke((MethodInvoker)delegate
             {
                 pending = false;
+                running.Push(Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList());
                 try
                 {
                     act(top);
@@ -100,6 +106,10 @@ namespace TalbeTo.Tests
                 {
                     if (failure == null)
                         failure = ex;
+                }
+                finally
+                {
+                    running.Pop();
                 }
             });
         }

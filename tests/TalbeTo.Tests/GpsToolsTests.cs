@@ -1,0 +1,370 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using TalbeTo.GpsAssembly;
+using Xunit;
+
+namespace TalbeTo.Tests
+{
+    /// <summary>
+    /// The GPS map's tools: map packages, tracks, KML, POIs, photos, phone, GPS time, browser.
+    /// Each starts at the main menu in the free version and opens the GPS map.
+    /// </summary>
+    public class GpsToolsTests
+    {
+        static string MapsDir
+        {
+            get { return Path.Combine(Path.GetDirectoryName(typeof(TravelerMainApp).Assembly.Location), "maps") + Path.DirectorySeparatorChar; }
+        }
+
+        static List<string> Rows(DropDownListForm list)
+        {
+            List<string> rows = new List<string>();
+            for (int i = 0; i == 0 || list[i] != list[i - 1]; i++)
+                rows.Add(list[i]);
+            return rows;
+        }
+
+        static string DeviceLog()
+        {
+            string log = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("TALBETO_DEVICE_LOG", log);
+            return log;
+        }
+
+        [Fact]
+        public void AMapPackageChosenFromTheServersListIsDownloadedIntoTheMapsFolder()
+        {
+            GpsEngineTests.UseMapServer();
+            List<string> devices = null, maps = null;
+            string shown = null;
+            string[] files = { MapsDir + "GoogleMap12.map", MapsDir + "GoogleMap12FileIndexer.mapbin" };
+            foreach (string file in files)
+                File.Delete(file);
+            try
+            {
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(GpsMapTests.OpenMap(false)
+                    .Then<GpsInfo>(f => Ui.Press(f, "uxSearchAndRouteMenu"))
+                    .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxDownLoadMapFromServer"))
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => { devices = Rows(f); GpsMapTests.Choose(f, "240x320"); })
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => { maps = Rows(f); GpsMapTests.Choose(f, "Tokyo"); })
+                    .Wait<MapDownloadProgressWindow>(f => Ui.Find(f, "uxStop").Text == "Close")
+                    .Then<MapDownloadProgressWindow>(f =>
+                    {
+                        shown = Ui.Find(f, "uxFileName").Text;
+                        Ui.Press(f, "uxStop");
+                    })
+                    .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxLessButton"))));
+                Assert.Equal(new[] { "240x320" }, devices);
+                Assert.Equal(new[] { "Tokyo" }, maps);
+                Assert.Equal("Download finished", shown);
+                string package = Path.Combine(Path.GetDirectoryName(typeof(TalbeTo.Stubs.MapServer).Assembly.Location), "packages", "240x320", "Tokyo");
+                Assert.Equal(File.ReadAllBytes(Path.Combine(package, "GoogleMap12.map")), File.ReadAllBytes(files[0]));
+                Assert.Equal(File.ReadAllBytes(Path.Combine(package, "GoogleMap12FileIndexer.mapbin")), File.ReadAllBytes(files[1]));
+            }
+            finally
+            {
+                foreach (string file in files)
+                    File.Delete(file);
+            }
+        }
+
+        static Ui Menu(Ui ui, string button)
+        {
+            return ui.Then<GpsInfo>(f => Ui.Press(f, "uxMoreButton"))
+                     .Then<GpsMenu>(f => Ui.Press(f, button));
+        }
+
+        static List<string> Track()
+        {
+            List<string> points = new List<string>();
+            for (int i = 0; i < GpsTracker.Instance.Count; i++)
+                points.Add(Math.Round(GpsTracker.Instance[i].Latitude, 6) + " " + Math.Round(GpsTracker.Instance[i].Longitude, 6));
+            return points;
+        }
+
+        [Fact]
+        public void ATrackIsRecordedWhileOnSavedClearedAndLoadedBack()
+        {
+            GpsEngineTests.UseMapServer();
+            string name = "trip" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".track";
+            List<string> recorded = null, loaded = null;
+            int cleared = -1, afterOff = -1;
+            string centre = null;
+            Ui ui = Menu(GpsMapTests.OpenMap(false), "uxClearTrackPictureBox");
+            ui = Menu(ui, "uxTrackOnPictureBox").Then<GpsInfo>(f =>
+            {
+                // The map takes the receiver's fixes as "Use GPS sensor signal" does.
+                GpsReader.Instance.Simulation = false;
+                // Fixes as the receiver reports them: 270 m east, then 330 m north.
+                f.NotifyGpsPosition(null, 139.7671, 35.6812, 30, 90);
+                f.NotifyGpsPosition(null, 139.7701, 35.6812, 30, 90);
+                f.NotifyGpsPosition(null, 139.7701, 35.6842, 30, 0);
+                recorded = Track();
+            });
+            ui = Menu(ui, "uxTrackOffPictureBox").Then<GpsInfo>(f =>
+            {
+                f.NotifyGpsPosition(null, 139.7801, 35.6842, 30, 90);
+                afterOff = GpsTracker.Instance.Count;
+            });
+            ui = Menu(ui, "uxSaveTrackPictureBox").Then<Form>(f =>
+            {
+                Assert.Equal("DialogForm", f.GetType().Name);
+                FileDialog dialog = (FileDialog)typeof(GpsMenu).GetField("saveFileDialog1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GpsMenu.Instance);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = MapsDir + name;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+            });
+            ui = Menu(ui, "uxClearTrackPictureBox").Then<GpsInfo>(f => cleared = GpsTracker.Instance.Count);
+            ui = Menu(ui, "uxLoadTrackPictureBox")
+                // Mono lists the files of a backslash folder as "/name".
+                .Wait<DropDownListForm>(f => f.Modal)
+                .Then<DropDownListForm>(f => GpsMapTests.Choose(f, Rows(f).Find(r => r.EndsWith(name))))
+                // The chooser comes back after a track; Cancel leaves it.
+                .Wait<DropDownListForm>(f => f.Modal)
+                .Then<DropDownListForm>(f => GpsMapTests.Choose(f, "[Cancel..]"))
+                .Then<GpsInfo>(f =>
+                {
+                    loaded = Track();
+                    centre = Math.Round(GpsMapLoader.Instance.Latitude, 4) + " " + Math.Round(GpsMapLoader.Instance.Longitude, 4);
+                });
+            try
+            {
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(ui));
+                Assert.Equal(6, recorded.Count);
+                Assert.Equal("35.6812 139.7671", recorded[0]);
+                Assert.Equal("35.6842 139.7701", recorded[5]);
+                Assert.Equal(6, afterOff);
+                Assert.Equal(0, cleared);
+                Assert.Equal(recorded, loaded);
+                Assert.Equal("35.6812 139.7671", centre);
+            }
+            finally
+            {
+                File.Delete(MapsDir + name);
+            }
+        }
+
+        [Fact]
+        public void GpsTimeSetsTheClockOnceFromTheReceiversFix()
+        {
+            GpsEngineTests.UseMapServer();
+            string log = DeviceLog();
+            Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", GpsMapTests.ReplayFile("35.681236 139.767125 40 270"));
+            DateTime before = DateTime.UtcNow;
+            bool checkedAfter = true;
+            try
+            {
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(GpsMapTests.OpenMap(true)
+                    // A fix of the receiver has come in.
+                    .Wait<GpsInfo>(f => GpsReader.Instance.LastGpsTime.Kind == DateTimeKind.Utc)
+                    .Then<GpsInfo>(f =>
+                    {
+                        GpsMapTests.Press(f, "Menu");
+                        ((CheckBox)Ui.Find(f, "uxUseGPSTime")).Checked = true;
+                    })
+                    .Wait<GpsInfo>(f => !((CheckBox)Ui.Find(f, "uxUseGPSTime")).Checked)
+                    .Then<GpsInfo>(f =>
+                    {
+                        checkedAfter = false;
+                        Ui.Press(f, "uxShowMap");
+                    })));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TALBETO_DEVICE_LOG", null);
+                Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
+            }
+            string[] lines = File.ReadAllLines(log);
+            Assert.False(checkedAfter);
+            Assert.Single(lines);
+            // The receiver's UTC time, to the second.
+            DateTime set = DateTime.ParseExact(lines[0].Substring(14, 23), "yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture);
+            Assert.InRange(set, before.AddSeconds(-1), DateTime.UtcNow);
+            Assert.EndsWith(" UTC (not set)", lines[0]);
+        }
+
+        /// <summary>A tap on a row of the program's DropdownList.</summary>
+        static void Tap(Control list, string row)
+        {
+            ControlLibrary.DropdownList rows = (ControlLibrary.DropdownList)list;
+            int i = 0;
+            while (rows[i] != row)
+            {
+                Assert.True(i < 50, "no row " + row);
+                i++;
+            }
+            BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
+            int height = (int)typeof(ControlLibrary.DropdownList).GetField("selectionItemHeight", any).GetValue(rows);
+            int y = i * height + height / 2 - (int)typeof(ControlLibrary.DropdownList).GetField("heightOffset", any).GetValue(rows);
+            Control picture = Ui.Find(list, "uxPictureBox");
+            GpsMapTests.Mouse(picture, "OnMouseDown", 10, y);
+            GpsMapTests.Mouse(picture, "OnMouseUp", 10, y);
+        }
+
+        [Fact]
+        public void TheMapsCallButtonDialsANumberFromThePhoneBookAndOneTypedOnTheNumpad()
+        {
+            GpsEngineTests.UseMapServer();
+            string contacts = GpsEngineTests.TempDir() + "contacts.txt";
+            File.WriteAllLines(contacts, new[] { "Name\tCategories\tMobileTelephoneNumber", "Hanako Sato\tFriends\t+81 90 1234 5678" });
+            Environment.SetEnvironmentVariable("TALBETO_CONTACTS", contacts);
+            Microsoft.WindowsMobile.Telephony.Phone.DialledNumbers.Clear();
+            try
+            {
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(GpsMapTests.OpenMap(true)
+                    .Then<GpsInfo>(f => GpsMapTests.Press(f, "MakeCall"))
+                    .Then<TelephoneForm>(t =>
+                    {
+                        // The numpad is the next tab; Close steps back to the phone book.
+                        Ui.Press(t, "pictureBox1");
+                        foreach (string key in new[] { "ux0", "ux4", "ux5", "ux9", "uxDelOneDigit", "ux6" })
+                            Ui.Press(t, key);
+                        Ui.Press(t, "uxCallPictureButton");
+                        Ui.Press(t, "uxCloseButton");
+                        Control list = Ui.Find(t, "uxTelephoneNumbersDropDownListbox");
+                        Tap(list, "Friends");
+                        Tap(list, "Hanako Sato");
+                        Tap(list, "+81 90 1234 5678");
+                        Ui.Press(t, "uxCallPictureButton");
+                        Ui.Press(t, "uxCloseButton");
+                    })));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TALBETO_CONTACTS", null);
+            }
+            Assert.Equal(new[] { "0456", "+81 90 1234 5678" }, Microsoft.WindowsMobile.Telephony.Phone.DialledNumbers);
+        }
+
+        [Fact]
+        public void APoiIsAddedAtTheMapsCentreThenEditedAndDeleted()
+        {
+            GpsEngineTests.UseMapServer();
+            string[] files = { GpsInfo.PoiDir + "Poi.poixml.firstInstall", GpsInfo.PoiDir + "old_Poi.poixml.firstInstall" };
+            string added = null, edited = null;
+            Action<GpsInfo> addPoi = f =>
+            {
+                GpsMapTests.Press(f, "Menu");
+                Ui.Press(f, "uxAddPOIPictureBox");
+            };
+            try
+            {
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(GpsMapTests.OpenMap(false)
+                    .Then<GpsInfo>(addPoi)
+                    .Then<PoiInfo>(p =>
+                    {
+                        added = Ui.Find(p, "uxDelete").Visible.ToString();
+                        foreach (string key in new[] { "uxS", "uxU", "uxS", "uxH", "uxI" })
+                            Ui.Press(p, key);
+                        ((ComboBox)Ui.Find(p, "uxSymbol")).SelectedItem = "Restaurant (Sushi)";
+                        Ui.Press(p, "uxSave");
+                    })
+                    .Then<GpsInfo>(addPoi)
+                    .Then<PoiInfo>(p =>
+                    {
+                        added += " " + Ui.Find(p, "uxName").Text + " " + Ui.Find(p, "uxSymbol").Text + " " + Ui.Find(p, "uxDelete").Visible;
+                        Ui.Press(p, "uxBackSpace");
+                        Ui.Press(p, "uxSave");
+                    })
+                    .Then<GpsInfo>(addPoi)
+                    .Then<PoiInfo>(p =>
+                    {
+                        edited = Ui.Find(p, "uxName").Text;
+                        Ui.Press(p, "uxDelete");
+                    })));
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.Load(files[0]);
+                Assert.Equal("False SUSHI Restaurant (Sushi) True", added);
+                Assert.Equal("SUSH", edited);
+                Assert.Equal(1, doc.DocumentElement.ChildNodes.Count);
+                Assert.Equal("DELETED:SUSH", doc.DocumentElement.FirstChild.FirstChild.InnerText);
+            }
+            finally
+            {
+                foreach (string file in files)
+                    File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void AKmlFileListsItsPlacemarksByDistanceAddsItsPointsAsPoisAndTheChosenLineToTheTrack()
+        {
+            GpsEngineTests.UseMapServer();
+            string name = "walk" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string[] files = { MapsDir + name + ".kml", GpsInfo.PoiDir + "Poi.poixml.firstInstall", GpsInfo.PoiDir + "old_Poi.poixml.firstInstall" };
+            File.WriteAllText(files[0], "<?xml version='1.0' encoding='UTF-8'?>\n<kml xmlns='http://www.opengis.net/kml/2.2'><Document><name>Walk</name>\n"
+                + "<Placemark><name>Palace</name><Point><coordinates>139.7528,35.6852,0</coordinates></Point></Placemark>\n"
+                + "<Placemark><name>Station</name><Point><coordinates>139.7671,35.6812,0</coordinates></Point></Placemark>\n"
+                + "<Placemark><name>Route</name><LineString><coordinates>\n\t\t139.7661,35.6812,0\n\t\t139.7600,35.6830,0\n\t\t139.7528,35.6852,0\n\t</coordinates></LineString></Placemark>\n"
+                + "</Document></kml>");
+            List<string> rows = null, track = null;
+            try
+            {
+                Ui ui = Menu(GpsMapTests.OpenMap(false), "uxLoadTrackPictureBox")
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => GpsMapTests.Choose(f, Rows(f).Find(r => r.EndsWith(name + ".kml"))))
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => GpsMapTests.Choose(f, "Sort near current location"))
+                    .Then<YesNoForm>(f => Ui.Press(f, "uxYes"))
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f =>
+                    {
+                        rows = Rows(f);
+                        GpsMapTests.Choose(f, rows.Find(r => r.EndsWith("Route")));
+                    })
+                    .Then<GpsInfo>(f => track = Track());
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(ui));
+                // Nearest first, from wherever the map is: "116 m: Route", "1.2 km: Palace".
+                Assert.Equal("[Back ..]", rows[0]);
+                List<double> metres = rows.GetRange(1, 3).ConvertAll(r => double.Parse(r.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture) * (r.Split(' ')[1] == "km:" ? 1000 : 1));
+                Assert.Equal(new[] { "Route", "Station", "Palace" }, rows.GetRange(1, 3).ConvertAll(r => r.Substring(r.IndexOf(": ") + 2)));
+                Assert.True(metres[0] <= metres[1] && metres[1] <= metres[2], string.Join(" | ", rows));
+                Assert.Equal(new[] { "35.6812 139.7661", "35.683 139.76", "35.6852 139.7528" }, track);
+                System.Xml.XmlDocument pois = new System.Xml.XmlDocument();
+                pois.Load(files[1]);
+                List<string> added = new List<string>();
+                foreach (System.Xml.XmlNode poi in pois.DocumentElement)
+                    added.Add(poi["name"].InnerText + " " + poi["sym"].InnerText + " " + poi.Attributes["lon"].Value);
+                Assert.Equal(new[] { "Station KML." + name + "Walk 139.7671", "Palace KML." + name + "Walk 139.7528" }, added);
+            }
+            finally
+            {
+                foreach (string file in files)
+                    File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void TheAdPageAndTheUpdatePageOpenInTheBrowser()
+        {
+            GpsEngineTests.UseMapServer();
+            string log = DeviceLog();
+            try
+            {
+                GpsMapTests.Run(() => GpsMapTests.OpenMap(false)
+                    .Then<GpsInfo>(f => Ui.Press(f, "uxSearchAndRouteMenu"))
+                    .Then<FindAndRoutingMenu>(f =>
+                    {
+                        Ui.Press(f, "uxShowBrowser");
+                        Ui.Press(f, "uxLessButton");
+                    })
+                    .Then<GpsInfo>(f => Ui.Press(f, "uxCloseMapPicturebox"))
+                    .Then<TravelerMainApp>(f =>
+                    {
+                        Ui.Press(f, "uxUpdate");
+                        Ui.Press(f, "uxClose");
+                    }));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TALBETO_DEVICE_LOG", null);
+            }
+            Assert.Equal(new[] { "CreateProcess iexplore.exe http://www.navportal.example/AdPage.php",
+                "CreateProcess iexplore.exe http://www.updates.example/MobileAdsenseUpdate.php" }, File.ReadAllLines(log));
+        }
+    }
+}
