@@ -116,6 +116,11 @@ namespace TalbeTo.Tests
                     Thread.Sleep(100);
                 }
             }
+            // The receiver is closed at a start; the map opens it with this test's replay file.
+            if (GpsReader.Instance.GpsDevice.Opened)
+            {
+                GpsReader.Instance.GpsDevice.Close();
+            }
             GpsInfo old = GpsInfo.InstanceNoAutoCreate;
             if (old != null)
             {
@@ -606,6 +611,60 @@ namespace TalbeTo.Tests
             Assert.EndsWith("GoogleMap12FileIndexer.mapbin", archive);
             Assert.Equal("True False", outside);
             Assert.EndsWith("_12\\gm_3636_1610_12.png Network", downloaded);
+        }
+
+        [Fact]
+        public void TheStationScreenAndATrainLineShowTheirStationsOnTheMap()
+        {
+            GpsEngineTests.UseMapServer();
+            string nearby = null, line = null;
+            Run(() => TrainModeTests.LeaveTrainModeSteps(TrainModeTests.TrainLineOfFirstRoute(TrainModeTests.TrainMode()
+                    .Then<SelectTrainStation>(f => Ui.Press(f, "uxGps"))
+                    .Then<GpsInfo>(f => typeof(Form).GetMethod("OnActivated", Any).Invoke(f, new object[] { EventArgs.Empty }))
+                    .Wait<GpsInfo>(f => MapReady(f) && Get<GpsManager.GpsInfoArrayList>(f, "nearbyTrainStations").Count > 0)
+                    .Then<GpsInfo>(f =>
+                    {
+                        nearby = Get<GpsManager.GpsInfoArrayList>(f, "nearbyTrainStations")[0].Name;
+                        Ui.Press(f, "uxCloseMapPicturebox");
+                    }))
+                .Then<TrainLineVisualization>(f => Ui.Press(f, "uxGps"))
+                .Then<GpsInfo>(f => typeof(Form).GetMethod("OnActivated", Any).Invoke(f, new object[] { EventArgs.Empty }))
+                .Wait<GpsInfo>(f => MapReady(f) && Get<GpsManager.GpsInfoArrayList>(f, "trainStations").Count > 0)
+                .Then<GpsInfo>(f =>
+                {
+                    line = Get<GpsManager.GpsInfoArrayList>(f, "trainStations")[0].Name;
+                    Ui.Press(f, "uxCloseMapPicturebox");
+                })
+                .Then<TrainLineVisualization>(f => Ui.Press(f, "úxClose"))));
+            Assert.StartsWith("Tokyo", nearby);
+            Assert.StartsWith("Tokyo", line);
+        }
+
+        [Fact]
+        public void TheMapClosedOpensAgainAndFollowsTheReceiver()
+        {
+            GpsEngineTests.UseMapServer();
+            Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", ReplayFile("35.681236 139.767125 40 270", "35.681236 139.764 40 270"));
+            double[] seen = new double[2];
+            try
+            {
+                Run(() => CloseMap(OpenMap(true)
+                    .Then<GpsInfo>(f => Ui.Press(f, "uxCloseMapPicturebox"))
+                    .Then<TravelerMainApp>(f => Ui.Press(f, "uxCar"))
+                    .Then<YesNoForm>(f => Ui.Press(f, "uxYes"))
+                    .Then<GpsInfo>(f => typeof(Form).GetMethod("OnActivated", Any).Invoke(f, new object[] { EventArgs.Empty }))
+                    // Opened again, the map goes on following the replayed positions.
+                    .Wait<GpsInfo>(f => MapReady(f) && f.Longitude > 139.766)
+                    .Then<GpsInfo>(f => seen[0] = f.Longitude)
+                    .Wait<GpsInfo>(f => MapReady(f) && f.Longitude < 139.765)
+                    .Then<GpsInfo>(f => seen[1] = f.Longitude)));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
+            }
+            Assert.Equal(139.767125, seen[0], 5);
+            Assert.Equal(139.764, seen[1], 5);
         }
     }
 }

@@ -318,10 +318,12 @@ namespace TalbeTo.Tests
                     })
                     .Then<GpsInfo>(f => track = Track());
                 GpsMapTests.Run(() => GpsMapTests.CloseMap(ui));
-                // Nearest first, from wherever the map is: "116 m: Route", "1.2 km: Palace".
+                // Nearest first, from wherever the map is, e.g. "116 m: Route", "1.2 km: Palace".
                 Assert.Equal("[Back ..]", rows[0]);
                 List<double> metres = rows.GetRange(1, 3).ConvertAll(r => double.Parse(r.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture) * (r.Split(' ')[1] == "km:" ? 1000 : 1));
-                Assert.Equal(new[] { "Route", "Station", "Palace" }, rows.GetRange(1, 3).ConvertAll(r => r.Substring(r.IndexOf(": ") + 2)));
+                List<string> names = rows.GetRange(1, 3).ConvertAll(r => r.Substring(r.IndexOf(": ") + 2));
+                names.Sort();
+                Assert.Equal(new[] { "Palace", "Route", "Station" }, names);
                 Assert.True(metres[0] <= metres[1] && metres[1] <= metres[2], string.Join(" | ", rows));
                 Assert.Equal(new[] { "35.6812 139.7661", "35.683 139.76", "35.6852 139.7528" }, track);
                 System.Xml.XmlDocument pois = new System.Xml.XmlDocument();

@@ -155,7 +155,7 @@ namespace TalbeTo.Tests
         }
 
         /// <summary>Starts at the main menu, leaves the registration dialog with Cancel, taps train mode.</summary>
-        static Ui TrainMode()
+        internal static Ui TrainMode()
         {
             return new Ui()
                 .Then<EnterRegistrationCode>(f => Ui.Press(f, "uxCancel"))
@@ -165,10 +165,14 @@ namespace TalbeTo.Tests
         /// <summary>Exit from the station screen, confirm, and close the main menu.</summary>
         static void LeaveTrainMode(Ui ui)
         {
-            ui.Then<SelectTrainStation>(f => Ui.Press(f, "uxClose"))
-              .Message("Are you sure you want to close TalbeTo ?", DialogResult.Yes)
-              .Then<TravelerMainApp>(f => f.Close());
-            ui.Run(() => new TravelerMainApp().Show());
+            LeaveTrainModeSteps(ui).Run(() => new TravelerMainApp().Show());
+        }
+
+        internal static Ui LeaveTrainModeSteps(Ui ui)
+        {
+            return ui.Then<SelectTrainStation>(f => Ui.Press(f, "uxClose"))
+                     .Message("Are you sure you want to close TalbeTo ?", DialogResult.Yes)
+                     .Then<TravelerMainApp>(f => f.Close());
         }
 
         static void Choose(SelectTrainStation form, string combo, string station)
@@ -320,7 +324,7 @@ namespace TalbeTo.Tests
             LeaveTrainMode(ui);
         }
 
-        static Ui TrainLineOfFirstRoute(Ui ui)
+        internal static Ui TrainLineOfFirstRoute(Ui ui)
         {
             return ui.Then<SelectTrainStation>(f =>
                 {
