@@ -83,7 +83,7 @@ namespace TalbeTo.Tests
             Assert.Equal(lng, position[1], 5);
         }
 
-        static string DeviceLog()
+        internal static string DeviceLog()
         {
             string log = Path.GetTempFileName();
             Environment.SetEnvironmentVariable("TALBETO_DEVICE_LOG", log);

@@ -27,13 +27,6 @@ namespace TalbeTo.Tests
             return rows;
         }
 
-        static string DeviceLog()
-        {
-            string log = Path.GetTempFileName();
-            Environment.SetEnvironmentVariable("TALBETO_DEVICE_LOG", log);
-            return log;
-        }
-
         [Fact]
         public void AMapPackageChosenFromTheServersListIsDownloadedIntoTheMapsFolder()
         {
@@ -152,7 +145,7 @@ namespace TalbeTo.Tests
         public void GpsTimeSetsTheClockOnceFromTheReceiversFix()
         {
             GpsEngineTests.UseMapServer();
-            string log = DeviceLog();
+            string log = GpsRouteTests.DeviceLog();
             Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", GpsMapTests.ReplayFile("35.681236 139.767125 40 270"));
             DateTime before = DateTime.UtcNow;
             bool checkedAfter = true;
@@ -344,7 +337,7 @@ namespace TalbeTo.Tests
         public void TheAdPageAndTheUpdatePageOpenInTheBrowser()
         {
             GpsEngineTests.UseMapServer();
-            string log = DeviceLog();
+            string log = GpsRouteTests.DeviceLog();
             try
             {
                 GpsMapTests.Run(() => GpsMapTests.OpenMap(false)
