@@ -854,7 +854,7 @@ namespace TalbeTo
                 mapLoader = GpsMapLoader.Instance;
             }
             poiManager = GpsPoiManager.Instance;
-            poiManager.Read(PoiDir, "POI.POIXML");
+            poiManager.Read(PoiDir, "Poi.poixml");
             trainLineManager = GpsTrainLineManager.Instance;
             // An already initialized loader only shows the map panel. Otherwise the start position
             // and the map folders are loaded.

@@ -490,6 +490,8 @@ namespace TalbeTo
         private void uxHideButton_Click(object sender, EventArgs e)
         {
             Hide();
+            // The phone's runtime ends the map's ShowDialog when the map is hidden; Mono's does not.
+            DialogResult = DialogResult.Cancel;
         }
 
         private void GpsInfo_Resize(object sender, EventArgs e)

@@ -294,6 +294,9 @@ namespace TalbeTo
 			// Must run after InitializeComponent, because MouseMove and the scroll timer use
 			// vScollBar without a null check.
 			ApplyScrollBarWidth(uxPoiTable.Controls);
+			// Mono's DataGrid keeps its scroll bars out of Controls and hands them only to subclasses.
+			if (vScollBar == null)
+				vScollBar = (VScrollBar)typeof(DataGrid).GetProperty("VertScrollBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(uxPoiTable, null);
 
 			GpsPoiManager.Instance.PoiTypeToDisplayOnMap = uxType.Text;
 		}
@@ -472,7 +475,7 @@ namespace TalbeTo
 						gpsInfo.Longitude,
 						gpsInfo.Latitude,
                         GpsInfo.PoiDir,
-						"poi.poixml");
+						"Poi.poixml");
 					gpsPoiInfo.Owner = this;
 					gpsPoiInfo.ShowDialog();
 
@@ -501,7 +504,7 @@ namespace TalbeTo
 				if (uxPoiTable.CurrentCell.RowNumber > 0)
 					uxPoiTable.UnSelect(uxPoiTable.CurrentCell.RowNumber);
 			
-				if (uxPoiTable.CurrentCell.RowNumber > 1)
+				if (uxPoiTable.CurrentCell.RowNumber > 0)
 				{
 					uxPoiTable.Select(uxPoiTable.CurrentCell.RowNumber - 1);
 					uxPoiTable.CurrentRowIndex = uxPoiTable.CurrentCell.RowNumber - 1;

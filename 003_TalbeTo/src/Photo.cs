@@ -456,6 +456,8 @@ namespace TalbeTo
         /// </summary>
         private void uxImage_MouseMove(object sender, MouseEventArgs e)
         {
+            // Only a drag pans: a pointer hovering without a button is no stylus on the screen.
+            if (e.Button == MouseButtons.None) return;
             zoomStart = DateTime.UtcNow;
 
             if (doubleClickCount < 2)

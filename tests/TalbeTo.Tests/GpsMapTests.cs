@@ -86,6 +86,9 @@ namespace TalbeTo.Tests
         {
             GpsTracker.Instance.Clear();
             File.Delete("default.gpsTracker");
+            // Nor the POIs of a run that was stopped.
+            File.Delete(GpsInfo.PoiDir + "Poi.poixml.firstInstall");
+            File.Delete(GpsInfo.PoiDir + "old_Poi.poixml.firstInstall");
             GpsTracker.Instance.Enabled = false;
             GpsMapLoader loader = GpsMapLoader.Instance;
             SetField(typeof(GpsMapLoader), "initDone", loader, false);
@@ -121,6 +124,7 @@ namespace TalbeTo.Tests
             {
                 GpsReader.Instance.GpsDevice.Close();
             }
+            GpsReader.Instance.Simulation = false;
             GpsInfo old = GpsInfo.InstanceNoAutoCreate;
             if (old != null)
             {
@@ -414,6 +418,8 @@ namespace TalbeTo.Tests
             Run(() => CloseMap(OpenMap(true)
                 .Then<GpsInfo>(f =>
                 {
+                    // Unlocked from the GPS (the GPS menu's choice), so no fix moves the map back.
+                    f.mapLoader.GotoCurPosition = false;
                     start = new[] { f.Longitude, f.Latitude };
                     Touch(f, 300, 300, 256, 0);
                 })
@@ -429,7 +435,6 @@ namespace TalbeTo.Tests
                     tapped = new[] { f.Longitude, f.Latitude };
                     tile = CentreTile(f);
                 })));
-            // Within a pixel or two: a fix may move the map while it is dragged.
             Assert.InRange(dragged[0], start[0] - 258 * pixel, start[0] - 254 * pixel);
             Assert.Equal(start[1], dragged[1], 4);
             Assert.InRange(tapped[0], dragged[0] + 98 * pixel, dragged[0] + 102 * pixel);
@@ -641,30 +646,30 @@ namespace TalbeTo.Tests
         }
 
         [Fact]
-        public void TheMapClosedOpensAgainAndFollowsTheReceiver()
+        public void TheMapHiddenOrClosedOpensAgainFromTheMainMenuAndFollowsTheReceiver()
         {
             GpsEngineTests.UseMapServer();
             Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", ReplayFile("35.681236 139.767125 40 270", "35.681236 139.764 40 270"));
-            double[] seen = new double[2];
+            double[] seen = new double[4];
+            Func<Ui, Ui> reopen = ui => ui.Wait<TravelerMainApp>(f => !GpsInfo.InstanceNoAutoCreate.Modal)
+                .Then<TravelerMainApp>(f => Ui.Press(f, "uxCar"))
+                .Then<YesNoForm>(f => Ui.Press(f, "uxYes"))
+                .Then<GpsInfo>(f => typeof(Form).GetMethod("OnActivated", Any).Invoke(f, new object[] { EventArgs.Empty }));
+            Func<Ui, int, Ui> follows = (ui, i) => ui.Wait<GpsInfo>(f => MapReady(f) && f.Longitude > 139.767)
+                .Then<GpsInfo>(f => seen[i] = f.Longitude)
+                .Wait<GpsInfo>(f => MapReady(f) && f.Longitude < 139.765)
+                .Then<GpsInfo>(f => seen[i + 1] = f.Longitude);
             try
             {
-                Run(() => CloseMap(OpenMap(true)
-                    .Then<GpsInfo>(f => Ui.Press(f, "uxCloseMapPicturebox"))
-                    .Then<TravelerMainApp>(f => Ui.Press(f, "uxCar"))
-                    .Then<YesNoForm>(f => Ui.Press(f, "uxYes"))
-                    .Then<GpsInfo>(f => typeof(Form).GetMethod("OnActivated", Any).Invoke(f, new object[] { EventArgs.Empty }))
-                    // Opened again, the map goes on following the replayed positions.
-                    .Wait<GpsInfo>(f => MapReady(f) && f.Longitude > 139.766)
-                    .Then<GpsInfo>(f => seen[0] = f.Longitude)
-                    .Wait<GpsInfo>(f => MapReady(f) && f.Longitude < 139.765)
-                    .Then<GpsInfo>(f => seen[1] = f.Longitude)));
+                Ui hidden = reopen(OpenMap(true).Then<GpsInfo>(f => Press(f, "Minimize")));
+                Run(() => CloseMap(follows(reopen(follows(hidden, 0).Then<GpsInfo>(f => Ui.Press(f, "uxCloseMapPicturebox"))), 2)));
             }
             finally
             {
                 Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
             }
-            Assert.Equal(139.767125, seen[0], 5);
-            Assert.Equal(139.764, seen[1], 5);
+            // Opened again, the map goes on following the replayed positions.
+            Assert.Equal(new[] { 139.767125, 139.764, 139.767125, 139.764 }, seen);
         }
     }
 }

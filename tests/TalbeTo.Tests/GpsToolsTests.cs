@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using TalbeTo.GpsAssembly;
@@ -152,8 +155,8 @@ namespace TalbeTo.Tests
             try
             {
                 GpsMapTests.Run(() => GpsMapTests.CloseMap(GpsMapTests.OpenMap(true)
-                    // A fix of the receiver has come in.
-                    .Wait<GpsInfo>(f => GpsReader.Instance.LastGpsTime.Kind == DateTimeKind.Utc)
+                    // A fix of this replay has come in.
+                    .Wait<GpsInfo>(f => GpsReader.Instance.LastGpsTime.Kind == DateTimeKind.Utc && GpsReader.Instance.LastGpsTime > before)
                     .Then<GpsInfo>(f =>
                     {
                         GpsMapTests.Press(f, "Menu");
@@ -281,6 +284,147 @@ namespace TalbeTo.Tests
                 foreach (string file in files)
                     File.Delete(file);
             }
+        }
+
+        const double SushiLng = 139.7681, SushiLat = 35.6815, TempleLng = 139.7655, TempleLat = 35.6805;
+
+        /// <summary>
+        /// Opens the map at the replayed position, with two POIs, each with a photo, in the POI
+        /// file the map reads at its start, and My favourite from the search menu.
+        /// </summary>
+        static void Favourites(Func<Ui, Ui> steps)
+        {
+            GpsEngineTests.UseMapServer();
+            string dir = GpsEngineTests.TempDir();
+            string[] files = { GpsInfo.PoiDir + "Poi.poixml.firstInstall", GpsInfo.PoiDir + "old_Poi.poixml.firstInstall" };
+            new Bitmap(80, 60).Save(dir + "sushi.png");
+            new Bitmap(60, 80).Save(dir + "temple.png");
+            Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", GpsMapTests.ReplayFile("35.681236 139.767125 0 0"));
+            Func<string, string, double, double, string> poi = (name, symbol, lng, lat) => string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "<Poi lon='{2}' lat='{3}'><name>{0}</name><sym>{1}</sym><photo>{4}{0}.png</photo></Poi>", name, symbol, lng, lat, dir);
+            try
+            {
+                GpsMapTests.Run(() => GpsMapTests.CloseMap(steps(GpsMapTests.OpenMap(false, () => File.WriteAllText(files[0],
+                        "<PoiList>" + poi("sushi", "Restaurant (Sushi)", SushiLng, SushiLat) + poi("temple", "Temple", TempleLng, TempleLat) + "</PoiList>"))
+                    .Wait<GpsInfo>(f => Math.Abs(f.Longitude - 139.767125) < 1e-6 && GpsMapTests.MapReady(f))
+                    .Then<GpsInfo>(f => Ui.Press(f, "uxSearchAndRouteMenu"))
+                    .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxSearch"))
+                    .Then<SelectLocationForm>(f => Ui.Press(f, "uxFavorite")))
+                    .Wait<GpsInfo>(f => !FindAndRoutingMenu.Instance.Modal)));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
+                foreach (string file in files)
+                    File.Delete(file);
+            }
+        }
+
+        /// <summary>The POI list shows this type, as if chosen in its type box.</summary>
+        static string Show(ManagePoi manager, string type)
+        {
+            ((ComboBox)Ui.Find(manager, "uxType")).SelectedItem = type;
+            DataGrid table = (DataGrid)Ui.Find(manager, "uxPoiTable");
+            table.CurrentRowIndex = 0;
+            return string.Join(" ", ((DataTable)table.DataSource).Rows.Cast<DataRow>().Select(r => r[0]));
+        }
+
+        [Fact]
+        public void FavouritePoisAreListedByTypeEditedGoneToAndTheChosenTypeIsDrawnOnTheMap()
+        {
+            int violet = 0;
+            string all = null, temples = null, edited = null;
+            double[] shown = null;
+            Favourites(ui => ui.Then<ManagePoi>(m =>
+                {
+                    temples = Show(m, "Temple");
+                    // A drag over the list scrolls it when it is longer than the screen.
+                    GpsMapTests.Mouse(Ui.Find(m, "uxPoiTable"), "OnMouseMove", 10, 10);
+                    Ui.Press(m, "uxEditPoi");
+                })
+                .Then<PoiInfo>(p =>
+                {
+                    Ui.Press(p, "uxBackSpace");
+                    Ui.Press(p, "uxSave");
+                })
+                .Then<ManagePoi>(m =>
+                {
+                    edited = Show(m, "Temple");
+                    all = Show(m, "[ALL]");
+                    ((DataGrid)Ui.Find(m, "uxPoiTable")).CurrentRowIndex = 1;
+                    Ui.Press(m, "uxGoToPoi");
+                })
+                .Wait<GpsInfo>(f => !FindAndRoutingMenu.Instance.Modal && GpsMapTests.MapReady(f))
+                .Then<GpsInfo>(f =>
+                {
+                    shown = new[] { GpsMapLoader.Instance.Latitude, GpsMapLoader.Instance.Longitude };
+                    Bitmap shot = GpsMapTests.Shot(f);
+                    for (int x = 0; x < shot.Width; x++)
+                        for (int y = 0; y < shot.Height; y++)
+                            violet += shot.GetPixel(x, y).ToArgb() == Color.DarkViolet.ToArgb() ? 1 : 0;
+                }));
+            Assert.Equal("temple", temples);
+            Assert.Equal("templ", edited);
+            // Nearest first; the map centred on the chosen one draws the type chosen last, all.
+            Assert.Equal("sushi templ", all);
+            Assert.Equal(new[] { TempleLat, TempleLng }, shown);
+            Assert.True(violet > 0);
+        }
+
+        [Fact]
+        public void APoisPhotoShowsTheNextAndPreviousOnesZoomsWhileHeldPansWhenDraggedAndFitsAgainOnADoubleTap()
+        {
+            List<string> shapes = new List<string>();
+            Size fitted = Size.Empty, zoomed = Size.Empty, tapped = Size.Empty;
+            Point moved = Point.Empty;
+            Func<Photo, PictureBox> image = p => (PictureBox)Ui.Find(p, "uxImage");
+            Action<Photo> shape = p => shapes.Add(image(p).Width > image(p).Height ? "wide" : "tall");
+            Func<Photo, bool> tapsApart = p => !((Timer)typeof(Photo).GetField("uxMouseDownDoubleClickTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p)).Enabled;
+            Favourites(ui => ui.Then<ManagePoi>(m =>
+                {
+                    Show(m, "[ALL]");
+                    // The list was tapped last: the photo's arrows step through it.
+                    typeof(Control).GetMethod("OnGotFocus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Find(m, "uxPoiTable"), new object[] { EventArgs.Empty });
+                    Ui.Press(m, "uxPhoto");
+                })
+                .Then<Photo>(p =>
+                {
+                    shape(p);
+                    p.Menu.MenuItems[2].PerformClick();
+                    shape(p);
+                    p.Menu.MenuItems[0].PerformClick();
+                    shape(p);
+                    fitted = image(p).Size;
+                    GpsMapTests.Mouse(image(p), "OnMouseDown", 10, 10);
+                })
+                .Wait<Photo>(p => image(p).Width > fitted.Width * 1.2)
+                .Then<Photo>(p =>
+                {
+                    GpsMapTests.Mouse(image(p), "OnMouseUp", 10, 10);
+                    zoomed = image(p).Size;
+                })
+                .Wait<Photo>(tapsApart)
+                .Then<Photo>(p =>
+                {
+                    foreach (string on in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDown", "OnMouseUp" })
+                        GpsMapTests.Mouse(image(p), on, 10, 10);
+                    tapped = image(p).Size;
+                })
+                .Wait<Photo>(tapsApart)
+                .Then<Photo>(p =>
+                {
+                    Point start = image(p).Location;
+                    GpsMapTests.Mouse(image(p), "OnMouseDown", 10, 10);
+                    GpsMapTests.Mouse(image(p), "OnMouseMove", 30, 25);
+                    GpsMapTests.Mouse(image(p), "OnMouseUp", 30, 25);
+                    moved = new Point(image(p).Left - start.X, image(p).Top - start.Y);
+                    p.Menu.MenuItems[3].PerformClick();
+                })
+                .Then<ManagePoi>(m => Ui.Press(m, "uxClose")));
+            Assert.Equal(new[] { "wide", "tall", "wide" }, shapes);
+            Assert.True(zoomed.Width > fitted.Width && zoomed.Height > fitted.Height);
+            Assert.Equal(fitted, tapped);
+            Assert.Equal(new Point(20, 15), moved);
         }
 
         [Fact]

@@ -81,7 +81,7 @@ namespace TalbeTo.Tests
             {
                 // Unwind: answer every question and close every form, so the blocked callers return.
                 if (failure == null)
-                    failure = new TimeoutException("waiting for: " + (top == null ? "-" : top.GetType().Name + " " + (top.GetType().Name == "MessageBoxForm" ? MessageText(top) : top.Text)));
+                    failure = new TimeoutException("waiting for: " + (top == null ? "-" : top.GetType().Name + " " + (top.GetType().Name == "MessageBoxForm" ? MessageText(top) : top.Text)) + ", steps left: " + steps.Count);
                 if (top != null && top.GetType().Name == "MessageBoxForm")
                     top.DialogResult = DialogResult.Yes;
                 else if (top != null)
@@ -116,6 +116,10 @@ namespace TalbeTo.Tests
 
         public void Run(Action start)
         {
+            // An exception in a window's handler fails the step: unhandled, Mono ends the program's
+            // forms but not the modal loops waiting on them, and the run would hang.
+            System.Threading.ThreadExceptionEventHandler failed = (s, e) => failure = failure ?? e.Exception;
+            Application.ThreadException += failed;
             clock.Start();
             timer.Start();
             try
@@ -130,6 +134,7 @@ namespace TalbeTo.Tests
             finally
             {
                 timer.Stop();
+                Application.ThreadException -= failed;
             }
             if (failure != null)
                 throw new Exception("UI step failed", failure);
