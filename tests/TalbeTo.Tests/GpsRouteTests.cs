@@ -91,9 +91,10 @@ namespace TalbeTo.Tests
         }
 
         [Fact]
-        public void SearchShowsAPlaceByNameFromTheRecentListAndHomeAndSaysSoForAnUnknownName()
+        public void SearchShowsAPlaceByNameFromTheRecentListCurrentAndHomeAndSaysSoForAnUnknownName()
         {
-            double[] byName = null, recent = null, home = null;
+            double[] byName = null, recent = null, stayed = null, home = null;
+            string current = null;
             bool following = true;
             Leave(() =>
             {
@@ -107,7 +108,16 @@ namespace TalbeTo.Tests
                     .Then<SelectLocationForm>(f => Ui.Press(f, "uxSelectRecentLocation"))
                     .Then<DropDownListForm>(f => GpsMapTests.Choose(f, "SHINJUKU STATION"))
                     .Wait<GpsInfo>(Back)
-                    .Then<GpsInfo>(f => recent = MapCentre());
+                    .Then<GpsInfo>(f => recent = MapCentre())
+                    .Then<GpsInfo>(f => Ui.Press(f, "uxSearchAndRouteMenu"))
+                    .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxSearch"))
+                    .Then<SelectLocationForm>(f => Ui.Press(f, "uxCurrent"))
+                    .Wait<GpsInfo>(Back)
+                    .Then<GpsInfo>(f =>
+                    {
+                        current = ((ComboBox)Ui.Find(FindAndRoutingMenu.Instance, "uxRecentLocation")).Items[0].ToString();
+                        stayed = MapCentre();
+                    });
                 SearchByName(ui, "atlantis")
                     .Message("Sorry, Location not found.")
                     .Wait<GpsInfo>(Back)
@@ -121,6 +131,9 @@ namespace TalbeTo.Tests
             AssertAt(ShinjukuLat, ShinjukuLng, byName);
             Assert.False(following);
             AssertAt(ShinjukuLat, ShinjukuLng, recent);
+            // The current place, named by the reverse geocoder, heads the recent places; the map stays.
+            Assert.StartsWith("Shinjuku Station, Tokyo, Japan, ", current);
+            AssertAt(ShinjukuLat, ShinjukuLng, stayed);
             // The free version reads no home position: it stays at 0, 0.
             AssertAt(0, 0, home);
         }
