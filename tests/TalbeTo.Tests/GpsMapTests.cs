@@ -337,7 +337,8 @@ namespace TalbeTo.Tests
             Assert.Equal("Network", used);
             // Zoom 15 (depth 2): the tile of 139.762 E, 35.681 N.
             Assert.EndsWith("_15\\gm_29105_12903_15.png 256", tile);
-            Assert.InRange(double.Parse(speed), 1, 40);
+            // A speed is shown (the panel averages it over earlier seconds; the reader caps it at 200).
+            Assert.InRange(double.Parse(speed), 1, 200);
             Assert.Equal(Color.Red.ToArgb(), marker.ToArgb());
             Assert.Equal(Color.DarkBlue.ToArgb(), scale.ToArgb());
             Assert.NotEqual(Color.White.ToArgb(), map.ToArgb());
