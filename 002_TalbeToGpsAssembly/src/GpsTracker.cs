@@ -373,7 +373,7 @@ namespace TalbeTo.GpsAssembly
 
                           // If the list has shrunk below the processed index, the start is pulled
                           // back to the last element.
-                          if (lastCalcIndex >= Count)
+                          if (lastCalcIndex > Count)
                               lastCalcIndex = Count - 1;
                           double previouslon = 0, previouslat = 0;
                           // get last calculated point as start point when exist

@@ -896,7 +896,8 @@ namespace TalbeTo
             // that route creation reports to the bar.
             initialized = true;
 
-            PaintMap(true, false);
+            // With the train stations a worker may have drawn before, on a map opened again.
+            PaintMapAndTrainStations(true);
             zoomInZoomOutCheckTimer.Enabled = true;
             TalbeTo.GpsAssembly.GpsTracker.Instance.Progress += new TalbeTo.GpsAssembly.GpsTracker.ProgressDelegate(ProgressHandler);
             Application.DoEvents();

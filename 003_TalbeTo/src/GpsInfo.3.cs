@@ -255,9 +255,8 @@ namespace TalbeTo
             {
                 angleQueue.Dequeue();
             }
-            // With 180 added, X from sine and Y from cosine, heading 0 points up the screen, since
-            // screen y grows downward.
-            angle += 180;
+            // The reader's heading is 180 minus the bearing (north is 180), so X from sine and Y
+            // from cosine point the way the position moves, since screen y grows downward.
             double gradientAngle = ((angle) / 180.0) * Math.PI;
 
             int X11 = (int)(40d * GpsInfoHeight / h * Math.Cos(gradientAngle));

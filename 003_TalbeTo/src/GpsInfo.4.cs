@@ -51,7 +51,7 @@ namespace TalbeTo
 					distanceText = dist.ToString() + " km";
 				} //if
 				// Beyond 5000 m the panel is shrunk to 1x1 and hidden, unless the reroute picture
-				// is showing. Its width is restored when it comes back into range.
+				// is showing. Its size is restored when it comes back into range.
 				if(distanceToNextRouteChange > 5000) //navigation is to far away
 				{
 					if(!ReroutePictureBoxVisible)
@@ -79,6 +79,7 @@ namespace TalbeTo
 						distanceText = "";
 
 					uxRouteDescribtionPanel.Width = GpsInfoWidth;
+					uxRouteDescribtionPanel.Height = uxRouteDescriptionTextBox.Height;
 
 					// Removes short tags such as <b> or </b>. The loop below removes longer ones.
 					des = System.Text.RegularExpressions.Regex.Replace(des, "<.{1,3}>", "");

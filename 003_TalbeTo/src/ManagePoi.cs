@@ -119,6 +119,7 @@ namespace TalbeTo
             // 
             // uxType
             // 
+            this.uxType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.uxType.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
             this.uxType.Items.Add("[ALL]");
             this.uxType.Items.Add("[KML]");
@@ -282,6 +283,8 @@ namespace TalbeTo
 		private ManagePoi()
 		{
 			InitializeComponent();
+			// Mono gives a tapped cell's focus to the grid's edit box: the grid sees Enter, not GotFocus.
+			uxPoiTable.Enter += new System.EventHandler(this.uxPoiTable_GotFocus);
 
 			// apply scaling
 			PhoneScreenResolution.Instance.ApplyScaling(this, false);
@@ -387,6 +390,10 @@ namespace TalbeTo
             uxPoiTable.ResumeLayout(true);
             uxPoiTable.Refresh();
 
+			// Mono sets a current row only on a grid that has its handle; before that (the
+			// constructor at map start) Load shows the table again and restores the row.
+			if (!uxPoiTable.IsHandleCreated)
+				return;
 			// Restores the remembered row if it still exists, otherwise the first row; an empty
 			// table gets no selection.
 			if (rowNumberHistory < ((DataTable)uxPoiTable.DataSource).Rows.Count)

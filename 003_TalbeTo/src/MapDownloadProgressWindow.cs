@@ -47,7 +47,10 @@ namespace TalbeTo
                     uxFileProgress.Value = 0;
                     Application.DoEvents();
 
+                    // A file name holds the folder of its map ("Tokyo\GoogleMap12.map"), where the
+                    // map loader finds it.
                     string target = FileSystem.MapsPath + fileName;
+                    Directory.CreateDirectory(target.Substring(0, target.LastIndexOf('\\')));
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(mapPath + fileName.Replace('\\', '/'));
                     using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                     using (Stream input = response.GetResponseStream())

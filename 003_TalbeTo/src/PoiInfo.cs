@@ -37,7 +37,10 @@ namespace TalbeTo
             if (info != null)
             {
                 uxName.Text = info.Name;
-                uxSymbol.Text = info.Symbol;
+                // A symbol the list lacks (a KML file's) is added, as the POI list adds them.
+                if (!uxSymbol.Items.Contains(info.Symbol))
+                    uxSymbol.Items.Add(info.Symbol);
+                uxSymbol.SelectedItem = info.Symbol;
                 poiPhoto = info.Photo;
             }
             uxDelete.Visible = info != null;

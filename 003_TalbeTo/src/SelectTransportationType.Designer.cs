@@ -60,6 +60,7 @@ namespace TalbeTo
             // 
             // panel2
             // 
+            this.panel2.BackColor = System.Drawing.SystemColors.Control;
             this.panel2.Controls.Add( this.label1 );
             this.panel2.Location = new System.Drawing.Point( 4, 4 );
             this.panel2.Name = "panel2";

@@ -8,7 +8,8 @@
 //               geocoding gives the nearest place
 //   routes      origin to destination along one corner (first along the origin's latitude, then
 //               along the destination's longitude), steps computed from the bearings
-//   MapFiles    the folders packages/<device>/<map>/<files>, whose files it serves
+//   MapFiles    the folders packages/<device>/<map>/<files>, each file named <map>\<file> (the
+//               folder it takes in the maps folder), whose files it serves
 // Anything else answers 404.
 // Run: MapServer.exe PORT [PID]   (serves until process PID ends, when given)
 using System;
@@ -490,11 +491,11 @@ namespace TalbeTo.Stubs
                     {
                         w.WriteStartElement("map");
                         w.WriteAttributeString("mapName", Path.GetFileName(map));
-                        w.WriteAttributeString("mapPath", "http://" + host + "/packages/" + Uri.EscapeDataString(Path.GetFileName(device)) + "/" +
-                            Uri.EscapeDataString(Path.GetFileName(map)) + "/");
+                        w.WriteAttributeString("mapPath", "http://" + host + "/packages/" + Uri.EscapeDataString(Path.GetFileName(device)) + "/");
+                        // Each file is named with its map folder, the folder it takes in the maps folder.
                         foreach (string file in Sorted(Directory.GetFiles(map)))
                         {
-                            w.WriteElementString("file", Path.GetFileName(file));
+                            w.WriteElementString("file", Path.GetFileName(map) + "\\" + Path.GetFileName(file));
                         }
                         w.WriteEndElement();
                     }

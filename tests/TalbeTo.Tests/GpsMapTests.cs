@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -138,9 +139,12 @@ namespace TalbeTo.Tests
                     }
                 }
             }
-            // Nor the menus the map screen makes and owns.
+            // Nor the menus the map screen makes and owns, nor the POI list's remembered type and row.
             SetField(typeof(GpsMenu), "instance", null, null);
             SetField(typeof(FindAndRoutingMenu), "instance", null, null);
+            SetField(typeof(ManagePoi), "instance", null, null);
+            SetField(typeof(ManagePoi), "selectedTypeHistory", null, 2);
+            SetField(typeof(ManagePoi), "rowNumberHistory", null, 0);
         }
 
         /// <summary>
@@ -247,6 +251,19 @@ namespace TalbeTo.Tests
         }
 
         /// <summary>
+        /// Whether the map picture on the screen shows this colour somewhere.
+        /// </summary>
+        internal static bool Shows(GpsInfo map, Color color)
+        {
+            Bitmap shot = Shot(map);
+            for (int x = 0; x < shot.Width; x++)
+                for (int y = 0; y < shot.Height; y++)
+                    if (shot.GetPixel(x, y).ToArgb() == color.ToArgb())
+                        return true;
+            return false;
+        }
+
+        /// <summary>
         /// A stylus on the map picture: down, moved (when dx or dy), and up again.
         /// </summary>
         internal static void Touch(GpsInfo map, int x, int y, int dx = 0, int dy = 0)
@@ -307,15 +324,19 @@ namespace TalbeTo.Tests
         public void TheMapShowsTheServersTilesAroundTheReplayedPositionWithMarkerScaleSpeedAndCoordinates()
         {
             GpsEngineTests.UseMapServer();
-            Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", ReplayFile("35.681236 139.767125 40 270", "35.681236 139.764 40 270", "35.681236 139.762 40 270"));
+            // Northwards, a position a second; the headings the reader averages are all north at the last.
+            string[] north = new string[12];
+            for (int i = 0; i < north.Length; i++)
+                north[i] = (35.670236 + 0.001 * i).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 139.762 40 0";
+            Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", ReplayFile(north));
             string used = null, tile = null, speed = null;
-            int recorded = 0;
+            int recorded = 0, up = 0;
             Color marker = Color.Empty, scale = Color.Empty, map = Color.Empty;
             try
             {
                 // Tracking is on (GpsMenu's track picture; the tracker's setting).
                 Run(() => CloseMap(OpenMap(true, () => GpsTracker.Instance.Enabled = true)
-                    .Wait<GpsInfo>(f => f.Longitude < 139.7621 && MapReady(f) && Ui.Find(f, "uxLon").Text == "lon:139.762" && Ui.Find(f, "uxTrackLength").Text != "track: 0 km")
+                    .Wait<GpsInfo>(f => f.Latitude > 35.6812 && MapReady(f) && Ui.Find(f, "uxLon").Text == "lon:139.762" && Ui.Find(f, "uxTrackLength").Text != "track: 0 km")
                     .Then<GpsInfo>(f =>
                     {
                         recorded = GpsTracker.Instance.Count;
@@ -325,6 +346,13 @@ namespace TalbeTo.Tests
                         speed = Ui.Find(f, "uxCoords").Text;
                         Bitmap shot = Shot(f);
                         marker = shot.GetPixel(shot.Width / 2, shot.Height / 2);
+                        // The marker's black heading line (about a fifth of the height long) points up
+                        // the screen, the way the position moves: more black above the marker than below.
+                        int r = shot.Height / 5;
+                        Func<int, int, int> black = (dx, dy) => shot.GetPixel(shot.Width / 2 + dx, shot.Height / 2 + dy).ToArgb() == Color.Black.ToArgb() ? 1 : 0;
+                        for (int dx = -r; dx < r; dx++)
+                            for (int dy = r * 2 / 5; dy < r; dy++)
+                                up += black(dx, -dy) - black(dx, dy);
                         scale = shot.GetPixel(40, shot.Height - Get<int>(f, "hQuickMenu1") - 55 + 2 * shot.Height / 240);
                         map = shot.GetPixel(shot.Width / 2 + 100, shot.Height / 2 - 100);
                     })));
@@ -334,12 +362,14 @@ namespace TalbeTo.Tests
                 Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
             }
             Assert.True(recorded >= 2);
-            Assert.Equal("Network", used);
+            // From the server, now or earlier in this run.
+            Assert.Contains(used, new[] { "Network", "RAMCache" });
             // Zoom 15 (depth 2): the tile of 139.762 E, 35.681 N.
             Assert.EndsWith("_15\\gm_29105_12903_15.png 256", tile);
             // A speed is shown (the panel averages it over earlier seconds; the reader caps it at 200).
             Assert.InRange(double.Parse(speed), 1, 200);
             Assert.Equal(Color.Red.ToArgb(), marker.ToArgb());
+            Assert.True(up > 0, up.ToString());
             Assert.Equal(Color.DarkBlue.ToArgb(), scale.ToArgb());
             Assert.NotEqual(Color.White.ToArgb(), map.ToArgb());
         }
@@ -624,26 +654,35 @@ namespace TalbeTo.Tests
         {
             GpsEngineTests.UseMapServer();
             string nearby = null, line = null;
-            Run(() => TrainModeTests.LeaveTrainModeSteps(TrainModeTests.TrainLineOfFirstRoute(TrainModeTests.TrainMode()
-                    .Then<SelectTrainStation>(f => Ui.Press(f, "uxGps"))
+            List<bool> drawn = new List<bool>();
+            // Once the map has settled (no update for a second), its stations' markers show: the
+            // nearby ones in dark green, a train line's in dark blue.
+            Func<GpsInfo, string, bool> settled = (f, list) => MapReady(f) && Get<DateTime>(f, "lastUpdateTime") < DateTime.UtcNow.AddSeconds(-1)
+                && Get<GpsManager.GpsInfoArrayList>(f, list).Count > 0;
+            // The station screen's map, opened twice.
+            Func<Ui, Ui> stations = ui => ui.Then<SelectTrainStation>(f => Ui.Press(f, "uxGps"))
                     .Then<GpsInfo>(f => typeof(Form).GetMethod("OnActivated", Any).Invoke(f, new object[] { EventArgs.Empty }))
-                    .Wait<GpsInfo>(f => MapReady(f) && Get<GpsManager.GpsInfoArrayList>(f, "nearbyTrainStations").Count > 0)
+                    .Wait<GpsInfo>(f => settled(f, "nearbyTrainStations"))
                     .Then<GpsInfo>(f =>
                     {
                         nearby = Get<GpsManager.GpsInfoArrayList>(f, "nearbyTrainStations")[0].Name;
+                        drawn.Add(Shows(f, Color.DarkGreen));
                         Ui.Press(f, "uxCloseMapPicturebox");
-                    }))
+                    });
+            Run(() => TrainModeTests.LeaveTrainModeSteps(TrainModeTests.TrainLineOfFirstRoute(stations(stations(TrainModeTests.TrainMode())))
                 .Then<TrainLineVisualization>(f => Ui.Press(f, "uxGps"))
                 .Then<GpsInfo>(f => typeof(Form).GetMethod("OnActivated", Any).Invoke(f, new object[] { EventArgs.Empty }))
-                .Wait<GpsInfo>(f => MapReady(f) && Get<GpsManager.GpsInfoArrayList>(f, "trainStations").Count > 0)
+                .Wait<GpsInfo>(f => settled(f, "trainStations"))
                 .Then<GpsInfo>(f =>
                 {
                     line = Get<GpsManager.GpsInfoArrayList>(f, "trainStations")[0].Name;
+                    drawn.Add(Shows(f, Color.DarkBlue));
                     Ui.Press(f, "uxCloseMapPicturebox");
                 })
                 .Then<TrainLineVisualization>(f => Ui.Press(f, "úxClose"))));
             Assert.StartsWith("Tokyo", nearby);
             Assert.StartsWith("Tokyo", line);
+            Assert.Equal(new[] { true, true, true }, drawn);
         }
 
         [Fact]

@@ -235,7 +235,7 @@ namespace TalbeTo.Tests
         public void TheNextTurnShowsItsTextIconAndDistanceAndIsSpokenAsItNears()
         {
             string log = DeviceLog();
-            string text = null, distance = null, icon = null, nearer = null;
+            string text = null, distance = null, icon = null, nearer = null, panel = null;
             int spoken = 0;
             Leave(() =>
             {
@@ -243,8 +243,8 @@ namespace TalbeTo.Tests
                 {
                     RestoreRoute(f);
                     GpsMapFileManager.Instance.VoiceOn = true;
-                    // About 800 m before the turn north at Shinjuku's longitude, heading west.
                     GpsMapLoader.Instance.GotoCurPosition = false;
+                    // About 800 m before the turn north at Shinjuku's longitude, heading west.
                     f.SetLatLon(TokyoLat, 139.7093);
                     Call(f, "UpdateRouteDiscription");
                     text = Ui.Find(f, "uxRouteDescriptionTextBox").Text;
@@ -255,10 +255,22 @@ namespace TalbeTo.Tests
                     Call(f, "UpdateRouteDiscription");
                     nearer = GpsMapTests.Get<string>(f, "distanceText");
                     spoken = Spoken(log, 2);
+                    // Cloudmade's plain-text step reads the same 5.4 km and 800 m before the turn:
+                    // the panel shrunk away far off is back whole nearer.
+                    GpsTracker.Instance.RoutingProvider = GoogleMaps.RoutingProvidersEnum.Cloudmade;
+                    RestoreRoute(f);
+                    Control box = Ui.Find(f, "uxRouteDescriptionTextBox"), back = Ui.Find(f, "uxRouteDescribtionPanel");
+                    foreach (double lng in new[] { 139.76, 139.7093 })
+                    {
+                        f.SetLatLon(TokyoLat, lng);
+                        Call(f, "UpdateRouteDiscription");
+                        panel += (back.Height == box.Height) + " " + back.Visible + " ";
+                    }
                 });
                 return ui;
             });
             Environment.SetEnvironmentVariable("TALBETO_DEVICE_LOG", null);
+            Assert.Equal("False False True True ", panel);
             Assert.Equal("Shinjuku Station", text);
             Assert.Equal("800 m", distance);
             Assert.Equal("Right", icon);

@@ -36,9 +36,10 @@ namespace TalbeTo.Tests
             GpsEngineTests.UseMapServer();
             List<string> devices = null, maps = null;
             string shown = null;
-            string[] files = { MapsDir + "GoogleMap12.map", MapsDir + "GoogleMap12FileIndexer.mapbin" };
-            foreach (string file in files)
-                File.Delete(file);
+            // The package lands in its map's folder, where the map loader finds it; the shipped one is put aside.
+            string shipped = MapsDir + "../Tokyo.shipped";
+            string[] files = { MapsDir + "Tokyo/GoogleMap12.map", MapsDir + "Tokyo/GoogleMap12FileIndexer.mapbin" };
+            Directory.Move(MapsDir + "Tokyo", shipped);
             try
             {
                 GpsMapTests.Run(() => GpsMapTests.CloseMap(GpsMapTests.OpenMap(false)
@@ -64,8 +65,9 @@ namespace TalbeTo.Tests
             }
             finally
             {
-                foreach (string file in files)
-                    File.Delete(file);
+                if (Directory.Exists(MapsDir + "Tokyo"))
+                    Directory.Delete(MapsDir + "Tokyo", true);
+                Directory.Move(shipped, MapsDir + "Tokyo");
             }
         }
 
@@ -289,8 +291,9 @@ namespace TalbeTo.Tests
         const double SushiLng = 139.7681, SushiLat = 35.6815, TempleLng = 139.7655, TempleLat = 35.6805;
 
         /// <summary>
-        /// Opens the map at the replayed position, with two POIs, each with a photo, in the POI
-        /// file the map reads at its start, and My favourite from the search menu.
+        /// Opens the map at the replayed position, with three POIs (one of them Home, the type the
+        /// POI list starts with), each with a photo, in the POI file the map reads at its start,
+        /// and My favourite from the search menu.
         /// </summary>
         static void Favourites(Func<Ui, Ui> steps)
         {
@@ -305,7 +308,7 @@ namespace TalbeTo.Tests
             try
             {
                 GpsMapTests.Run(() => GpsMapTests.CloseMap(steps(GpsMapTests.OpenMap(false, () => File.WriteAllText(files[0],
-                        "<PoiList>" + poi("sushi", "Restaurant (Sushi)", SushiLng, SushiLat) + poi("temple", "Temple", TempleLng, TempleLat) + "</PoiList>"))
+                        "<PoiList>" + poi("sushi", "Restaurant (Sushi)", SushiLng, SushiLat) + poi("temple", "Temple", TempleLng, TempleLat) + poi("home", "Home", 139.80, 35.70) + "</PoiList>"))
                     .Wait<GpsInfo>(f => Math.Abs(f.Longitude - 139.767125) < 1e-6 && GpsMapTests.MapReady(f))
                     .Then<GpsInfo>(f => Ui.Press(f, "uxSearchAndRouteMenu"))
                     .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxSearch"))
@@ -320,10 +323,17 @@ namespace TalbeTo.Tests
             }
         }
 
-        /// <summary>The POI list shows this type, as if chosen in its type box.</summary>
+        /// <summary>
+        /// The POI list shows this type, as if chosen in its type box; a single letter is typed
+        /// there on the keyboard instead.
+        /// </summary>
         static string Show(ManagePoi manager, string type)
         {
-            ((ComboBox)Ui.Find(manager, "uxType")).SelectedItem = type;
+            ComboBox box = (ComboBox)Ui.Find(manager, "uxType");
+            if (type.Length == 1)
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { Message.Create(box.Handle, 0x102, (IntPtr)type[0], IntPtr.Zero) });
+            else
+                box.SelectedItem = type;
             DataGrid table = (DataGrid)Ui.Find(manager, "uxPoiTable");
             table.CurrentRowIndex = 0;
             return string.Join(" ", ((DataTable)table.DataSource).Rows.Cast<DataRow>().Select(r => r[0]));
@@ -332,12 +342,15 @@ namespace TalbeTo.Tests
         [Fact]
         public void FavouritePoisAreListedByTypeEditedGoneToAndTheChosenTypeIsDrawnOnTheMap()
         {
-            int violet = 0;
-            string all = null, temples = null, edited = null;
+            bool violet = false;
+            string start = null, all = null, temples = null, edited = null;
             double[] shown = null;
             Favourites(ui => ui.Then<ManagePoi>(m =>
                 {
-                    temples = Show(m, "Temple");
+                    DataGrid table = (DataGrid)Ui.Find(m, "uxPoiTable");
+                    start = Ui.Find(m, "uxType").Text + " " + ((DataTable)table.DataSource).Rows[0][0] + " " + table.CurrentRowIndex;
+                    // T typed in the type box chooses Temple.
+                    temples = Show(m, "T");
                     // A drag over the list scrolls it when it is longer than the screen.
                     GpsMapTests.Mouse(Ui.Find(m, "uxPoiTable"), "OnMouseMove", 10, 10);
                     Ui.Press(m, "uxEditPoi");
@@ -358,17 +371,15 @@ namespace TalbeTo.Tests
                 .Then<GpsInfo>(f =>
                 {
                     shown = new[] { GpsMapLoader.Instance.Latitude, GpsMapLoader.Instance.Longitude };
-                    Bitmap shot = GpsMapTests.Shot(f);
-                    for (int x = 0; x < shot.Width; x++)
-                        for (int y = 0; y < shot.Height; y++)
-                            violet += shot.GetPixel(x, y).ToArgb() == Color.DarkViolet.ToArgb() ? 1 : 0;
+                    violet = GpsMapTests.Shows(f, Color.DarkViolet);
                 }));
+            Assert.Equal("Home home 0", start);
             Assert.Equal("temple", temples);
             Assert.Equal("templ", edited);
             // Nearest first; the map centred on the chosen one draws the type chosen last, all.
-            Assert.Equal("sushi templ", all);
+            Assert.Equal("sushi templ home", all);
             Assert.Equal(new[] { TempleLat, TempleLng }, shown);
-            Assert.True(violet > 0);
+            Assert.True(violet);
         }
 
         [Fact]
@@ -383,8 +394,11 @@ namespace TalbeTo.Tests
             Favourites(ui => ui.Then<ManagePoi>(m =>
                 {
                     Show(m, "[ALL]");
-                    // The list was tapped last: the photo's arrows step through it.
-                    typeof(Control).GetMethod("OnGotFocus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Find(m, "uxPoiTable"), new object[] { EventArgs.Empty });
+                    // A tap on the list's second row and then on its first: the photo's arrows step through the list.
+                    DataGrid table = (DataGrid)Ui.Find(m, "uxPoiTable");
+                    foreach (int row in new[] { 1, 0 })
+                        foreach (string on in new[] { "OnMouseDown", "OnMouseUp" })
+                            GpsMapTests.Mouse(table, on, 10, table.GetCellBounds(row, 0).Top + 5);
                     Ui.Press(m, "uxPhoto");
                 })
                 .Then<Photo>(p =>
@@ -439,6 +453,7 @@ namespace TalbeTo.Tests
                 + "<Placemark><name>Route</name><LineString><coordinates>\n\t\t139.7661,35.6812,0\n\t\t139.7600,35.6830,0\n\t\t139.7528,35.6852,0\n\t</coordinates></LineString></Placemark>\n"
                 + "</Document></kml>");
             List<string> rows = null, track = null;
+            double length = 0;
             try
             {
                 Ui ui = Menu(GpsMapTests.OpenMap(false), "uxLoadTrackPictureBox")
@@ -453,7 +468,23 @@ namespace TalbeTo.Tests
                         rows = Rows(f);
                         GpsMapTests.Choose(f, rows.Find(r => r.EndsWith("Route")));
                     })
-                    .Then<GpsInfo>(f => track = Track());
+                    .Then<GpsInfo>(f =>
+                    {
+                        track = Track();
+                        length = GpsTracker.Instance.TrackLength;
+                        Ui.Press(f, "uxSearchAndRouteMenu");
+                    })
+                    // The nearest POI edited and saved unchanged in My favourite keeps its KML symbol.
+                    .Then<FindAndRoutingMenu>(f => Ui.Press(f, "uxSearch"))
+                    .Then<SelectLocationForm>(f => Ui.Press(f, "uxFavorite"))
+                    .Then<ManagePoi>(m =>
+                    {
+                        Show(m, "[ALL]");
+                        Ui.Press(m, "uxEditPoi");
+                    })
+                    .Then<PoiInfo>(p => Ui.Press(p, "uxSave"))
+                    .Then<ManagePoi>(m => Ui.Press(m, "uxClose"))
+                    .Wait<GpsInfo>(f => !FindAndRoutingMenu.Instance.Modal);
                 GpsMapTests.Run(() => GpsMapTests.CloseMap(ui));
                 // Nearest first, from wherever the map is, e.g. "116 m: Route", "1.2 km: Palace".
                 Assert.Equal("[Back ..]", rows[0]);
@@ -463,6 +494,8 @@ namespace TalbeTo.Tests
                 Assert.Equal(new[] { "Palace", "Route", "Station" }, names);
                 Assert.True(metres[0] <= metres[1] && metres[1] <= metres[2], string.Join(" | ", rows));
                 Assert.Equal(new[] { "35.6812 139.7661", "35.683 139.76", "35.6852 139.7528" }, track);
+                // 0.59 km and 0.69 km, each counted once.
+                Assert.InRange(length, 1.25, 1.31);
                 System.Xml.XmlDocument pois = new System.Xml.XmlDocument();
                 pois.Load(files[1]);
                 List<string> added = new List<string>();
