@@ -130,14 +130,7 @@ namespace TalbeTo.Tests
             if (old != null)
             {
                 SetField(typeof(GpsInfo), "instance", null, null);
-                // The program ended with it: the old map's timers tick no more.
-                foreach (FieldInfo field in typeof(GpsInfo).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
-                {
-                    if (field.FieldType == typeof(System.Windows.Forms.Timer) && field.GetValue(old) != null)
-                    {
-                        ((System.Windows.Forms.Timer)field.GetValue(old)).Enabled = false;
-                    }
-                }
+                StopTimers(old);
             }
             // Nor the menus the map screen makes and owns, nor the POI list's remembered type and row.
             SetField(typeof(GpsMenu), "instance", null, null);
@@ -181,6 +174,20 @@ namespace TalbeTo.Tests
         }
 
         /// <summary>
+        /// The program ends with the map: its timers tick no more (here the test host goes on).
+        /// </summary>
+        private static void StopTimers(GpsInfo map)
+        {
+            foreach (FieldInfo field in typeof(GpsInfo).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+            {
+                if (field.FieldType == typeof(System.Windows.Forms.Timer) && field.GetValue(map) != null)
+                {
+                    ((System.Windows.Forms.Timer)field.GetValue(map)).Enabled = false;
+                }
+            }
+        }
+
+        /// <summary>
         /// Closes the map from its control panel and leaves the program from the main menu.
         /// </summary>
         internal static Ui CloseMap(Ui ui)
@@ -188,7 +195,11 @@ namespace TalbeTo.Tests
             // Exit disposes the map, so it waits until the map's modal loop has ended.
             return ui.Then<GpsInfo>(f => Ui.Press(f, "uxCloseMapPicturebox"))
                      .Wait<TravelerMainApp>(f => !GpsInfo.InstanceNoAutoCreate.Modal)
-                     .Then<TravelerMainApp>(f => Ui.Press(f, "uxClose"));
+                     .Then<TravelerMainApp>(f =>
+                     {
+                         StopTimers(GpsInfo.InstanceNoAutoCreate);
+                         Ui.Press(f, "uxClose");
+                     });
         }
 
         /// <summary>
