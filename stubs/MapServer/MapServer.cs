@@ -492,7 +492,6 @@ namespace TalbeTo.Stubs
                         w.WriteStartElement("map");
                         w.WriteAttributeString("mapName", Path.GetFileName(map));
                         w.WriteAttributeString("mapPath", "http://" + host + "/packages/" + Uri.EscapeDataString(Path.GetFileName(device)) + "/");
-                        // Each file is named with its map folder, the folder it takes in the maps folder.
                         foreach (string file in Sorted(Directory.GetFiles(map)))
                         {
                             w.WriteElementString("file", Path.GetFileName(map) + "\\" + Path.GetFileName(file));
