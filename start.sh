@@ -9,11 +9,14 @@ export MONO_IOMAP=all
 port=$((20000 + RANDOM % 20000))
 while (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; do port=$((port + 1)); done
 mono stubs/MapServer/bin/Debug/net48/MapServer.exe $port $$ &
-for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.2; done
+for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$port) && break; sleep 0.2; done
 export http_proxy=http://127.0.0.1:$port
-# Under Xvfb a window manager (matchbox) activates the shown window and maximizes the forms that ask so.
+# Under Xvfb a window manager (openbox, openbox.xml) activates the shown window and maximizes the forms that
+# ask so. Its rule marks every window undecorated, which adds a third atom to _NET_WM_STATE: Mono 6.8 on a
+# 64-bit machine reads that list in 4-byte steps and sees both maximized atoms only then, so a form set back
+# to Normal (Hide, Deactivate) is unmaximized and can shrink. A click on the desktop deactivates the form.
 if [ -z "$DISPLAY" ]; then
-    exec xvfb-run -a -s "-screen 0 800x600x24" sh -c 'matchbox-window-manager -use_titlebar no & exec mono "$@"' sh "$exe" "$@"
+    exec xvfb-run -a -s "-screen 0 800x600x24" sh -c 'openbox --config-file "$PWD/openbox.xml" & exec mono "$@"' sh "$exe" "$@"
 else
     exec mono "$exe" "$@"
 fi
