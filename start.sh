@@ -9,7 +9,7 @@ export MONO_IOMAP=all
 port=$((20000 + RANDOM % 20000))
 while (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; do port=$((port + 1)); done
 mono stubs/MapServer/bin/Debug/net48/MapServer.exe $port $$ &
-for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$port) && break; sleep 0.2; done
+for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.2; done
 export http_proxy=http://127.0.0.1:$port
 # Under Xvfb a window manager (openbox, openbox.xml) activates the shown window and maximizes the forms that
 # ask so. Its rule marks every window undecorated, which adds a third atom to _NET_WM_STATE: Mono 6.8 on a
