@@ -426,7 +426,7 @@ namespace TalbeTo
 				gpsInfo = poiArrayList[i];
 				// Rows hold only names, so a POI is found by its name among the entries that pass
 				// the type filter; with duplicate names the first one wins.
-				if ( type.Equals("[ALL]") || type.Equals(gpsInfo.Symbol) )
+				if ( type.Equals("[ALL]") || type.Equals(gpsInfo.Symbol) || (type == "[KML]" && gpsInfo.Symbol.StartsWith("KML")) )
 				{
                     int rowNum = uxPoiTable.CurrentCell.RowNumber;
                     if (poiDataTable.Rows[rowNum][0].ToString().Equals(gpsInfo.Name))
@@ -466,7 +466,7 @@ namespace TalbeTo
 				for(int i=0; i<poiArrayList.Count; i++)
 				{
 					gpsInfo = poiArrayList[i];
-					if ( type.Equals("[ALL]") || type.Equals(gpsInfo.Symbol) )
+					if ( type.Equals("[ALL]") || type.Equals(gpsInfo.Symbol) || (type == "[KML]" && gpsInfo.Symbol.StartsWith("KML")) )
 					{
                         int rowNum = uxPoiTable.CurrentCell.RowNumber;
                         if (poiDataTable.Rows[rowNum][0].ToString().Equals(gpsInfo.Name))
@@ -598,7 +598,7 @@ namespace TalbeTo
 			for(int i=0; i<poiArrayList.Count; i++)
 			{
 				gpsInfo = poiArrayList[i];
-				if ( type.Equals("[ALL]") || type.Equals(gpsInfo.Symbol) )
+				if ( type.Equals("[ALL]") || type.Equals(gpsInfo.Symbol) || (type == "[KML]" && gpsInfo.Symbol.StartsWith("KML")) )
 				{
 					int rowNum = uxPoiTable.CurrentCell.RowNumber;
 					if (poiDataTable.Rows[rowNum][0].ToString().Equals(gpsInfo.Name))

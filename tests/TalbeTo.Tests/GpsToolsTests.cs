@@ -453,7 +453,8 @@ namespace TalbeTo.Tests
                 + "<Placemark><name>Route</name><LineString><coordinates>\n\t\t139.7661,35.6812,0\n\t\t139.7600,35.6830,0\n\t\t139.7528,35.6852,0\n\t</coordinates></LineString></Placemark>\n"
                 + "</Document></kml>");
             List<string> rows = null, track = null;
-            double length = 0;
+            string kml = null, edited = null;
+            double length = 0, goneTo = 0;
             try
             {
                 Ui ui = Menu(GpsMapTests.OpenMap(false), "uxLoadTrackPictureBox")
@@ -483,8 +484,24 @@ namespace TalbeTo.Tests
                         Ui.Press(m, "uxEditPoi");
                     })
                     .Then<PoiInfo>(p => Ui.Press(p, "uxSave"))
-                    .Then<ManagePoi>(m => Ui.Press(m, "uxClose"))
-                    .Wait<GpsInfo>(f => !FindAndRoutingMenu.Instance.Modal);
+                    // Under [KML] the first row, not the list's last POI, is the one edited and gone to.
+                    .Then<ManagePoi>(m =>
+                    {
+                        kml = Show(m, "[KML]");
+                        Ui.Press(m, "uxEditPoi");
+                    })
+                    .Then<PoiInfo>(p =>
+                    {
+                        edited = Ui.Find(p, "uxName").Text;
+                        Ui.Press(p, "uxClose");
+                    })
+                    .Then<ManagePoi>(m =>
+                    {
+                        ((DataGrid)Ui.Find(m, "uxPoiTable")).CurrentRowIndex = 0;
+                        Ui.Press(m, "uxGoToPoi");
+                    })
+                    .Wait<GpsInfo>(f => !FindAndRoutingMenu.Instance.Modal)
+                    .Then<GpsInfo>(f => goneTo = GpsMapLoader.Instance.Longitude);
                 GpsMapTests.Run(() => GpsMapTests.CloseMap(ui));
                 // Nearest first, from wherever the map is, e.g. "116 m: Route", "1.2 km: Palace".
                 Assert.Equal("[Back ..]", rows[0]);
@@ -502,6 +519,8 @@ namespace TalbeTo.Tests
                 foreach (System.Xml.XmlNode poi in pois.DocumentElement)
                     added.Add(poi["name"].InnerText + " " + poi["sym"].InnerText + " " + poi.Attributes["lon"].Value);
                 Assert.Equal(new[] { "Station KML." + name + "Walk 139.7671", "Palace KML." + name + "Walk 139.7528" }, added);
+                Assert.Equal(kml.Split(' ')[0], edited);
+                Assert.Equal(edited == "Station" ? 139.7671 : 139.7528, goneTo, 4);
             }
             finally
             {
