@@ -145,7 +145,7 @@ namespace TalbeTo.Tests
         /// answers the network question; then the map becomes the active window, as a window manager
         /// makes it (the tests run without one), and the map worker loads and paints the tiles.
         /// </summary>
-        internal static Ui OpenMap(bool network, Action setup = null, int seconds = 60)
+        internal static Ui OpenMap(bool network, Action setup = null, int seconds = 180)
         {
             return new Ui(seconds)
                 .Then<EnterRegistrationCode>(f =>

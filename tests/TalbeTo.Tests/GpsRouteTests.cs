@@ -27,7 +27,7 @@ namespace TalbeTo.Tests
         /// The GPS map opened from a new start without map downloads, with the route settings of a
         /// new start (Google, driving, voice on).
         /// </summary>
-        static Ui GpsMap(int seconds = 60, Action setup = null)
+        static Ui GpsMap(int seconds = 180, Action setup = null)
         {
             GpsEngineTests.UseMapServer();
             return GpsMapTests.OpenMap(false, () =>
@@ -152,7 +152,7 @@ namespace TalbeTo.Tests
             List<GpsTracker.Route> routes = null;
             Leave(() =>
             {
-                Ui ui = GpsMap(200)
+                Ui ui = GpsMap(240)
                     .Then<GpsInfo>(f =>
                     {
                         GpsTracker.Instance.AddGpsPosAlways(TowerLng, TowerLat);
@@ -212,7 +212,8 @@ namespace TalbeTo.Tests
             List<GpsTracker.Route> routes = null;
             Leave(() =>
             {
-                Ui ui = GpsMap(60, () => File.WriteAllText("default.gpsTracker", Saved)).Then<GpsInfo>(f =>
+                // The map may be ready before its start has rebuilt the route (LoadRoute comes last).
+                Ui ui = GpsMap(180, () => File.WriteAllText("default.gpsTracker", Saved)).Wait<GpsInfo>(f => GpsTracker.Instance.Count > 1).Then<GpsInfo>(f =>
                 {
                     GpsTracker tracker = GpsTracker.Instance;
                     points = tracker.Count;
@@ -303,7 +304,7 @@ namespace TalbeTo.Tests
             List<GpsTracker.Route> routes = null;
             try
             {
-                Leave(() => GpsMap(60, () =>
+                Leave(() => GpsMap(180, () =>
                     {
                         File.WriteAllText("default.gpsTracker", Saved);
                         Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", replay);

@@ -31,8 +31,11 @@ namespace TalbeTo.Tests
         readonly Stack<List<Form>> running = new Stack<List<Form>>();
         readonly int seconds;
 
-        /// <summary>Gives up after this many seconds (a free version's route waits 120).</summary>
-        public Ui(int seconds = 60)
+        /// <summary>
+        /// Gives up after this many seconds (a free version's route waits 120); a step sequence over
+        /// the map takes more than a minute on a slow two-core machine.
+        /// </summary>
+        public Ui(int seconds = 180)
         {
             this.seconds = seconds;
             timer.Interval = 20;
