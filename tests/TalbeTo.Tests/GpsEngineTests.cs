@@ -30,6 +30,10 @@ namespace TalbeTo.Tests
             if (server == null)
             {
                 server = new MapServer(0);
+                // The stand-in shares this host's thread pool with the program's blocking requests
+                // (tiles, routes, their prefetch); on two cores the pool grows too slowly for both,
+                // and a route request then times out.
+                ThreadPool.SetMinThreads(64, 64);
             }
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + server.Port);
         }
