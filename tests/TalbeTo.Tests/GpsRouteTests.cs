@@ -213,7 +213,7 @@ namespace TalbeTo.Tests
             Leave(() =>
             {
                 // The map may be ready before its start has rebuilt the route (LoadRoute comes last).
-                Ui ui = GpsMap(180, () => File.WriteAllText("default.gpsTracker", Saved)).Wait<GpsInfo>(f => GpsTracker.Instance.Count > 1).Then<GpsInfo>(f =>
+                Ui ui = GpsMap(setup: () => File.WriteAllText("default.gpsTracker", Saved)).Wait<GpsInfo>(f => GpsTracker.Instance.Count > 1).Then<GpsInfo>(f =>
                 {
                     GpsTracker tracker = GpsTracker.Instance;
                     points = tracker.Count;
@@ -304,7 +304,7 @@ namespace TalbeTo.Tests
             List<GpsTracker.Route> routes = null;
             try
             {
-                Leave(() => GpsMap(180, () =>
+                Leave(() => GpsMap(setup: () =>
                     {
                         File.WriteAllText("default.gpsTracker", Saved);
                         Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", replay);
