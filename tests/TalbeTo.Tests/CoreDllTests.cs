@@ -30,15 +30,44 @@ namespace TalbeTo.Tests
             // Mono's double-buffered picture box covers what a Paint wrote through GetDC; the list's own
             // timer paints the rows again within a second.
             Control view = list.Controls.Find("uxPictureBox", true)[0];
-            string missing = "";
-            for (int i = 0; i < 200 && missing != null; i++)
+            Func<int, string> painted = wait =>
             {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(50);
-                missing = MissingRow(view);
-            }
+                string missing = "";
+                for (int i = 0; i < wait / 50 && missing != null; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                    missing = MissingRow(view);
+                }
+                return missing;
+            };
+            Assert.Null(painted(10000));
+
+            // Grown by its host, the list shows its four rows with room to spare, and a tap on the first
+            // row or a drag down past the top leaves them in place on release.
+            list.Height = 280;
+            Assert.Equal(list.Size, view.Size);
+            GpsMapTests.Mouse(view, "OnMouseDown", 10, 30);
+            GpsMapTests.Mouse(view, "OnMouseUp", 10, 30);
+            Assert.Null(painted(10000));
+            GpsMapTests.Mouse(view, "OnMouseDown", 10, 30);
+            GpsMapTests.Mouse(view, "OnMouseMove", 10, 150);
+            GpsMapTests.Mouse(view, "OnMouseUp", 10, 150);
+            Assert.Null(painted(10000));
+
+            // A selected row too long for the list scrolls; the shorter rows added next still paint.
+            list.Clear();
+            list.Add(string.Join(" ", Enumerable.Repeat("Shinkansen", 10)));
+            list.EnablePainting = true;
+            painted(2000);
+            list.Clear();
+            foreach (string station in stations)
+                list.Add(station);
+            list.EnablePainting = true;
+            painted(500);
+            view.Refresh();
+            Assert.Null(painted(10000));
             form.Close();
-            Assert.Null(missing);
         }
 
         // Each 60 px row that fits the view shows its background (blue for the selected first row)

@@ -132,6 +132,7 @@ namespace TalbeTo.ControlLibrary
             this.uxPictureBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.uxPictureBox_MouseMove);
             this.uxPictureBox.Click += new System.EventHandler(this.uxPictureBox_Click);
             this.uxPictureBox.Resize += new System.EventHandler(this.uxPictureBox_Resize);
+            this.Resize += new System.EventHandler(this.uxPictureBox_Resize);
             this.uxPictureBox.MouseDown += new System.Windows.Forms.MouseEventHandler(this.uxPictureBox_MouseDown);
             this.uxPictureBox.Paint += new System.Windows.Forms.PaintEventHandler(this.uxPictureBox_Paint);
             this.uxPictureBox.MouseUp += new System.Windows.Forms.MouseEventHandler(this.uxPictureBox_MouseUp);
@@ -250,6 +251,9 @@ namespace TalbeTo.ControlLibrary
             htmlInfos.Add(htmlInfo);
             if (items.Count > 0)
                 index = 0; 
+            // The marquee starts again on the newly selected row 0.
+            lastTimerTickStartIndex = 0;
+            timerTickDirection = 1;
             redrawNeeded = true;
             dateTimeLastAdd = DateTime.UtcNow;
         } 
@@ -345,13 +349,14 @@ namespace TalbeTo.ControlLibrary
 
         private void PaintIt()
         {
+            IntPtr hDCDropdown = IntPtr.Zero;
             try
             {
                 // Within one second of the last Add, painting waits for EnablePainting, so filling
                 // a list paints once rather than once per item.
                 if ((DateTime.UtcNow.Subtract(dateTimeLastAdd).TotalSeconds > 1.0) || EnablePainting)
                 {
-                    IntPtr hDCDropdown = CoreDLL.GetDC(uxPictureBox.Handle);
+                    hDCDropdown = CoreDLL.GetDC(uxPictureBox.Handle);
                     int offsetx = this.Width;
                     int totalheightArea = this.items.Count * selectionItemHeight - prevHeightStart;
                     if (totalheightArea > maxHeightScrollArea)
@@ -487,7 +492,7 @@ namespace TalbeTo.ControlLibrary
                                         // Keeps Substring inside the string when the start index
                                         // has run past its end.
                                         if (strIndex >= items[i].Length - 1)
-                                            strIndex = items[i].Length - 1;
+                                            strIndex = Math.Max(items[i].Length - 1, 0);
 
                                         // Pause at either end of the marquee.
                                         if (timerTickDirection == 0)
@@ -499,6 +504,7 @@ namespace TalbeTo.ControlLibrary
                                         this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
                                         System.Drawing.StringFormat stringFormat0 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
                                         g.DrawString(items[i].Substring(strIndex), font, textBrush, rectangle0, stringFormat0);
+                                        stringFormat0.Dispose();
                                     }
                                     else
                                     {
@@ -506,6 +512,7 @@ namespace TalbeTo.ControlLibrary
                                             this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
                                         System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
                                         g.DrawString(items[i], font, textBrush, rectangle1, stringFormat1);
+                                        stringFormat1.Dispose();
                                     }
                                 }
                                 else
@@ -514,10 +521,14 @@ namespace TalbeTo.ControlLibrary
                                     this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
                                     System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
                                     g.DrawString(items[i], font, textBrush, rectangle1, stringFormat1);
+                                    stringFormat1.Dispose();
                                 }
                             }
                         }
                         this.timerTickRedraw = false;
+                        g.Dispose();
+                        tbEven.Dispose(); tbOdd.Dispose(); tbSelected.Dispose(); brushEven.Dispose();
+                        brushOdd.Dispose(); brushFocused.Dispose(); brushSelected.Dispose(); p.Dispose();
                     }
                     int height = heightOffset;
                     if (hMapDC != IntPtr.Zero)
@@ -530,6 +541,8 @@ namespace TalbeTo.ControlLibrary
                 // Any painting failure stops timer1, so the marquee tick does not keep repeating
                 // it.
                 timer1.Enabled = false;
+                if (hDCDropdown != IntPtr.Zero)
+                    CoreDLL.ReleaseDC(uxPictureBox.Handle, hDCDropdown);
             }
         }
 
@@ -642,12 +655,13 @@ namespace TalbeTo.ControlLibrary
                     PaintIt();
                     System.Threading.Thread.Sleep(10);
                 }
+                this.heightOffset = 0;
                 this.prevHeightOffset = -screenHeight;
                 this.prevHeightStart = this.prevHeightOffset;
             }
             else
             {
-                int totalHeight = this.selectionItemHeight * this.items.Count;
+                int totalHeight = Math.Max(this.selectionItemHeight * this.items.Count, this.Height);
                 int extra = totalHeight % screenHeight;
                 // Dragged past the last row: animate back so the end of the list lines up with the
                 // bottom of the control. For 20 rows of 30 px in a 240 px high control the limit
@@ -662,6 +676,7 @@ namespace TalbeTo.ControlLibrary
                     }
                     // Same one-screen-below convention as for dragging, resting at offset
                     // totalHeight - Height.
+                    heightOffset = totalHeight - this.Height;
                     this.prevHeightOffset = totalHeight - this.Height - screenHeight ;
                     this.prevHeightStart = this.prevHeightOffset;
                 }
