@@ -9,8 +9,8 @@ namespace TalbeTo.Utils {
             byte[] saltVB = new byte[32];
             string salt = password + @"HowAreYouDoingTodayGoodThanks";
             for (int i = 0; i < 31; i += 2) {
-                saltVB[i] = (byte)(salt[i + 1] + (byte)(salt[i] >> 8));
-                saltVB[i + 1] = (byte)((salt[i + 1] >> 8) + (byte)salt[i]);
+                saltVB[i] = (byte)(salt[(i + 1) % salt.Length] + (byte)(salt[i % salt.Length] >> 8));
+                saltVB[i + 1] = (byte)((salt[(i + 1) % salt.Length] >> 8) + (byte)salt[i % salt.Length]);
             }
             return saltVB;
         }
@@ -94,8 +94,8 @@ namespace TalbeTo.Utils {
                 byte[] cipherBytes = Convert.FromBase64String(cipherText);
                 byte[] decryptedData = Decrypt(cipherBytes, GetByte32FromPassword(password), GetByte16FromPassword(password));
                 return System.Text.Encoding.Unicode.GetString(decryptedData, 0, decryptedData.Length);
-            } catch (Exception ex) {
-                return ex.Message;
+            } catch (Exception) {
+                return null;
             }
         }
         #endregion

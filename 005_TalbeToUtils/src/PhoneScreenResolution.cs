@@ -184,7 +184,7 @@ namespace TalbeTo.Utils
             {
                 s += GetName(c.Parent) + ".";
             }
-                s += c.Name;
+                s += c.Name != "" || c.Parent == null ? c.Name : "#" + c.Parent.Controls.IndexOf(c);
             return s;
         }
         /// <summary>
@@ -196,8 +196,9 @@ namespace TalbeTo.Utils
         private ControlDimension GetOriginalControlDimension(Control c)
         {
             ControlDimension cd = null;
-            // Original dimensions are keyed by the dotted path of control names, so a control that
-            // is built again with the same path reuses the first recorded entry.
+            // Original dimensions are keyed by the dotted path of control names (an unnamed control
+            // by its place among its parent's), so a control that is built again with the same path
+            // reuses the first recorded entry.
             string name = GetName(c);
             int i = fullControlNames.IndexOf(name);
             if (i >= 0)

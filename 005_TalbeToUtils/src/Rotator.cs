@@ -57,6 +57,11 @@ namespace TalbeTo.Utils {
             int* rotatedPointer = (int*)rotatedBitmabData.Scan0.ToPointer();
 
             switch (rotationAngle) {
+                case (0):
+                    for (int offset = 0; offset < originalWidth * originalHeight; offset++) {
+                        rotatedPointer[offset] = originalPointer[offset];
+                    }
+                    break;
                 case (90):
                     for (int originalY = 0; originalY < originalHeight; originalY++) {
                         int rotatedX = rotatedWidthMinus1 - originalY;

@@ -43,6 +43,7 @@ namespace TalbeTo.Utils {
         private static bool busy = false;
         public static void TextToSpeach(string textArg, string pathArg, double distanceToNextRouteChangeArg) {
             if (!busy) {
+                busy = true;
                 text = textArg;
                 path = pathArg;
                 distanceToNextRouteChange = distanceToNextRouteChangeArg;
@@ -197,8 +198,7 @@ namespace TalbeTo.Utils {
                 }
 
                 //Play Sound Files.
-                if (!busy && sndFilesToPlay != null) {
-                    busy = true;
+                if (sndFilesToPlay != null) {
                     byte[][] b = new byte[sndFilesToPlay.Length][];
                     for (int i = 0; i < sndFilesToPlay.Length; i++) {
                         string file = path + sndFilesToPlay[i];
