@@ -647,8 +647,8 @@ namespace TalbeTo.TravelerXmlAssembly
 				gpsAreaMap = new GpsAreaMap();
 				gpsAreaMap.gpsArea.GpsPoint1.latitude = 38.13455657375236;
 				gpsAreaMap.gpsArea.GpsPoint1.longitude = 139.04296875;
-				gpsAreaMap.gpsArea.GpsPoint1.latitude = 34.45221846974809;
-				gpsAreaMap.gpsArea.GpsPoint1.longitude = 140.09765625;
+				gpsAreaMap.gpsArea.GpsPoint2.latitude = 34.45221846974809;
+				gpsAreaMap.gpsArea.GpsPoint2.longitude = 140.09765625;
 				gpsAreaMap.picture = @"gps\TokyoLayer6.jpg";
 				gpsAreaCollection.Add(gpsAreaMap);
 

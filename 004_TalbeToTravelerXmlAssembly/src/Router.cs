@@ -634,7 +634,8 @@ namespace TalbeTo.TravelerXmlAssembly
                 
                 // Notify found routes
                 numberOfRoutesFound++;
-                routesFoundNotification(this, numberOfRoutesFound, routeFound);
+                if (routesFoundNotification != null)
+                    routesFoundNotification(this, numberOfRoutesFound, routeFound);
             }
         }
 
@@ -731,7 +732,8 @@ namespace TalbeTo.TravelerXmlAssembly
                                     progress = stationCnt * 100.0 / line.StationCount;
                                 }
                                 updateCnt = 0;
-                                searchProgress(this, progress, linesChecked);
+                                if (searchProgress != null)
+                                    searchProgress(this, progress, linesChecked);
                             }
 
 

@@ -71,6 +71,10 @@ namespace TalbeTo.Tests
                 "|X : X駅",
                 (5.5).ToString() + " km| B : B線",
                 "Σ " + (10.5).ToString() + " km|T : T駅" }, cells);
+
+            // With no one listening, the search still finds the route.
+            Router.Instance.FindRoutes("S1", "T", true, 5);
+            Assert.Equal(cells.Length, Router.Instance.Results.Tables[0].Rows.Count);
         }
 
         [Fact]
