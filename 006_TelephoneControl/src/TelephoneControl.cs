@@ -464,7 +464,7 @@ namespace TelephoneControl
             }
             else
             {
-                if (vScollBar.Value >= vScollBar.Minimum)
+                if (vScollBar.Value >= vScollBar.Minimum + vScollBar.SmallChange)
                     vScollBar.Value -= vScollBar.SmallChange;
             }
         }
