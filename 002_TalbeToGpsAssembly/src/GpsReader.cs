@@ -83,11 +83,9 @@ namespace TalbeTo.GpsAssembly
 										if ((NotifyGpsPosition != null))
 										{
 											TimeSpan	diffSpeed = DateTime.UtcNow.Subtract(lastGpsPositionUpdate);
-											// TimeSpan.Seconds is only the seconds component
-											// (0-59), not the total, so a gap of exactly 60
-											// seconds reads as 0 and is throttled like a fresh
-											// update. Simulation bypasses the throttle entirely.
-											if (diffSpeed.Seconds >= 1 || simulation)
+											// At most one position a second. Simulation bypasses
+											// the throttle entirely.
+											if (diffSpeed.TotalSeconds >= 1 || simulation)
 											{
 												try
 												{
@@ -141,20 +139,21 @@ namespace TalbeTo.GpsAssembly
 													// than 1 km/h; below that the queue keeps older
 													// values. The queue holds at most 6 values after
 													// this step (5 after trimming), e.g. 10, 20, 30
-													// averages to 20. The plain arithmetic mean does not
-													// wrap at 0/360, so 350 and 10 average to 180.
+													// averages to 20. Each value is taken within 180
+													// degrees of the first, so 350 and 10 average to 0,
+													// not 180.
 													if (position.SpeedKmh > 1.0f)
 														angleQueue.Enqueue(angle);
 
 													Object[]	vals = angleQueue.ToArray();
 													double		sum = 0;
 													for (int i = 0; i < vals.Length; i++)
-														sum += (double)vals[i];
+														sum += (double)vals[i] + Math.Round(((double)vals[0] - (double)vals[i])/360.0)*360.0;
 
-													// With an empty queue vals.Length is 0 and the
-													// division yields NaN, which is passed on as the
-													// direction.
-													angle = (sum/(float)vals.Length);
+													// With an empty queue the heading just computed is
+													// passed on.
+													if (vals.Length > 0)
+														angle = (sum/(float)vals.Length + 360.0) % 360.0;
 													if (angleQueue.Count > 5)
 														angleQueue.Dequeue();
 												}

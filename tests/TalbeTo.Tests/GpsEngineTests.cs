@@ -219,14 +219,21 @@ namespace TalbeTo.Tests
         [Fact]
         public void TheReplayedReceiverPositionReachesTheReadersNotification()
         {
+            // Standing, then south, swinging east of south and back west of it.
             string replay = TempDir() + "trip.txt";
-            File.WriteAllText(replay, "35.681236 139.767125 30 270\n35.681236 139.766 30 270\n");
+            File.WriteAllText(replay, "35.681236 139.767125 0 180\n35.680236 139.767325 30 180\n35.679236 139.767525 30 180\n35.678236 139.767325 30 180\n35.677236 139.767125 30 180\n");
             Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", replay);
             GpsReader reader = Reader();
-            // A receiver an earlier test left open no longer reports its own trip.
+            // A receiver an earlier test left open no longer reports its own trip, nor are its headings averaged in.
             reader.GpsDevice.Close();
-            double lng = 0, lat = 0;
-            GpsReader.GpsUpdatePositionDelegate notified = (s, lo, la, speed, heading) => { lng = lo; lat = la; };
+            ((System.Collections.Queue)typeof(GpsReader).GetField("angleQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(reader)).Clear();
+            double lng = 0, lat = 0, firstLat = 0;
+            float firstHeading = 0, lastHeading = 0;
+            GpsReader.GpsUpdatePositionDelegate notified = (s, lo, la, speed, heading) =>
+            {
+                if (lng == 0) { firstLat = la; firstHeading = heading; }
+                lng = lo; lat = la; lastHeading = heading;
+            };
             reader.NotifyGpsPosition += notified;
             GpsMapLoader.Instance.GotoCurPosition = true;
             reader.Enabled = true;
@@ -235,13 +242,16 @@ namespace TalbeTo.Tests
             reader.GpsDevice.Open();
             reader.Simulation = false;
             Assert.NotEqual(0, reader.GpsDevice.GetDeviceState().FriendlyName.Length);
-            for (int i = 0; i < 100 && lng == 0; i++)
+            for (int i = 0; i < 200 && (lng == 0 || lat > 35.6785); i++)
                 Thread.Sleep(50);
             reader.GpsDevice.Close();
             reader.NotifyGpsPosition -= notified;
             Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
-            Assert.Equal(35.681236, lat, 5);
-            Assert.InRange(lng, 139.766, 139.767125);
+            Assert.Equal(35.681236, firstLat, 5);
+            Assert.False(float.IsNaN(firstHeading));
+            Assert.InRange(lng, 139.767125, 139.767525);
+            // The reader's heading is 180 minus the bearing: south is 0 (or 360).
+            Assert.InRange(Math.Cos(lastHeading * Math.PI / 180), 0.9, 1);
         }
 
         [Fact]
