@@ -1295,7 +1295,20 @@ namespace TalbeTo.GpsAssembly
                     seekTo = ((int)veCount - 1) * byteOffset;
                     reader.BaseStream.Seek(seekTo, SeekOrigin.Current);
                     maxYName = reader.ReadInt32(); ;
+                    // Columns shorter than the longest end in padding, so the largest y name of
+                    // all row records is the bound.
+                    reader.BaseStream.Seek(8, SeekOrigin.Begin);
+                    for (int i = 0; i < (int)horCount; i++)
+                    {
+                        reader.ReadInt32();
+                        for (int j = 0; j < (int)veCount; j++)
+                        {
+                            maxYName = Math.Max(maxYName, reader.ReadInt32());
+                            reader.ReadUInt64();
+                        }
+                    }
                 }
+                reader.Close();
 
             }
 

@@ -109,8 +109,15 @@ namespace TalbeTo.Tests
         [Fact]
         public void ReadImageFindsEveryTileOfAMapArchiveWithTheNetworkOff()
         {
-            // The stand-in's Tokyo package: zoom 12 (depth 5), tiles 3637..3639 by 1611..1613.
-            string maps = Path.Combine(Path.GetDirectoryName(typeof(MapServer).Assembly.Location), "packages", "240x320") + Path.DirectorySeparatorChar;
+            // The stand-in's Tokyo package: zoom 12 (depth 5), tiles 3637..3639 by 1611..1613; here its
+            // last column lacks its last row, which the index then holds as padding (-1, 0, 0).
+            string package = Path.Combine(Path.GetDirectoryName(typeof(MapServer).Assembly.Location), "packages", "240x320", "Tokyo");
+            string maps = TempDir();
+            Directory.CreateDirectory(maps + "Tokyo");
+            File.Copy(Path.Combine(package, "GoogleMap12.map"), maps + "Tokyo/GoogleMap12.map");
+            byte[] index = File.ReadAllBytes(Path.Combine(package, "GoogleMap12FileIndexer.mapbin"));
+            Array.Copy(new byte[] { 255, 255, 255, 255, 0, 0, 0, 0, 0, 0, 0, 0 }, 0, index, index.Length - 12, 12);
+            File.WriteAllBytes(maps + "Tokyo/GoogleMap12FileIndexer.mapbin", index);
             GpsMapLoader.Instance.Load(TempDir(), new[] { maps }, new[] { "Tokyo" });
             GpsMapLoader.Instance.Depth = 5;
             GpsMapFileManager files = GpsMapFileManager.Instance;
@@ -122,7 +129,7 @@ namespace TalbeTo.Tests
             {
                 ((System.Collections.IList)typeof(GpsMapFileManager).GetField(cache, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(files)).Clear();
             }
-            foreach (string xy in new[] { "3637_1611", "3639_1613", "3638_1612", "3639_1611" })
+            foreach (string xy in new[] { "3637_1611", "3639_1612", "3638_1613", "3639_1611" })
             {
                 string used;
                 Bitmap tile = files.ReadImage(xy.Split('_')[0], xy.Split('_')[1], 5, TokyoLng, TokyoLat, out used);
