@@ -705,7 +705,7 @@ namespace TalbeTo.GpsAssembly
           public List<PointLatLng> CreateNewTrackFromUsingGoogle(double lngOrig, double latOrig, out BaseRouteDescriptions route, bool useCache, out bool fromCache,
               bool deleteCurrentRoute, double destinationLongitude, double destinationLatitude)
           {
-              return (CreateNewTrackBetweenOrigAndDest(lngOrig, latOrig, destinationLongitude, destinationLatitude, out route, true, out fromCache, deleteCurrentRoute));
+              return (CreateNewTrackBetweenOrigAndDest(lngOrig, latOrig, destinationLongitude, destinationLatitude, out route, useCache, out fromCache, deleteCurrentRoute));
           }
 
           /// <summary>

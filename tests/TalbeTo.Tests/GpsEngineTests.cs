@@ -155,6 +155,9 @@ namespace TalbeTo.Tests
             List<PointLatLng> points = tracker.CreateNewTrackBetweenOrigAndDest(TokyoLng, TokyoLat, ShinjukuLng, ShinjukuLat, out description, true, out fromCache, true);
 
             Assert.False(fromCache);
+            // A reroute with the cache off asks the server again.
+            tracker.CreateNewTrackFromUsingGoogle(TokyoLng, TokyoLat, out description, false, out fromCache, true, ShinjukuLng, ShinjukuLat);
+            Assert.False(fromCache);
             Assert.Equal(3, points.Count);
             Assert.Equal(TokyoLat, points[1].Lat, 5);
             Assert.Equal(ShinjukuLng, points[1].Lng, 5);
