@@ -143,8 +143,8 @@ namespace TalbeTo.GpsAssembly
 			}
 		}
 		/// <summary>
-		/// Load order: the ".firstInstall" working copy, then the plain file, then "old_", else an
-		/// empty PoiList root. Any exception falls back to "old_", then to an empty root.
+		/// Load order: the ".firstInstall" working copy, then the plain file, then its "old_" backup,
+		/// else an empty PoiList root. Any exception falls back to that backup, then to an empty root.
 		/// </summary>
 		public void Read(string poiSubDir, string poiFileName)
 		{
@@ -162,10 +162,10 @@ namespace TalbeTo.GpsAssembly
 					File.Copy(poiSubDir + poiFileName, poiSubDir + poiFileName + ".firstInstall");
 					doc.Load(poiSubDir + poiFileName);
 				}
-				else if (File.Exists(poiSubDir + "old_" + poiFileName))
+				else if (File.Exists(poiSubDir + "old_" + poiFileName + ".firstInstall"))
 				{
 					doc = new XmlDocument();
-					doc.Load(poiSubDir + "old_" + poiFileName);
+					doc.Load(poiSubDir + "old_" + poiFileName + ".firstInstall");
 				}
 				else
 				{
@@ -177,7 +177,7 @@ namespace TalbeTo.GpsAssembly
 				try
 				{
 					doc = new XmlDocument();
-					doc.Load(poiSubDir + "old_" + poiFileName);
+					doc.Load(poiSubDir + "old_" + poiFileName + ".firstInstall");
 				}
 				catch (Exception ex)
 				{
@@ -200,7 +200,8 @@ namespace TalbeTo.GpsAssembly
 		}
 		/// <summary>
 		/// Each step has its own try, so one failed step does not stop the later ones. The current
-		/// working copy is copied to an "old_" backup before it is deleted and saved again.
+		/// working copy is copied to an "old_" backup before it is deleted and saved again; a failed
+		/// save puts the backup back.
 		/// </summary>
 		public void Write(string poiSubDir, string poiFileName)
 		{
@@ -241,6 +242,14 @@ namespace TalbeTo.GpsAssembly
 				}
 				catch (Exception ex)
 				{
+					// The working copy deleted above is put back from its backup.
+					try
+					{
+						File.Copy(poiSubDir + "old_" + poiFileName + ".firstInstall", poiSubDir + poiFileName + ".firstInstall", true);
+					}
+					catch
+					{
+					}
 					MessageBox.Show(ex.Message, "Write failed");
 				}
 				

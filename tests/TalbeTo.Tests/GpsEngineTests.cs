@@ -218,6 +218,15 @@ namespace TalbeTo.Tests
             Assert.Equal(new[] { "Tokyo Tower", "Pin", "tower.jpg" }, new[] { list[0].Name, list[0].Symbol, list[0].Photo });
             Assert.InRange(list[0].Distance, 3.1, 3.3);
 
+            // A save that failed after deleting the working copy leaves the backup of the save before
+            // (no POI file ships in the program's maps folder).
+            again.Write(dir, "POI.POIXML");
+            File.Delete(dir + "POI.POIXML.firstInstall");
+            File.Delete(dir + "POI.POIXML");
+            GpsPoiManager restored = new GpsPoiManager();
+            restored.Read(dir, "POI.POIXML");
+            Assert.Equal("Tokyo Tower", restored.Find(139.745433, 35.658581).Name);
+
             GpsMapLoader loader = GpsMapLoader.Instance;
             GpsMapLoader.LatLongRectangle[,] tiles = new GpsMapLoader.LatLongRectangle[1, 1];
             string xName, yName;
