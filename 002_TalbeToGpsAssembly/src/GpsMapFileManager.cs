@@ -110,6 +110,8 @@ namespace TalbeTo.GpsAssembly
         private bool zoomLevelCacherThreadStarted = false;
         private bool voiceOn = true;
 
+        // The drawing path and the cacher thread both use these three lists, each time under a
+        // lock of pictureNameCache.
         private ArrayList pictureCache = new ArrayList();
         private ArrayList pictureNameCache = new ArrayList();
         private ArrayList usedMapFileNameCache = new ArrayList();
@@ -624,7 +626,10 @@ namespace TalbeTo.GpsAssembly
         /// </summary>
         private bool IsInCache(GMapType type, string xName, string yName, int zoom)
         {
-            return pictureNameCache.Contains(type + "_" + xName + "_" + yName + "_" + zoom);
+            lock (pictureNameCache)
+            {
+                return pictureNameCache.Contains(type + "_" + xName + "_" + yName + "_" + zoom);
+            }
         }
 
 
@@ -634,16 +639,19 @@ namespace TalbeTo.GpsAssembly
         /// </summary>
         public void CacheImage(byte[] image, GMapType type, string xName, string yName, int zoom)
         {
-            if (!IsInCache(type, xName, yName, zoom))
+            lock (pictureNameCache)
             {
-                DeleteFromCacheChecker();
-                if (image != null)
+                if (!IsInCache(type, xName, yName, zoom))
                 {
-                    pictureNameCache.Add(type + "_" + xName + "_" + yName + "_" + zoom);
-                    pictureCache.Add(image);
-                    // "CacheRam" is the source label reported later for tiles added through this
-                    // overload.
-                    usedMapFileNameCache.Add("CacheRam");
+                    DeleteFromCacheChecker();
+                    if (image != null)
+                    {
+                        pictureNameCache.Add(type + "_" + xName + "_" + yName + "_" + zoom);
+                        pictureCache.Add(image);
+                        // "CacheRam" is the source label reported later for tiles added through this
+                        // overload.
+                        usedMapFileNameCache.Add("CacheRam");
+                    }
                 }
             }
         }
@@ -689,14 +697,20 @@ namespace TalbeTo.GpsAssembly
         {
             if (!IsInCache(type, xName, yName, zoom))
             {
-                DeleteFromCacheChecker();
+                lock (pictureNameCache)
+                {
+                    DeleteFromCacheChecker();
+                }
                 string usedMapFileName;
                 byte[] image = ReadImageForCacher(type, xName, yName, zoom, out usedMapFileName);
                 if (image != null)
                 {
-                    pictureNameCache.Add(type + "_" + xName + "_" + yName + "_" + zoom);
-                    pictureCache.Add(image);
-                    usedMapFileNameCache.Add(usedMapFileName);
+                    lock (pictureNameCache)
+                    {
+                        pictureNameCache.Add(type + "_" + xName + "_" + yName + "_" + zoom);
+                        pictureCache.Add(image);
+                        usedMapFileNameCache.Add(usedMapFileName);
+                    }
                 }
             }
         }
@@ -709,11 +723,14 @@ namespace TalbeTo.GpsAssembly
             usedMapFileName = "Unknown";
             byte[] image = null;
             DateTime dt1 = DateTime.UtcNow;
-            int idx = pictureNameCache.IndexOf(type + "_" + xName + "_" + yName + "_" + zoom);
-            if (idx >= 0)
+            lock (pictureNameCache)
             {
-                image = (byte[])pictureCache[idx];
-                usedMapFileName = (string)usedMapFileNameCache[idx];
+                int idx = pictureNameCache.IndexOf(type + "_" + xName + "_" + yName + "_" + zoom);
+                if (idx >= 0)
+                {
+                    image = (byte[])pictureCache[idx];
+                    usedMapFileName = (string)usedMapFileNameCache[idx];
+                }
             }
             DateTime dt2 = DateTime.UtcNow;
             dt2.Subtract(dt1);
@@ -1318,33 +1335,38 @@ namespace TalbeTo.GpsAssembly
                 // Bounds are read once per index file name and kept in a static dictionary for the
                 // life of the process. An index rebuilt later under the same name keeps its old
                 // bounds.
-                if (!mapFileBounds.ContainsKey(indexFileName))
-                {
-                    if (File.Exists(indexFileName))
-                    {
-                        FindBounds(indexFileName, out minXName, out minYName, out maxXName, out maxYName);
-                        MapFileBounds mfb = new MapFileBounds();
-                        mfb.minXName = minXName;
-                        mfb.minYName = minYName;
-                        mfb.maxXName = maxXName;
-                        mfb.maxYName = maxYName;
-                        mapFileBounds.Add(indexFileName, mfb);
-                    }
-                    else
-                    {
-                        // A missing index is cached with 99999999 for every bound. Contains is
-                        // then true only for that exact name and stays so even if the file appears
-                        // later.
-                        MapFileBounds mfb = new MapFileBounds();
-                        mfb.minXName = 99999999;
-                        mfb.minYName = 99999999;
-                        mfb.maxXName = 99999999;
-                        mfb.maxYName = 99999999;
-                        mapFileBounds.Add(indexFileName, mfb);
-                    }
-                }
                 MapFileBounds mapbounds;
-                bool retV = mapFileBounds.TryGetValue(indexFileName, out mapbounds);
+                bool retV;
+                // The drawing path and the cacher thread both ask for bounds.
+                lock (mapFileBounds)
+                {
+                    if (!mapFileBounds.ContainsKey(indexFileName))
+                    {
+                        if (File.Exists(indexFileName))
+                        {
+                            FindBounds(indexFileName, out minXName, out minYName, out maxXName, out maxYName);
+                            MapFileBounds mfb = new MapFileBounds();
+                            mfb.minXName = minXName;
+                            mfb.minYName = minYName;
+                            mfb.maxXName = maxXName;
+                            mfb.maxYName = maxYName;
+                            mapFileBounds.Add(indexFileName, mfb);
+                        }
+                        else
+                        {
+                            // A missing index is cached with 99999999 for every bound. Contains is
+                            // then true only for that exact name and stays so even if the file appears
+                            // later.
+                            MapFileBounds mfb = new MapFileBounds();
+                            mfb.minXName = 99999999;
+                            mfb.minYName = 99999999;
+                            mfb.maxXName = 99999999;
+                            mfb.maxYName = 99999999;
+                            mapFileBounds.Add(indexFileName, mfb);
+                        }
+                    }
+                    retV = mapFileBounds.TryGetValue(indexFileName, out mapbounds);
+                }
                 if (retV)
                 {
                     // int.Parse throws FormatException for non-numeric names.
