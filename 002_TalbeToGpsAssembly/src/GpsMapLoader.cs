@@ -53,7 +53,7 @@ namespace TalbeTo.GpsAssembly {
 				// The old file is copied to placemarksOld.xml before deletion. Any failure while
 				// writing is swallowed, so callers get no error.
 				if (File.Exists(CachePath+@"\placemarks.xml")) {
-					File.Copy(CachePath+@"\placemarks.xml",@"\placemarksOld.xml",true);
+					File.Copy(CachePath+@"\placemarks.xml",CachePath+@"\placemarksOld.xml",true);
 					File.Delete(CachePath+@"\placemarks.xml");
 				}
 				XmlDocument doc = new XmlDocument();
