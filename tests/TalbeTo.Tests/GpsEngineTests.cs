@@ -109,8 +109,15 @@ namespace TalbeTo.Tests
         [Fact]
         public void ReadImageFindsEveryTileOfAMapArchiveWithTheNetworkOff()
         {
-            // The stand-in's Tokyo package: zoom 12 (depth 5), tiles 3637..3639 by 1611..1613.
-            string maps = Path.Combine(Path.GetDirectoryName(typeof(MapServer).Assembly.Location), "packages", "240x320") + Path.DirectorySeparatorChar;
+            // The stand-in's Tokyo package: zoom 12 (depth 5), tiles 3637..3639 by 1611..1613; here its
+            // last column lacks its last row, which the index then holds as padding (-1, 0, 0).
+            string package = Path.Combine(Path.GetDirectoryName(typeof(MapServer).Assembly.Location), "packages", "240x320", "Tokyo");
+            string maps = TempDir();
+            Directory.CreateDirectory(maps + "Tokyo");
+            File.Copy(Path.Combine(package, "GoogleMap12.map"), maps + "Tokyo/GoogleMap12.map");
+            byte[] index = File.ReadAllBytes(Path.Combine(package, "GoogleMap12FileIndexer.mapbin"));
+            Array.Copy(new byte[] { 255, 255, 255, 255, 0, 0, 0, 0, 0, 0, 0, 0 }, 0, index, index.Length - 12, 12);
+            File.WriteAllBytes(maps + "Tokyo/GoogleMap12FileIndexer.mapbin", index);
             GpsMapLoader.Instance.Load(TempDir(), new[] { maps }, new[] { "Tokyo" });
             GpsMapLoader.Instance.Depth = 5;
             GpsMapFileManager files = GpsMapFileManager.Instance;
@@ -122,7 +129,7 @@ namespace TalbeTo.Tests
             {
                 ((System.Collections.IList)typeof(GpsMapFileManager).GetField(cache, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(files)).Clear();
             }
-            foreach (string xy in new[] { "3637_1611", "3639_1613", "3638_1612", "3639_1611" })
+            foreach (string xy in new[] { "3637_1611", "3639_1612", "3638_1613", "3639_1611" })
             {
                 string used;
                 Bitmap tile = files.ReadImage(xy.Split('_')[0], xy.Split('_')[1], 5, TokyoLng, TokyoLat, out used);
@@ -147,6 +154,9 @@ namespace TalbeTo.Tests
             bool fromCache;
             List<PointLatLng> points = tracker.CreateNewTrackBetweenOrigAndDest(TokyoLng, TokyoLat, ShinjukuLng, ShinjukuLat, out description, true, out fromCache, true);
 
+            Assert.False(fromCache);
+            // A reroute with the cache off asks the server again.
+            tracker.CreateNewTrackFromUsingGoogle(TokyoLng, TokyoLat, out description, false, out fromCache, true, ShinjukuLng, ShinjukuLat);
             Assert.False(fromCache);
             Assert.Equal(3, points.Count);
             Assert.Equal(TokyoLat, points[1].Lat, 5);
@@ -208,6 +218,15 @@ namespace TalbeTo.Tests
             Assert.Equal(new[] { "Tokyo Tower", "Pin", "tower.jpg" }, new[] { list[0].Name, list[0].Symbol, list[0].Photo });
             Assert.InRange(list[0].Distance, 3.1, 3.3);
 
+            // A save that failed after deleting the working copy leaves the backup of the save before
+            // (no POI file ships in the program's maps folder).
+            again.Write(dir, "POI.POIXML");
+            File.Delete(dir + "POI.POIXML.firstInstall");
+            File.Delete(dir + "POI.POIXML");
+            GpsPoiManager restored = new GpsPoiManager();
+            restored.Read(dir, "POI.POIXML");
+            Assert.Equal("Tokyo Tower", restored.Find(139.745433, 35.658581).Name);
+
             GpsMapLoader loader = GpsMapLoader.Instance;
             GpsMapLoader.LatLongRectangle[,] tiles = new GpsMapLoader.LatLongRectangle[1, 1];
             string xName, yName;
@@ -219,14 +238,21 @@ namespace TalbeTo.Tests
         [Fact]
         public void TheReplayedReceiverPositionReachesTheReadersNotification()
         {
+            // Standing, then south, swinging east of south and back west of it.
             string replay = TempDir() + "trip.txt";
-            File.WriteAllText(replay, "35.681236 139.767125 30 270\n35.681236 139.766 30 270\n");
+            File.WriteAllText(replay, "35.681236 139.767125 0 180\n35.680236 139.767325 30 180\n35.679236 139.767525 30 180\n35.678236 139.767325 30 180\n35.677236 139.767125 30 180\n");
             Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", replay);
             GpsReader reader = Reader();
-            // A receiver an earlier test left open no longer reports its own trip.
+            // A receiver an earlier test left open no longer reports its own trip, nor are its headings averaged in.
             reader.GpsDevice.Close();
-            double lng = 0, lat = 0;
-            GpsReader.GpsUpdatePositionDelegate notified = (s, lo, la, speed, heading) => { lng = lo; lat = la; };
+            ((System.Collections.Queue)typeof(GpsReader).GetField("angleQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(reader)).Clear();
+            double lng = 0, lat = 0, firstLat = 0;
+            float firstHeading = 0, lastHeading = 0;
+            GpsReader.GpsUpdatePositionDelegate notified = (s, lo, la, speed, heading) =>
+            {
+                if (lng == 0) { firstLat = la; firstHeading = heading; }
+                lng = lo; lat = la; lastHeading = heading;
+            };
             reader.NotifyGpsPosition += notified;
             GpsMapLoader.Instance.GotoCurPosition = true;
             reader.Enabled = true;
@@ -235,13 +261,16 @@ namespace TalbeTo.Tests
             reader.GpsDevice.Open();
             reader.Simulation = false;
             Assert.NotEqual(0, reader.GpsDevice.GetDeviceState().FriendlyName.Length);
-            for (int i = 0; i < 100 && lng == 0; i++)
+            for (int i = 0; i < 200 && (lng == 0 || lat > 35.6785); i++)
                 Thread.Sleep(50);
             reader.GpsDevice.Close();
             reader.NotifyGpsPosition -= notified;
             Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", null);
-            Assert.Equal(35.681236, lat, 5);
-            Assert.InRange(lng, 139.766, 139.767125);
+            Assert.Equal(35.681236, firstLat, 5);
+            Assert.False(float.IsNaN(firstHeading));
+            Assert.InRange(lng, 139.767125, 139.767525);
+            // The reader's heading is 180 minus the bearing: south is 0 (or 360).
+            Assert.InRange(Math.Cos(lastHeading * Math.PI / 180), 0.9, 1);
         }
 
         [Fact]
