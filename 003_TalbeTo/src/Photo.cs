@@ -394,7 +394,8 @@ namespace TalbeTo
                 uxMouseDownDoubleClickTimer.Enabled = true;
             }
 
-            if (doubleClickCount >= 2)
+            // A viewer cleared by Delete or by neighbours without a photo has nothing to fit.
+            if (doubleClickCount >= 2 && this.uxImage.Image != null)
             {
                 SetImageSize(this.uxImage);
                 // lastX and lastY follow the reset, so a later MouseUp does not restore the old

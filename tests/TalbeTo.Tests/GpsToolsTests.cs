@@ -434,8 +434,23 @@ namespace TalbeTo.Tests
                     moved = new Point(image(p).Left - start.X, image(p).Top - start.Y);
                     p.Menu.MenuItems[3].PerformClick();
                 })
+                .Then<ManagePoi>(m =>
+                {
+                    // Home without a photo: >> finds none and clears the viewer, which a double tap then leaves as it is.
+                    GpsPoiManager.Instance.Add(139.80, 35.70, "home", "Home", "");
+                    Show(m, "Home");
+                    Ui.Press(m, "uxPhoto");
+                })
+                .Then<Photo>(p =>
+                {
+                    p.Menu.MenuItems[2].PerformClick();
+                    foreach (string on in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDown", "OnMouseUp" })
+                        GpsMapTests.Mouse(image(p), on, 10, 10);
+                    shapes.Add(image(p).Image == null ? "none" : "shown");
+                    p.Menu.MenuItems[3].PerformClick();
+                })
                 .Then<ManagePoi>(m => Ui.Press(m, "uxClose")));
-            Assert.Equal(new[] { "wide", "tall", "wide" }, shapes);
+            Assert.Equal(new[] { "wide", "tall", "wide", "none" }, shapes);
             Assert.True(zoomed.Width > fitted.Width && zoomed.Height > fitted.Height);
             Assert.Equal(fitted, tapped);
             Assert.Equal(new Point(20, 15), moved);
