@@ -137,9 +137,10 @@ namespace TalbeTo
                     // them.
                     if (bitmap == null)
                     {
+                        IntPtr hdc = IntPtr.Zero;
                         try
                         {
-                            IntPtr hdc = CoreDLL.GetDC(destImage.Handle);
+                            hdc = CoreDLL.GetDC(destImage.Handle);
                             IntPtr m_memDC = IntPtr.Zero;
 
                             //create memory dc and bitmap
@@ -157,25 +158,34 @@ namespace TalbeTo
 
                             IntPtr imgHdc = BitmapLoader.SHLoadImageFile(photoPath);
 
-                            //select bitmap into memory dc
-                            CoreDLL.SelectObject(m_memDC, imgHdc);
-
                             //fill in background
-                            g.FillRectangle(new SolidBrush(Color.Pink), 0, 0, 320, 240);
-                            g.DrawEllipse(new Pen(Color.Yellow, 5), 160, 120, 160, 120);
+                            using (SolidBrush brush = new SolidBrush(Color.Pink))
+                                g.FillRectangle(brush, 0, 0, 320, 240);
+                            using (Pen pen = new Pen(Color.Yellow, 5))
+                                g.DrawEllipse(pen, 160, 120, 160, 120);
+                            g.Dispose();
+
+                            //select bitmap into memory dc, after the background, so the photo is not painted over
+                            CoreDLL.SelectObject(m_memDC, imgHdc);
                             IntPtr tmp = CoreDLL.CreateCompatibleBitmap(m_memDC, 320, 240);
 
                             bitmap = Bitmap.FromHbitmap(imgHdc);
-                            CoreDLL.ReleaseDC(destImage.Handle, hdc);                            
                             
                             //delete objects to free up mem
                             CoreDLL.DeleteDC(m_memDC);
+                            CoreDLL.DeleteObject(hBmp);
+                            CoreDLL.DeleteObject(tmp);
+                            CoreDLL.DeleteObject(imgHdc);
 
                             destImage.Image = bitmap;
                         }
                         catch (Exception e)
                         {
                             MessageBox.Show(e.Message);
+                        }
+                        finally
+                        {
+                            CoreDLL.ReleaseDC(destImage.Handle, hdc);
                         }
                     }
                 }
