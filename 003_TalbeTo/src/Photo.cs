@@ -128,7 +128,11 @@ namespace TalbeTo
                 try
                 {
                     bitmap = new Bitmap(photoPath);
+                    Image shown = destImage.Image;
                     destImage.Image = bitmap;
+                    // The photo replaced is no longer shown anywhere, so its memory is freed now.
+                    if (shown != null)
+                        shown.Dispose();
                 }
                 catch
                 {
@@ -211,8 +215,8 @@ namespace TalbeTo
             string initDir = "\\Storage Card\\DCIM\\100XPRIA";
             if (!Directory.Exists(initDir))
             {
-                string hkey_local = @"HKEY_CURRENT_USER/Software/HTC/Camera/5.07/Strings";
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(hkey_local);
+                string hkey_local = @"Software\HTC\Camera\5.07\Strings";
+                RegistryKey key = Registry.CurrentUser.OpenSubKey(hkey_local);
                 // A missing key leaves initDir unchanged, so the later checks still run.
                 if (key != null)
                 {
