@@ -322,6 +322,7 @@ namespace TalbeTo
                     // together.
                     s = s.Substring(0, i - 1).Trim();
                     station = line.TrainStation(s);
+                    stationInt = line.TrainStationNumber(s);
                 }
                 catch (Exception ex)
                 {
@@ -804,9 +805,17 @@ namespace TalbeTo
         private void TrainLineVisualization_Resize(object sender, System.EventArgs e)
         {
             PhoneScreenResolution.Instance.ApplyScaling( this );
-            // Populate re-reads startingPoint. After a resize, the line and station go back to the
-            // ones the form was opened with.
-            Populate();
+            // Populate reads startingPoint, until it has run once; after that the lists are laid out
+            // again with the line and station the user chose (opening the map resizes the form).
+            if (line == null)
+            {
+                Populate();
+            }
+            else
+            {
+                PopulateStations();
+                PopulateTransfers();
+            }
         }
     }
 }

@@ -364,7 +364,7 @@ namespace TalbeTo.Tests
         [Fact]
         public void ATrainLineOfARouteShowsItsStationsAndSwitchesLineAtATransfer()
         {
-            string line = null, switched = null;
+            string line = null, switched = null, kept = null;
             List<string> stations = null, transfers = null, switchedStations = null;
             Ui ui = TrainLineOfFirstRoute(TrainMode()).Then<TrainLineVisualization>(f =>
             {
@@ -376,6 +376,13 @@ namespace TalbeTo.Tests
                         ((RadioButton)c).PerformClick();
                 switched = Ui.Find(f, "uxLine").Text;
                 switchedStations = Radios(f, "uxPanelStation");
+                // Opening the map deactivates the view, which shrinks it, then activates it again.
+                foreach (Control c in Ui.Find(f, "uxPanelStation").Controls)
+                    if (c.Text.StartsWith("Kanda"))
+                        ((RadioButton)c).PerformClick();
+                foreach (string on in new[] { "OnDeactivate", "OnActivated" })
+                    typeof(Form).GetMethod(on, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { EventArgs.Empty });
+                kept = Ui.Find(f, "uxLine").Text;
                 Ui.Press(f, "úxClose");
             });
             LeaveTrainMode(ui);
@@ -385,6 +392,7 @@ namespace TalbeTo.Tests
             Assert.Equal(new[] { "Chuo" }, transfers);
             Assert.Equal("Chuo : Tokyo", switched);
             Assert.Contains("Kichijōji : 吉祥寺駅", switchedStations);
+            Assert.Equal("Chuo : Kanda", kept);
         }
 
         [Fact]
