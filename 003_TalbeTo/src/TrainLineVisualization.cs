@@ -23,7 +23,7 @@ namespace TalbeTo
         /// </summary>
         int stationInt = -1;
         /// <summary>
-        /// -1 until a photo is opened; after that, an index into the station's photos.
+        /// -1 while no photo is shown; otherwise an index into the station's photos.
         /// </summary>
         int photoNo = -1;
         /// <summary>
@@ -638,8 +638,8 @@ namespace TalbeTo
 
         private void TrainLineVisualization_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            // photoNo is -1 until the first photo is opened, so the arrow keys do nothing before
-            // then. Up and Left page back; Down and Right page forward.
+            // photoNo is -1 while no photo is shown, so the arrow keys do nothing then. Up and
+            // Left page back; Down and Right page forward.
             if (e.KeyCode == Keys.Up && photoNo >= 0)
             {
                 e.Handled = true;
@@ -669,7 +669,7 @@ namespace TalbeTo
         {
             this.uxPanelPhotoAndButtons.Visible = false;
             this.uxPhotoBtn.Visible = true;
-            this.photoNo = 0;
+            this.photoNo = -1;
         }
 
         private void uxNext_Click(object sender, System.EventArgs e)

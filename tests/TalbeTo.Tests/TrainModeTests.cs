@@ -398,7 +398,7 @@ namespace TalbeTo.Tests
         [Fact]
         public void AStationsPhotosArePagedFromThePhotoButton()
         {
-            bool photoButton = false;
+            bool photoButton = false, paged = true;
             List<string> sizes = new List<string>();
             Ui ui = TrainLineOfFirstRoute(TrainMode()).Then<TrainLineVisualization>(f =>
             {
@@ -411,10 +411,15 @@ namespace TalbeTo.Tests
                     Ui.Press(f, "uxNext");
                 }
                 Ui.Press(f, "uxClosePhotoPanel");
+                // The arrow keys page only while a photo is shown.
+                object shown = photo.Image;
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { new KeyEventArgs(Keys.Right) });
+                paged = photo.Image != shown;
                 Ui.Press(f, "úxClose");
             });
             LeaveTrainMode(ui);
             Assert.True(photoButton);
+            Assert.False(paged);
             // tokyo.jpg, jrmap.gif, gps\TokyoLayer6.jpg
             Assert.Equal(new[] { "320x240", "320x240", "256x256" }, sizes);
         }
