@@ -565,9 +565,12 @@ namespace TalbeTo
             {
                 try
                 {
-                    // Dropping the previous image and collecting first lets that bitmap be
+                    // Dropping and freeing the previous image first lets that bitmap be
                     // reclaimed before the next one is allocated.
+                    Image shown = uxPhoto.Image;
                     uxPhoto.Image = null;
+                    if (shown != null)
+                        shown.Dispose();
                     GC.Collect();
                     Bitmap bitmap = new Bitmap((Instance.PhotoPath + station.PhotoName(photoNo)).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                     // The picture box takes the bitmap's own size, so the AutoScroll photo panel
