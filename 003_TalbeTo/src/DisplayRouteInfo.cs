@@ -74,7 +74,8 @@ namespace TalbeTo
             // Set Table Style to the correct type
             this.uxRouteGrid.TableStyles[0].MappingName = routeFound.TableName;
 
-            // Set data soruce
+            // Set data soruce. The route is only read, so the grid shows no empty new row to tap.
+            routeFound.DefaultView.AllowNew = false;
             this.uxRouteGrid.DataSource = routeFound;
 
 
@@ -133,9 +134,10 @@ namespace TalbeTo
         }
 
         /// <summary>
-        /// Only taps in column 1 open a view. Rows are read in pairs, with an even row as the
-        /// departure stop and an odd row as the arrival stop. A neighbouring row supplies the other
-        /// end.
+        /// Only taps in column 1 open a view. Rows alternate: an even row is a station, an odd row
+        /// the line between the stations around it. A station opens on the line above it (the
+        /// start station on the line below), a line at the station below it (the first line at the
+        /// start station).
         /// </summary>
         private void uxRouteGrid_Click(object sender, System.EventArgs e)
         {
@@ -162,7 +164,7 @@ namespace TalbeTo
                     else
                         from = (string)uxRouteGrid[r + 1, c];
                 }
-                // Builds "from(to)". For example, stops A and B give "A(B)".
+                // Builds "station(line)". For example, station A and line B give "A(B)".
                 string fromTo = from + "(" + to + ")";
                 TrainLineVisualization dve = new TrainLineVisualization(fromTo);
                 dve.Owner = this;

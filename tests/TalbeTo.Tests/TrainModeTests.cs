@@ -263,6 +263,7 @@ namespace TalbeTo.Tests
         {
             List<string> pages = new List<string>();
             string firstStop = null;
+            DataGrid.HitTestType below = DataGrid.HitTestType.Cell;
             Ui ui = TrainMode()
                 .Then<SelectTrainStation>(f =>
                 {
@@ -278,11 +279,16 @@ namespace TalbeTo.Tests
                     pages.Add(Ui.Find(f, "uxOptionInfo").Text + (Ui.Find(f, "uxNext").Visible ? " >>" : ""));
                     Ui.Press(f, "uxPrev");
                     pages.Add(Ui.Find(f, "uxOptionInfo").Text);
+                    // Just below the last stop is no row to tap (an empty new row there failed the tap).
+                    DataGrid grid = (DataGrid)Ui.Find(f, "uxRouteGrid");
+                    System.Drawing.Rectangle last = grid.GetCellBounds(((System.Data.DataTable)grid.DataSource).Rows.Count - 1, 1);
+                    below = grid.HitTest(last.X + 5, last.Bottom + 5).Type;
                     Ui.Press(f, "uxClose");
                 });
             LeaveTrainMode(ui);
             Assert.Equal(new[] { "1 of 2", "2 of 2", "1 of 2" }, pages);
             Assert.Equal("Tokyo : 東京駅", firstStop);
+            Assert.Equal(DataGrid.HitTestType.None, below);
         }
 
         [Fact]
