@@ -64,6 +64,9 @@ namespace TalbeTo
             // Runs only after the station dialog has returned.
             this.Close();
          }
+
+         // The parse above has reported its progress, so the closed form is no longer called.
+         TalbeTo.TravelerXmlAssembly.Reader.ParseProgress -= new TravelerXmlAssembly.Reader.ParseProgressDelegate( ParseProgress );
       }
 
       private void SelectTransportationType_KeyDown( object sender, KeyEventArgs e )

@@ -232,6 +232,8 @@ namespace TalbeTo.Tests
             Assert.Equal("Traveler : Train", title);
             Assert.Contains("Kichijōji : 吉祥寺駅", stations);
             Assert.Single(stations.FindAll(s => s == "Tokyo : 東京駅"));
+            // The travel type screen no longer hears the train data's progress once closed.
+            Assert.Null(typeof(Reader).GetField("drawControlProgressHandler", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         }
 
         [Fact]
