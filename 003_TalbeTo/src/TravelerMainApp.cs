@@ -656,19 +656,22 @@ namespace TalbeTo
         {
             Graphics g = e.Graphics;
             // Width-1 and Height-1 keep the right and bottom edges inside the control.
-            g.DrawRectangle(new Pen(Color.Black, 4), 0, 0, this.uxCar.Width-1, this.uxCar.Height-1);
+            using (Pen pen = new Pen(Color.Black, 4))
+                g.DrawRectangle(pen, 0, 0, this.uxCar.Width-1, this.uxCar.Height-1);
         }
 
         private void uxUseTrainMode_Paint(object sender, PaintEventArgs e)
         {
             Graphics g = e.Graphics;
-            g.DrawRectangle(new Pen(Color.Black, 4), 0, 0, this.uxUseTrainMode.Width - 1, this.uxUseTrainMode.Height - 1);
+            using (Pen pen = new Pen(Color.Black, 4))
+                g.DrawRectangle(pen, 0, 0, this.uxUseTrainMode.Width - 1, this.uxUseTrainMode.Height - 1);
         }
 
         private void uxSpashPicture_Paint(object sender, PaintEventArgs e)
         {
             Graphics g = e.Graphics;
-            g.DrawRectangle(new Pen(Color.Black, 4), 0, 0, this.uxSpashPicture.Width - 1, this.uxSpashPicture.Height - 1);
+            using (Pen pen = new Pen(Color.Black, 4))
+                g.DrawRectangle(pen, 0, 0, this.uxSpashPicture.Width - 1, this.uxSpashPicture.Height - 1);
         }
 
 
