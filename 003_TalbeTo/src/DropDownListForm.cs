@@ -165,7 +165,7 @@ namespace TalbeTo
             { }
 
 			// Empty items and items already in the list after trimming are ignored.
-			if (item.Length > 0 && !this.uxDropDownList.Contains(item.Trim()))
+			if (item.Trim().Length > 0 && !this.uxDropDownList.Contains(item.Trim()))
 			{
                 this.uxDropDownList.Add(item.Trim(), im, htmlInfo);
 				// The detail line resets to the first entry on each accepted add.
