@@ -162,11 +162,11 @@ namespace TalbeTo {
                             path = "\\Storage Card\\TalbeTo\\TrainLineInfo\\";
                             if (!Directory.Exists(path))
                             {
-                                // The last resort reads the raw CodeBase string, not
-                                // Uri.LocalPath, and is not checked with Directory.Exists. If the
-                                // marker is absent, path stays the raw CodeBase string, and that
-                                // is what gets returned and cached.
-                                path = Assembly.GetExecutingAssembly().GetName().CodeBase.ToString();
+                                // The last resort reads the assembly's own file path (CodeBase
+                                // made a local path with backslashes, as in StartupPath), and is
+                                // not checked with Directory.Exists. If the marker is absent, that
+                                // path is what gets returned and cached.
+                                path = new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath.Replace(Path.DirectorySeparatorChar, '\\');
                                 // LastIndexOf with a string argument is case-sensitive here. This
                                 // lower-case "bin" with a trailing backslash matches different
                                 // paths than the upper-case "BIN" markers above.
@@ -332,10 +332,10 @@ namespace TalbeTo {
                                 path = "\\Storage Card\\maps\\";
                                 if (!Directory.Exists(path))
                                 {
-                                    // Final fallback from the raw CodeBase. If the lower-case
-                                    // bin\Debug marker is absent, the CodeBase string itself is
+                                    // Final fallback from the assembly's own file path. If the
+                                    // lower-case bin\Debug marker is absent, that path itself is
                                     // returned and cached.
-                                    path = Assembly.GetExecutingAssembly().GetName().CodeBase.ToString();
+                                    path = new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath.Replace(Path.DirectorySeparatorChar, '\\');
                                     index = path.LastIndexOf("\\CyviNix\\bin\\Debug\\");
                                     if (index >= 0)
                                     {
@@ -501,9 +501,9 @@ namespace TalbeTo {
                                 path = "\\Storage Card\\photos\\";
                                 if (!Directory.Exists(path))
                                 {
-                                    // Final fallback from the raw CodeBase. If the marker is
-                                    // absent, the CodeBase string itself is returned and cached.
-                                    path = Assembly.GetExecutingAssembly().GetName().CodeBase.ToString();
+                                    // Final fallback from the assembly's own file path. If the
+                                    // marker is absent, that path itself is returned and cached.
+                                    path = new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath.Replace(Path.DirectorySeparatorChar, '\\');
                                     index = path.LastIndexOf("\\CyviNix\\bin\\Debug\\");
                                     if (index >= 0)
                                     {
