@@ -128,7 +128,11 @@ namespace TalbeTo
                 try
                 {
                     bitmap = new Bitmap(photoPath);
+                    Image shown = destImage.Image;
                     destImage.Image = bitmap;
+                    // The photo replaced is no longer shown anywhere, so its memory is freed now.
+                    if (shown != null)
+                        shown.Dispose();
                 }
                 catch
                 {
@@ -137,9 +141,10 @@ namespace TalbeTo
                     // them.
                     if (bitmap == null)
                     {
+                        IntPtr hdc = IntPtr.Zero;
                         try
                         {
-                            IntPtr hdc = CoreDLL.GetDC(destImage.Handle);
+                            hdc = CoreDLL.GetDC(destImage.Handle);
                             IntPtr m_memDC = IntPtr.Zero;
 
                             //create memory dc and bitmap
@@ -157,25 +162,34 @@ namespace TalbeTo
 
                             IntPtr imgHdc = BitmapLoader.SHLoadImageFile(photoPath);
 
-                            //select bitmap into memory dc
-                            CoreDLL.SelectObject(m_memDC, imgHdc);
-
                             //fill in background
-                            g.FillRectangle(new SolidBrush(Color.Pink), 0, 0, 320, 240);
-                            g.DrawEllipse(new Pen(Color.Yellow, 5), 160, 120, 160, 120);
+                            using (SolidBrush brush = new SolidBrush(Color.Pink))
+                                g.FillRectangle(brush, 0, 0, 320, 240);
+                            using (Pen pen = new Pen(Color.Yellow, 5))
+                                g.DrawEllipse(pen, 160, 120, 160, 120);
+                            g.Dispose();
+
+                            //select bitmap into memory dc, after the background, so the photo is not painted over
+                            CoreDLL.SelectObject(m_memDC, imgHdc);
                             IntPtr tmp = CoreDLL.CreateCompatibleBitmap(m_memDC, 320, 240);
 
                             bitmap = Bitmap.FromHbitmap(imgHdc);
-                            CoreDLL.ReleaseDC(destImage.Handle, hdc);                            
                             
                             //delete objects to free up mem
                             CoreDLL.DeleteDC(m_memDC);
+                            CoreDLL.DeleteObject(hBmp);
+                            CoreDLL.DeleteObject(tmp);
+                            CoreDLL.DeleteObject(imgHdc);
 
                             destImage.Image = bitmap;
                         }
                         catch (Exception e)
                         {
                             MessageBox.Show(e.Message);
+                        }
+                        finally
+                        {
+                            CoreDLL.ReleaseDC(destImage.Handle, hdc);
                         }
                     }
                 }
@@ -201,8 +215,8 @@ namespace TalbeTo
             string initDir = "\\Storage Card\\DCIM\\100XPRIA";
             if (!Directory.Exists(initDir))
             {
-                string hkey_local = @"HKEY_CURRENT_USER/Software/HTC/Camera/5.07/Strings";
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(hkey_local);
+                string hkey_local = @"Software\HTC\Camera\5.07\Strings";
+                RegistryKey key = Registry.CurrentUser.OpenSubKey(hkey_local);
                 // A missing key leaves initDir unchanged, so the later checks still run.
                 if (key != null)
                 {
@@ -394,7 +408,8 @@ namespace TalbeTo
                 uxMouseDownDoubleClickTimer.Enabled = true;
             }
 
-            if (doubleClickCount >= 2)
+            // A viewer cleared by Delete or by neighbours without a photo has nothing to fit.
+            if (doubleClickCount >= 2 && this.uxImage.Image != null)
             {
                 SetImageSize(this.uxImage);
                 // lastX and lastY follow the reset, so a later MouseUp does not restore the old

@@ -23,7 +23,7 @@ namespace TalbeTo
         /// </summary>
         int stationInt = -1;
         /// <summary>
-        /// -1 until a photo is opened; after that, an index into the station's photos.
+        /// -1 while no photo is shown; otherwise an index into the station's photos.
         /// </summary>
         int photoNo = -1;
         /// <summary>
@@ -322,6 +322,7 @@ namespace TalbeTo
                     // together.
                     s = s.Substring(0, i - 1).Trim();
                     station = line.TrainStation(s);
+                    stationInt = line.TrainStationNumber(s);
                 }
                 catch (Exception ex)
                 {
@@ -564,9 +565,12 @@ namespace TalbeTo
             {
                 try
                 {
-                    // Dropping the previous image and collecting first lets that bitmap be
+                    // Dropping and freeing the previous image first lets that bitmap be
                     // reclaimed before the next one is allocated.
+                    Image shown = uxPhoto.Image;
                     uxPhoto.Image = null;
+                    if (shown != null)
+                        shown.Dispose();
                     GC.Collect();
                     Bitmap bitmap = new Bitmap((Instance.PhotoPath + station.PhotoName(photoNo)).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                     // The picture box takes the bitmap's own size, so the AutoScroll photo panel
@@ -637,8 +641,8 @@ namespace TalbeTo
 
         private void TrainLineVisualization_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            // photoNo is -1 until the first photo is opened, so the arrow keys do nothing before
-            // then. Up and Left page back; Down and Right page forward.
+            // photoNo is -1 while no photo is shown, so the arrow keys do nothing then. Up and
+            // Left page back; Down and Right page forward.
             if (e.KeyCode == Keys.Up && photoNo >= 0)
             {
                 e.Handled = true;
@@ -668,7 +672,7 @@ namespace TalbeTo
         {
             this.uxPanelPhotoAndButtons.Visible = false;
             this.uxPhotoBtn.Visible = true;
-            this.photoNo = 0;
+            this.photoNo = -1;
         }
 
         private void uxNext_Click(object sender, System.EventArgs e)
@@ -804,9 +808,17 @@ namespace TalbeTo
         private void TrainLineVisualization_Resize(object sender, System.EventArgs e)
         {
             PhoneScreenResolution.Instance.ApplyScaling( this );
-            // Populate re-reads startingPoint. After a resize, the line and station go back to the
-            // ones the form was opened with.
-            Populate();
+            // Populate reads startingPoint, until it has run once; after that the lists are laid out
+            // again with the line and station the user chose (opening the map resizes the form).
+            if (line == null)
+            {
+                Populate();
+            }
+            else
+            {
+                PopulateStations();
+                PopulateTransfers();
+            }
         }
     }
 }

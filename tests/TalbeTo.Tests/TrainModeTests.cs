@@ -232,6 +232,8 @@ namespace TalbeTo.Tests
             Assert.Equal("Traveler : Train", title);
             Assert.Contains("Kichijōji : 吉祥寺駅", stations);
             Assert.Single(stations.FindAll(s => s == "Tokyo : 東京駅"));
+            // The travel type screen no longer hears the train data's progress once closed.
+            Assert.Null(typeof(Reader).GetField("drawControlProgressHandler", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         }
 
         [Fact]
@@ -263,6 +265,7 @@ namespace TalbeTo.Tests
         {
             List<string> pages = new List<string>();
             string firstStop = null;
+            DataGrid.HitTestType below = DataGrid.HitTestType.Cell;
             Ui ui = TrainMode()
                 .Then<SelectTrainStation>(f =>
                 {
@@ -278,11 +281,16 @@ namespace TalbeTo.Tests
                     pages.Add(Ui.Find(f, "uxOptionInfo").Text + (Ui.Find(f, "uxNext").Visible ? " >>" : ""));
                     Ui.Press(f, "uxPrev");
                     pages.Add(Ui.Find(f, "uxOptionInfo").Text);
+                    // Just below the last stop is no row to tap (an empty new row there failed the tap).
+                    DataGrid grid = (DataGrid)Ui.Find(f, "uxRouteGrid");
+                    System.Drawing.Rectangle last = grid.GetCellBounds(((System.Data.DataTable)grid.DataSource).Rows.Count - 1, 1);
+                    below = grid.HitTest(last.X + 5, last.Bottom + 5).Type;
                     Ui.Press(f, "uxClose");
                 });
             LeaveTrainMode(ui);
             Assert.Equal(new[] { "1 of 2", "2 of 2", "1 of 2" }, pages);
             Assert.Equal("Tokyo : 東京駅", firstStop);
+            Assert.Equal(DataGrid.HitTestType.None, below);
         }
 
         [Fact]
@@ -364,7 +372,7 @@ namespace TalbeTo.Tests
         [Fact]
         public void ATrainLineOfARouteShowsItsStationsAndSwitchesLineAtATransfer()
         {
-            string line = null, switched = null;
+            string line = null, switched = null, kept = null;
             List<string> stations = null, transfers = null, switchedStations = null;
             Ui ui = TrainLineOfFirstRoute(TrainMode()).Then<TrainLineVisualization>(f =>
             {
@@ -376,6 +384,13 @@ namespace TalbeTo.Tests
                         ((RadioButton)c).PerformClick();
                 switched = Ui.Find(f, "uxLine").Text;
                 switchedStations = Radios(f, "uxPanelStation");
+                // Opening the map deactivates the view, which shrinks it, then activates it again.
+                foreach (Control c in Ui.Find(f, "uxPanelStation").Controls)
+                    if (c.Text.StartsWith("Kanda"))
+                        ((RadioButton)c).PerformClick();
+                foreach (string on in new[] { "OnDeactivate", "OnActivated" })
+                    typeof(Form).GetMethod(on, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { EventArgs.Empty });
+                kept = Ui.Find(f, "uxLine").Text;
                 Ui.Press(f, "úxClose");
             });
             LeaveTrainMode(ui);
@@ -385,12 +400,13 @@ namespace TalbeTo.Tests
             Assert.Equal(new[] { "Chuo" }, transfers);
             Assert.Equal("Chuo : Tokyo", switched);
             Assert.Contains("Kichijōji : 吉祥寺駅", switchedStations);
+            Assert.Equal("Chuo : Kanda", kept);
         }
 
         [Fact]
         public void AStationsPhotosArePagedFromThePhotoButton()
         {
-            bool photoButton = false;
+            bool photoButton = false, paged = true;
             List<string> sizes = new List<string>();
             Ui ui = TrainLineOfFirstRoute(TrainMode()).Then<TrainLineVisualization>(f =>
             {
@@ -403,10 +419,15 @@ namespace TalbeTo.Tests
                     Ui.Press(f, "uxNext");
                 }
                 Ui.Press(f, "uxClosePhotoPanel");
+                // The arrow keys page only while a photo is shown.
+                object shown = photo.Image;
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { new KeyEventArgs(Keys.Right) });
+                paged = photo.Image != shown;
                 Ui.Press(f, "úxClose");
             });
             LeaveTrainMode(ui);
             Assert.True(photoButton);
+            Assert.False(paged);
             // tokyo.jpg, jrmap.gif, gps\TokyoLayer6.jpg
             Assert.Equal(new[] { "320x240", "320x240", "256x256" }, sizes);
         }
