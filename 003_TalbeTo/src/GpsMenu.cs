@@ -477,9 +477,9 @@ namespace TalbeTo
         {
             // Inserts pm into placemarkList by Distance, halving the range between min and max
             // around index. Example: with distances 10, 20, 30 and a new 25, the search starts at
-            // index 1. 25 is not below 20, so min becomes 1 and index stays 1. Because min equals
-            // index, the new item goes in at 2, giving 10, 20, 25, 30. Equal distances take the
-            // not-smaller branch and go after the existing item.
+            // index 1. 25 is not below 20, so min becomes 1 and index moves up to 2. Because index
+            // equals max, 25 is compared with 30 and goes in at 2, giving 10, 20, 25, 30. Equal
+            // distances take the not-smaller branch and go after the existing item.
             if (placemarkList.Count == 0)
             {
                 placemarkList.Add(pm);
@@ -496,7 +496,7 @@ namespace TalbeTo
             else
             {
                 min = index;
-                index = (max - index) / 2 + index;
+                index = (max - index + 1) / 2 + index;
                 if (index > placemarkList.Count - 1)
                     index = placemarkList.Count - 1;//Avoid array crosses the border
             }
@@ -745,7 +745,10 @@ namespace TalbeTo
                             }
                             else
                             {
+                                // folderList now holds the opened folder's own folders, so the
+                                // walk over it ends here too.
                                 repeated = false;
+                                break;
                             }
                         }
                     }

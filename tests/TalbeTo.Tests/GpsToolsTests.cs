@@ -451,6 +451,8 @@ namespace TalbeTo.Tests
                 + "<Placemark><name>Palace</name><Point><coordinates>139.7528,35.6852,0</coordinates></Point></Placemark>\n"
                 + "<Placemark><name>Station</name><Point><coordinates>139.7671,35.6812,0</coordinates></Point></Placemark>\n"
                 + "<Placemark><name>Route</name><LineString><coordinates>\n\t\t139.7661,35.6812,0\n\t\t139.7600,35.6830,0\n\t\t139.7528,35.6852,0\n\t</coordinates></LineString></Placemark>\n"
+                + "<Folder><name>Days</name><Placemark><name>Far</name><LineString><coordinates>139.70,35.69,0 139.71,35.69,0</coordinates></LineString></Placemark>"
+                + "<Folder><name>Day1</name></Folder></Folder>\n"
                 + "</Document></kml>");
             List<string> rows = null, track = null;
             string kml = null, edited = null;
@@ -467,8 +469,18 @@ namespace TalbeTo.Tests
                     .Then<DropDownListForm>(f =>
                     {
                         rows = Rows(f);
-                        GpsMapTests.Choose(f, rows.Find(r => r.EndsWith("Route")));
+                        GpsMapTests.Choose(f, "[Days]");
                     })
+                    // Back from a folder holding a folder goes back to the chooser.
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => GpsMapTests.Choose(f, "[Back ..]"))
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => GpsMapTests.Choose(f, Rows(f).Find(r => r.EndsWith(name + ".kml"))))
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => GpsMapTests.Choose(f, "Sort near current location"))
+                    .Then<YesNoForm>(f => Ui.Press(f, "uxNo"))
+                    .Wait<DropDownListForm>(f => f.Modal)
+                    .Then<DropDownListForm>(f => GpsMapTests.Choose(f, rows.Find(r => r.EndsWith("Route"))))
                     .Then<GpsInfo>(f =>
                     {
                         track = Track();
@@ -505,11 +517,11 @@ namespace TalbeTo.Tests
                 GpsMapTests.Run(() => GpsMapTests.CloseMap(ui));
                 // Nearest first, from wherever the map is, e.g. "116 m: Route", "1.2 km: Palace".
                 Assert.Equal("[Back ..]", rows[0]);
-                List<double> metres = rows.GetRange(1, 3).ConvertAll(r => double.Parse(r.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture) * (r.Split(' ')[1] == "km:" ? 1000 : 1));
-                List<string> names = rows.GetRange(1, 3).ConvertAll(r => r.Substring(r.IndexOf(": ") + 2));
+                List<double> metres = rows.GetRange(1, 4).ConvertAll(r => double.Parse(r.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture) * (r.Split(' ')[1] == "km:" ? 1000 : 1));
+                List<string> names = rows.GetRange(1, 4).ConvertAll(r => r.Substring(r.IndexOf(": ") + 2));
                 names.Sort();
-                Assert.Equal(new[] { "Palace", "Route", "Station" }, names);
-                Assert.True(metres[0] <= metres[1] && metres[1] <= metres[2], string.Join(" | ", rows));
+                Assert.Equal(new[] { "Far", "Palace", "Route", "Station" }, names);
+                Assert.Equal(metres.OrderBy(m => m), metres);
                 Assert.Equal(new[] { "35.6812 139.7661", "35.683 139.76", "35.6852 139.7528" }, track);
                 // 0.59 km and 0.69 km, each counted once.
                 Assert.InRange(length, 1.25, 1.31);
