@@ -182,7 +182,7 @@ namespace TalbeTo
                 string fileName = saveFileDialog1.FileName;
 
                 TextWriter tw = new StreamWriter(fileName);
-                tw.WriteLine("<Track name='" + fileName + "'>");
+                tw.WriteLine("<Track name='" + fileName.Replace("&", "&amp;").Replace("'", "&apos;") + "'>");
                 int count = GpsTracker.Instance.Count;
                 for (int i = 0; i < count; i++)
                 {
@@ -872,19 +872,31 @@ namespace TalbeTo
                     XmlDocument doc = new XmlDocument();
                     doc.XmlResolver = null;
                     // Non-KML files are read in the .track format written by the save handler.
-                    // Every child of the root must carry lat and lon attributes in invariant
-                    // culture.
-                    doc.Load(fileName);
-                    XmlNode docElem = doc.DocumentElement;
-
-                    for (int i = 0; i < docElem.ChildNodes.Count; i++)
+                    // Every element under the root must carry lat and lon attributes in invariant
+                    // culture; a file that does not is reported, as a KML parse error is.
+                    try
                     {
-                        XmlNode node = docElem.ChildNodes[i];
+                        doc.Load(fileName);
+                        XmlNode docElem = doc.DocumentElement;
 
-                        double lat = Double.Parse(node.Attributes.GetNamedItem("lat").Value.ToString(), CultureInfo.InvariantCulture);
-                        double lon = Double.Parse(node.Attributes.GetNamedItem("lon").Value.ToString(), CultureInfo.InvariantCulture);
+                        for (int i = 0; i < docElem.ChildNodes.Count; i++)
+                        {
+                            XmlNode node = docElem.ChildNodes[i];
+                            // Comments and other non-element nodes carry no point.
+                            if (node.NodeType != XmlNodeType.Element)
+                            {
+                                continue;
+                            }
 
-                        GpsTracker.Instance.AddGpsPosAlways(lon, lat, false);
+                            double lat = Double.Parse(node.Attributes.GetNamedItem("lat").Value.ToString(), CultureInfo.InvariantCulture);
+                            double lon = Double.Parse(node.Attributes.GetNamedItem("lon").Value.ToString(), CultureInfo.InvariantCulture);
+
+                            GpsTracker.Instance.AddGpsPosAlways(lon, lat, false);
+                        }
+                    }
+                    catch (Exception exce)
+                    {
+                        MessageBox.Show(exce.Message);
                     }
                     // userCancel stays false here, so the caller opens the chooser again. The
                     // loaded points remain, because cancelling the chooser does not clear the

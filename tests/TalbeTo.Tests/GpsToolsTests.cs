@@ -89,7 +89,10 @@ namespace TalbeTo.Tests
         public void ATrackIsRecordedWhileOnSavedClearedAndLoadedBack()
         {
             GpsEngineTests.UseMapServer();
-            string name = "trip" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".track";
+            string name = "Tom's & Ann's trip" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".track";
+            // Cut off while written: its load is refused with a message.
+            string broken = name.Replace("trip", "cut");
+            File.WriteAllText(MapsDir + broken, "<Track name='cut'>\n<P lat='35.6812' lon='139.7671'/>\n");
             List<string> recorded = null, loaded = null;
             int cleared = -1, afterOff = -1;
             string centre = null;
@@ -120,6 +123,10 @@ namespace TalbeTo.Tests
             ui = Menu(ui, "uxLoadTrackPictureBox")
                 // Mono lists the files of a backslash folder as "/name".
                 .Wait<DropDownListForm>(f => f.Modal)
+                .Then<DropDownListForm>(f => GpsMapTests.Choose(f, Rows(f).Find(r => r.EndsWith(broken))))
+                .Wait<Form>(f => f.GetType().Name == "MessageBoxForm")
+                .Then<Form>(f => f.DialogResult = DialogResult.OK)
+                .Wait<DropDownListForm>(f => f.Modal)
                 .Then<DropDownListForm>(f => GpsMapTests.Choose(f, Rows(f).Find(r => r.EndsWith(name))))
                 // The chooser comes back after a track; Cancel leaves it.
                 .Wait<DropDownListForm>(f => f.Modal)
@@ -143,6 +150,7 @@ namespace TalbeTo.Tests
             finally
             {
                 File.Delete(MapsDir + name);
+                File.Delete(MapsDir + broken);
             }
         }
 
