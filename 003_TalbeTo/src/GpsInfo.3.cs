@@ -241,16 +241,19 @@ namespace TalbeTo
 
             DrawDirectionTumbnail(g, xOffset + x, yOffset + y, w, h);
 
-            // The heading drawn is the mean of the queued headings. The queue is trimmed to 5 only
-            // after averaging, so each call averages up to 6 values.
+            // The heading drawn is the mean of the queued headings, taken over their directions so
+            // that 358 and 2 give 0, not 180. The queue is trimmed to 5 only after averaging, so
+            // each call averages up to 6 values.
             angleQueue.Enqueue(angle);
             double[] arr = angleQueue.ToArray();
             double average = 0;
+            double averageCos = 0;
             for (int i = 0; i < arr.Length; i++)
             {
-                average += arr[i];
+                average += Math.Sin(arr[i] / 180.0 * Math.PI);
+                averageCos += Math.Cos(arr[i] / 180.0 * Math.PI);
             }
-            angle = average / arr.Length;
+            angle = Math.Atan2(average, averageCos) * 180.0 / Math.PI;
             if (angleQueue.Count > 5)
             {
                 angleQueue.Dequeue();

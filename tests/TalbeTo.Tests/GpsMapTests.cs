@@ -341,7 +341,7 @@ namespace TalbeTo.Tests
                 north[i] = (35.670236 + 0.001 * i).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 139.762 40 0";
             Environment.SetEnvironmentVariable("TALBETO_GPS_REPLAY", ReplayFile(north));
             string used = null, tile = null, speed = null;
-            int recorded = 0, up = 0;
+            int recorded = 0, up = 0, down = 0;
             Color marker = Color.Empty, scale = Color.Empty, map = Color.Empty;
             try
             {
@@ -361,11 +361,25 @@ namespace TalbeTo.Tests
                         // the screen, the way the position moves: more black above the marker than below.
                         int r = shot.Height / 5;
                         Func<int, int, int> black = (dx, dy) => shot.GetPixel(shot.Width / 2 + dx, shot.Height / 2 + dy).ToArgb() == Color.Black.ToArgb() ? 1 : 0;
-                        for (int dx = -r; dx < r; dx++)
-                            for (int dy = r * 2 / 5; dy < r; dy++)
-                                up += black(dx, -dy) - black(dx, dy);
+                        Func<int> upward = () =>
+                        {
+                            int n = 0;
+                            for (int dx = -r; dx < r; dx++)
+                                for (int dy = r * 2 / 5; dy < r; dy++)
+                                    n += black(dx, -dy) - black(dx, dy);
+                            return n;
+                        };
+                        up = upward();
                         scale = shot.GetPixel(40, shot.Height - Get<int>(f, "hQuickMenu1") - 55 + 2 * shot.Height / 240);
                         map = shot.GetPixel(shot.Width / 2 + 100, shot.Height / 2 - 100);
+                        // Headings either side of 0 (south; the reader's north is 180), each drawn: the line points down.
+                        foreach (float heading in new float[] { 358, 2, 358, 2, 358, 2 })
+                        {
+                            f.NotifyGpsPosition(null, f.Longitude, f.Latitude, 40, heading);
+                            typeof(GpsInfo).GetMethod("PaintMap", Any).Invoke(f, new object[] { false, false });
+                        }
+                        shot = Shot(f);
+                        down = -upward();
                     })));
             }
             finally
@@ -381,6 +395,7 @@ namespace TalbeTo.Tests
             Assert.InRange(double.Parse(speed), 1, 200);
             Assert.Equal(Color.Red.ToArgb(), marker.ToArgb());
             Assert.True(up > 0, up.ToString());
+            Assert.True(down > 0, down.ToString());
             Assert.Equal(Color.DarkBlue.ToArgb(), scale.ToArgb());
             Assert.NotEqual(Color.White.ToArgb(), map.ToArgb());
         }
