@@ -186,6 +186,7 @@ namespace TalbeTo
                     g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2)), (float)(((float)y) - ((float)y2)));
                     g.DrawString(distanceText, nextTurnDistanceFont, distanceBrush, (float)(((float)x) - ((float)x2)), (float)(((float)y) - ((float)y2)));
                 }
+                ia.Dispose();
             }
         }
 
@@ -286,7 +287,7 @@ namespace TalbeTo
         {
             if (!drawBusy)
             {
-                SolidBrush brush = new SolidBrush(Color.Red);
+                using (SolidBrush brush = new SolidBrush(Color.Red))
                 {
                     drawBusy = true;
 
@@ -403,6 +404,19 @@ namespace TalbeTo
                             }
                         }
                     }
+                    blackPen2.Dispose();
+                    redPen2.Dispose();
+                    bluePen2.Dispose();
+                    blackPen3.Dispose();
+                    greenPen2.Dispose();
+                    orangePen.Dispose();
+                    purplePen.Dispose();
+                    greenBrush.Dispose();
+                    redBrush.Dispose();
+                    yellowBrush.Dispose();
+                    blueBrush.Dispose();
+                    orangeBrush.Dispose();
+                    purpleBrush.Dispose();
                     drawBusy = false;
                 }
             }
@@ -621,6 +635,7 @@ namespace TalbeTo
 
                     Graphics g = Graphics.FromHdc(hdc);
                     g.Clear(Color.White);
+                    g.Dispose();
                     CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x3 + xm, y3 + ym,
                          dw, dh, CoreDLL.SCRCOPY);
                 }
@@ -639,6 +654,7 @@ namespace TalbeTo
                         CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x3 + xm, y3 + ym,
                              dw, dh, CoreDLL.SCRCOPY);
                         Graphics g = Graphics.FromHdc(hdc);
+                        g.Dispose();
                     }
                 }
 
@@ -686,6 +702,7 @@ namespace TalbeTo
                     int endY = -1 * ((bigShadowH / 2) - (bigShadowH / 2) / zoomFactor);
 
                     g.Clear(Color.White);
+                    g.Dispose();
                     CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, endX, endY,
                         bigShadowW, bigShadowH, CoreDLL.SCRCOPY);
                 }
@@ -711,6 +728,7 @@ namespace TalbeTo
                     int endY = -1 * (GpsInfoHeight * zoomFactor * 2 / 4);
 
                     g.Clear(Color.White);
+                    g.Dispose();
                     CoreDLL.StretchBlt(hdc, startX, startY, GpsInfoWidth, GpsInfoHeight, hMapDC, endX, endY,
                         2 * doubleShadowW, 2 * doubleShadowH, CoreDLL.SCRCOPY);
                 }

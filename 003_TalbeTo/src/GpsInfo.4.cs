@@ -286,6 +286,7 @@ namespace TalbeTo
 
 						Graphics g = Graphics.FromHdc(hndl);
 						SizeF sz = g.MeasureString(uxRouteDescriptionTextBox.Text, uxRouteDescriptionTextBox.Font);
+						g.Dispose();
 						CoreDLL.ReleaseDC(hWnd, hndl);
 
 						// Height is one measured line times the control's own line count. For
@@ -617,11 +618,13 @@ namespace TalbeTo
 									// message). The loop always continues to the next tile.
 									if( picBox[j,i] == null)
 									{
-										gMapBitmap.DrawRectangle(new Pen(Color.LightYellow, 2), j*256, i*256, 256, 256);
+										using(Pen pen = new Pen(Color.LightYellow, 2))
+											gMapBitmap.DrawRectangle(pen, j*256, i*256, 256, 256);
 									}
 									else if(picBox[j,i].Equals(noImage))
 									{
-										gMapBitmap.DrawRectangle(new Pen(Color.LightGreen, 2), j*256, i*256, 256, 256);
+										using(Pen pen = new Pen(Color.LightGreen, 2))
+											gMapBitmap.DrawRectangle(pen, j*256, i*256, 256, 256);
 									}
 									else
 									{
@@ -634,10 +637,12 @@ namespace TalbeTo
 									des = e.Message;
 									if(des.Length > 0)
 									{
-										gMapBitmap.DrawRectangle(new Pen(Color.Red, 2), j*256, i*256, 256, 256);
+										using(Pen pen = new Pen(Color.Red, 2))
+											gMapBitmap.DrawRectangle(pen, j*256, i*256, 256, 256);
 									}
 									else
-										gMapBitmap.DrawRectangle(new Pen(Color.Pink, 2), j*256, i*256, 256, 256);
+										using(Pen pen = new Pen(Color.Pink, 2))
+											gMapBitmap.DrawRectangle(pen, j*256, i*256, 256, 256);
 								}
 							} // for j
 						} // for i
@@ -685,6 +690,9 @@ namespace TalbeTo
 							DrawTrackStationsAndPoiList(gMapBitmap, list, 256*centerX, 256*centerY, points, angle);
 							//****** end of draw tracks, points and iphots **********
 						}
+						penBrown.Dispose();
+						penGray.Dispose();
+						gMapBitmap.Dispose();
 					}//***************** end of create map bitmap **************
 		
 					//***************** initialize stuff *********
@@ -722,6 +730,7 @@ namespace TalbeTo
 					//**** new joinAndPaint in separate method  *******
 					JoinAndPaintMap(dcPictureMap, depthDiff, x + xZoomOut, y + yZoomOut, zoomOutWidth, zoomOutHeight);
 					
+					mapControlGraphics.Dispose();
 					CoreDLL.ReleaseDC(pictureMapHandle, dcPictureMap);
 				} // if map panel visible
 			} // else of gpsdevice enabled
@@ -803,6 +812,8 @@ namespace TalbeTo
 					gGdi.DrawString(text, infoFont, infoFontBrush, 35, 60); // no shadow
 				}
 			}
+			imgAttr.Dispose();
+			gGdi.Dispose();
 			CoreDLL.BitBlt(hDCPictureMap, 0, 0, GpsInfoWidth, GpsInfoHeight, dcGdi, 0, 0, CoreDLL.SCRCOPY);
 		} // eof JoinAndPaintMap
 
@@ -942,6 +953,7 @@ namespace TalbeTo
 					{
 						screen.FillRectangle(whiteBrush, panRightBy+1, 0, GpsInfoWidth-panRightBy, GpsInfoHeight);
 					}
+					screen.Dispose();
 					//***** end of fill ******
 					//************* end of UGLY STUFF *************
 				} // if not fast
@@ -1002,6 +1014,7 @@ namespace TalbeTo
 					CoreDLL.StretchBlt(dcPictureMap, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x, y, shadowWidth, shadowHeight, CoreDLL.SCRCOPY);
 					//******************* move mode ****************
 					DrawLocation(screen, GpsInfoWidth/2 - dX, GpsInfoHeight/2 - dY, gpsSignalOk, mapLoader.Direction, 0, 0);
+					screen.Dispose();
 				} //if fast
 			} // if mouse move
 

@@ -163,6 +163,7 @@ namespace TalbeTo
                 Graphics g = Graphics.FromHdc(hMapDC);
                 DrawTrainStations(g, nearbyTrainStations, nearbyTrainFont, nearbyTrainBrush);
                 DrawTrainStations(g, trainStations, trainFont, trainBrush);
+                g.Dispose();
                 PaintMap(false, false);
             }
         }

@@ -801,6 +801,7 @@ namespace TalbeTo {
                 gfx.FillRectangle(satBackGround, 3, 0, uxSatStatus0.Width, pictBoxHeight - level);
                 gfx.FillRectangle(satNotUsed, 3, pictBoxHeight - level, uxSatStatus0.Width, level);
             }
+            gfx.Dispose();
             CoreDLL.ReleaseDC(hPictureBox, hdc);
         }
     }
