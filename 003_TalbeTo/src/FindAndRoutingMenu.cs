@@ -623,7 +623,13 @@ private void InitializeComponent()
                 action = ActionEnum.GotoPosition;
                 
             }
-            catch {}
+            catch (Exception ex)
+            {
+                // The handler is removed and the bar hidden here too when the request fails.
+                GpsTracker.Instance.Progress -= new GpsTracker.ProgressDelegate(ProgressHandler);
+                uxProgressBar.Visible = false;
+                MessageBox.Show("Service currently unavailable. Try again some time later.", ex.Message);
+            }
             Cursor.Current = oldCursor;
 
         }
