@@ -693,8 +693,8 @@ namespace TalbeTo
                     g.FillRectangle(whiteBrush, 0, 0, GpsInfoWidth, GpsInfoHeight);
 
                     // A source area factor times the view size is squeezed into the view, centred
-                    // by the negative start. With width 240 and factor 2, bigShadowW is 480 and
-                    // endX is -(240 - 120) = -120.
+                    // on the view by starting that far before the view position. With width 240
+                    // and factor 2, bigShadowW is 480 and endX is -(240 - 120) = -120.
                     int bigShadowW = GpsInfoWidth * zoomFactor;
                     int bigShadowH = GpsInfoHeight * zoomFactor;
 
@@ -703,7 +703,7 @@ namespace TalbeTo
 
                     g.Clear(Color.White);
                     g.Dispose();
-                    CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, endX, endY,
+                    CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x3 + endX, y3 + endY,
                         bigShadowW, bigShadowH, CoreDLL.SCRCOPY);
                 }
                 else

@@ -498,9 +498,9 @@ namespace TalbeTo
         {
             PhoneScreenResolution.Instance.ApplyScaling(this);
 
-            // This uses the height stored by the previous resize, because GpsInfoHeight is only
-            // updated on the next lines.
-            uxProgressPanel.Top = GpsInfoHeight - uxProgressPanel.Height;
+            // This uses the form's new height, because GpsInfoHeight is only updated on the next
+            // lines.
+            uxProgressPanel.Top = Height - uxProgressPanel.Height;
             GpsInfoWidth = this.Width;
             GpsInfoHeight = this.Height;
 
