@@ -186,6 +186,7 @@ namespace TalbeTo
                     g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2)), (float)(((float)y) - ((float)y2)));
                     g.DrawString(distanceText, nextTurnDistanceFont, distanceBrush, (float)(((float)x) - ((float)x2)), (float)(((float)y) - ((float)y2)));
                 }
+                ia.Dispose();
             }
         }
 
@@ -241,16 +242,19 @@ namespace TalbeTo
 
             DrawDirectionTumbnail(g, xOffset + x, yOffset + y, w, h);
 
-            // The heading drawn is the mean of the queued headings. The queue is trimmed to 5 only
-            // after averaging, so each call averages up to 6 values.
+            // The heading drawn is the mean of the queued headings, taken over their directions so
+            // that 358 and 2 give 0, not 180. The queue is trimmed to 5 only after averaging, so
+            // each call averages up to 6 values.
             angleQueue.Enqueue(angle);
             double[] arr = angleQueue.ToArray();
             double average = 0;
+            double averageCos = 0;
             for (int i = 0; i < arr.Length; i++)
             {
-                average += arr[i];
+                average += Math.Sin(arr[i] / 180.0 * Math.PI);
+                averageCos += Math.Cos(arr[i] / 180.0 * Math.PI);
             }
-            angle = average / arr.Length;
+            angle = Math.Atan2(average, averageCos) * 180.0 / Math.PI;
             if (angleQueue.Count > 5)
             {
                 angleQueue.Dequeue();
@@ -283,7 +287,7 @@ namespace TalbeTo
         {
             if (!drawBusy)
             {
-                SolidBrush brush = new SolidBrush(Color.Red);
+                using (SolidBrush brush = new SolidBrush(Color.Red))
                 {
                     drawBusy = true;
 
@@ -400,6 +404,19 @@ namespace TalbeTo
                             }
                         }
                     }
+                    blackPen2.Dispose();
+                    redPen2.Dispose();
+                    bluePen2.Dispose();
+                    blackPen3.Dispose();
+                    greenPen2.Dispose();
+                    orangePen.Dispose();
+                    purplePen.Dispose();
+                    greenBrush.Dispose();
+                    redBrush.Dispose();
+                    yellowBrush.Dispose();
+                    blueBrush.Dispose();
+                    orangeBrush.Dispose();
+                    purpleBrush.Dispose();
                     drawBusy = false;
                 }
             }
@@ -618,6 +635,7 @@ namespace TalbeTo
 
                     Graphics g = Graphics.FromHdc(hdc);
                     g.Clear(Color.White);
+                    g.Dispose();
                     CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x3 + xm, y3 + ym,
                          dw, dh, CoreDLL.SCRCOPY);
                 }
@@ -636,6 +654,7 @@ namespace TalbeTo
                         CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x3 + xm, y3 + ym,
                              dw, dh, CoreDLL.SCRCOPY);
                         Graphics g = Graphics.FromHdc(hdc);
+                        g.Dispose();
                     }
                 }
 
@@ -674,8 +693,8 @@ namespace TalbeTo
                     g.FillRectangle(whiteBrush, 0, 0, GpsInfoWidth, GpsInfoHeight);
 
                     // A source area factor times the view size is squeezed into the view, centred
-                    // by the negative start. With width 240 and factor 2, bigShadowW is 480 and
-                    // endX is -(240 - 120) = -120.
+                    // on the view by starting that far before the view position. With width 240
+                    // and factor 2, bigShadowW is 480 and endX is -(240 - 120) = -120.
                     int bigShadowW = GpsInfoWidth * zoomFactor;
                     int bigShadowH = GpsInfoHeight * zoomFactor;
 
@@ -683,7 +702,8 @@ namespace TalbeTo
                     int endY = -1 * ((bigShadowH / 2) - (bigShadowH / 2) / zoomFactor);
 
                     g.Clear(Color.White);
-                    CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, endX, endY,
+                    g.Dispose();
+                    CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x3 + endX, y3 + endY,
                         bigShadowW, bigShadowH, CoreDLL.SCRCOPY);
                 }
                 else
@@ -708,6 +728,7 @@ namespace TalbeTo
                     int endY = -1 * (GpsInfoHeight * zoomFactor * 2 / 4);
 
                     g.Clear(Color.White);
+                    g.Dispose();
                     CoreDLL.StretchBlt(hdc, startX, startY, GpsInfoWidth, GpsInfoHeight, hMapDC, endX, endY,
                         2 * doubleShadowW, 2 * doubleShadowH, CoreDLL.SCRCOPY);
                 }

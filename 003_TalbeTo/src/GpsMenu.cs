@@ -182,7 +182,7 @@ namespace TalbeTo
                 string fileName = saveFileDialog1.FileName;
 
                 TextWriter tw = new StreamWriter(fileName);
-                tw.WriteLine("<Track name='" + fileName + "'>");
+                tw.WriteLine("<Track name='" + fileName.Replace("&", "&amp;").Replace("'", "&apos;") + "'>");
                 int count = GpsTracker.Instance.Count;
                 for (int i = 0; i < count; i++)
                 {
@@ -477,9 +477,9 @@ namespace TalbeTo
         {
             // Inserts pm into placemarkList by Distance, halving the range between min and max
             // around index. Example: with distances 10, 20, 30 and a new 25, the search starts at
-            // index 1. 25 is not below 20, so min becomes 1 and index stays 1. Because min equals
-            // index, the new item goes in at 2, giving 10, 20, 25, 30. Equal distances take the
-            // not-smaller branch and go after the existing item.
+            // index 1. 25 is not below 20, so min becomes 1 and index moves up to 2. Because index
+            // equals max, 25 is compared with 30 and goes in at 2, giving 10, 20, 25, 30. Equal
+            // distances take the not-smaller branch and go after the existing item.
             if (placemarkList.Count == 0)
             {
                 placemarkList.Add(pm);
@@ -496,7 +496,7 @@ namespace TalbeTo
             else
             {
                 min = index;
-                index = (max - index) / 2 + index;
+                index = (max - index + 1) / 2 + index;
                 if (index > placemarkList.Count - 1)
                     index = placemarkList.Count - 1;//Avoid array crosses the border
             }
@@ -745,7 +745,10 @@ namespace TalbeTo
                             }
                             else
                             {
+                                // folderList now holds the opened folder's own folders, so the
+                                // walk over it ends here too.
                                 repeated = false;
+                                break;
                             }
                         }
                     }
@@ -869,19 +872,31 @@ namespace TalbeTo
                     XmlDocument doc = new XmlDocument();
                     doc.XmlResolver = null;
                     // Non-KML files are read in the .track format written by the save handler.
-                    // Every child of the root must carry lat and lon attributes in invariant
-                    // culture.
-                    doc.Load(fileName);
-                    XmlNode docElem = doc.DocumentElement;
-
-                    for (int i = 0; i < docElem.ChildNodes.Count; i++)
+                    // Every element under the root must carry lat and lon attributes in invariant
+                    // culture; a file that does not is reported, as a KML parse error is.
+                    try
                     {
-                        XmlNode node = docElem.ChildNodes[i];
+                        doc.Load(fileName);
+                        XmlNode docElem = doc.DocumentElement;
 
-                        double lat = Double.Parse(node.Attributes.GetNamedItem("lat").Value.ToString(), CultureInfo.InvariantCulture);
-                        double lon = Double.Parse(node.Attributes.GetNamedItem("lon").Value.ToString(), CultureInfo.InvariantCulture);
+                        for (int i = 0; i < docElem.ChildNodes.Count; i++)
+                        {
+                            XmlNode node = docElem.ChildNodes[i];
+                            // Comments and other non-element nodes carry no point.
+                            if (node.NodeType != XmlNodeType.Element)
+                            {
+                                continue;
+                            }
 
-                        GpsTracker.Instance.AddGpsPosAlways(lon, lat, false);
+                            double lat = Double.Parse(node.Attributes.GetNamedItem("lat").Value.ToString(), CultureInfo.InvariantCulture);
+                            double lon = Double.Parse(node.Attributes.GetNamedItem("lon").Value.ToString(), CultureInfo.InvariantCulture);
+
+                            GpsTracker.Instance.AddGpsPosAlways(lon, lat, false);
+                        }
+                    }
+                    catch (Exception exce)
+                    {
+                        MessageBox.Show(exce.Message);
                     }
                     // userCancel stays false here, so the caller opens the chooser again. The
                     // loaded points remain, because cancelling the chooser does not clear the
