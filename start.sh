@@ -3,7 +3,7 @@
 set -e
 cd "$(dirname "$0")"
 dotnet build TalbeTo.slnx -v q -nologo
-exe=003_TalbeTo/bin/TalbeTo/TalbeTo.exe
+exe=TalbeTo/bin/TalbeTo/TalbeTo.exe
 export MONO_IOMAP=all
 # The map and route server stand-in on a free port; it ends with the program (exec keeps this pid).
 port=$((20000 + RANDOM % 20000))

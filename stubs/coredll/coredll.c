@@ -3,7 +3,7 @@
  * (GetDC(0): the root window), a memory DC into the libgdiplus bitmap (HBITMAP) selected into it.
  * PlaySound, SetSystemTime and CreateProcess (the browser) do nothing here: each appends a line saying what it was
  * asked to the file named by TALBETO_DEVICE_LOG (else stderr) and reports success; the clock is never set.
- * Built as libcoredll.so by 005_TalbeToUtils/TalbeToUtils.csproj; TalbeTo.Utils.dll.config maps the spellings. */
+ * Built as libcoredll.so by TalbeTo.Utils/TalbeToUtils.csproj; TalbeTo.Utils.dll.config maps the spellings. */
 #include <X11/Xlib.h>
 #include <pthread.h>
 #include <stdarg.h>
