@@ -49,7 +49,7 @@ namespace TalbeTo.TravelerXmlAssembly
 					// cannot leave a null delegate.
 					ParseProgressDelegate handler = drawControlProgressHandler;
 					if(handler != null)
-						handler((object)this, progress);
+						handler(this, progress);
 				}
 
 				lastProgress = (int)progress;
@@ -83,7 +83,7 @@ namespace TalbeTo.TravelerXmlAssembly
 					}
 					// Progress is split into bands: 0-5 counting lines, 5-15 line phase 1, 15-80
 					// station phase 2, 80-100 line phase 2.
-					UpdateProgress(0.0+(double)i*5.0/(1.0*(double)count));
+					UpdateProgress(0.0+i*5.0/(1.0*count));
 				}
 
 				trainLineInfo = new TrainLineInfo[n];
@@ -106,7 +106,7 @@ namespace TalbeTo.TravelerXmlAssembly
 						dt.Rows.Add(row);
 
 						n++;
-						UpdateProgress(0.0+5.0+(double)i*10.0/(1.0*(double)count));
+						UpdateProgress(0.0+5.0+i*10.0/(1.0*count));
 					}
 				}
 
@@ -119,14 +119,14 @@ namespace TalbeTo.TravelerXmlAssembly
 						// line phase 2 loop below, which reads the transfer lists built here.
 						trainLineInfo[i].TrainStation(j).ParsePhase2(this);
 					}
-					UpdateProgress(0.0+15.0+(double)i*65.0/(1.0*(double)trainLineInfo.Length));
+					UpdateProgress(0.0+15.0+i*65.0/(1.0*trainLineInfo.Length));
 				}
 
 		
 				for(int i=0; i<trainLineInfo.Length; i++)
 				{
 					trainLineInfo[i].ParsePhase2();
-					UpdateProgress(0.0+80.0+(double)i*20.0/(1.0*(double)trainLineInfo.Length));
+					UpdateProgress(0.0+80.0+i*20.0/(1.0*trainLineInfo.Length));
 				}
 
 				{
