@@ -411,9 +411,7 @@ namespace TalbeTo.TravelerXmlAssembly
 
 			public bool IsLineInTransferList(string lineName)
 			{
-				bool found = false;
-				found = (dtTransferLines.Rows.Find(lineName) != null);
-				return found;
+				return (dtTransferLines.Rows.Find(lineName) != null);
 			}
 
 			public System.Collections.ArrayList LineInTransferList(string lineName)
