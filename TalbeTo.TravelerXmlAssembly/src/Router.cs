@@ -163,7 +163,7 @@ namespace TalbeTo.TravelerXmlAssembly
             bool foundRoutes = false;
             bool foundRoutesForReverseSearch = false;
 
-            int levelForReverse = 0;
+            int startLevel = 0;
             int level;
             linesChecked = 0;
             progress = 0;
@@ -231,7 +231,7 @@ namespace TalbeTo.TravelerXmlAssembly
                         deadEndTransferLineNumbers.Clear();
 
                         transfers = new Stack();
-                        FindSubRoutes(normalRoutesFound, startLines[normalLineArrayCount], startLines[normalLineArrayCount].Name, fromStation, endLines, toStation, transfers, levelForReverse, level, false, false);
+                        FindSubRoutes(normalRoutesFound, startLines[normalLineArrayCount], startLines[normalLineArrayCount].Name, fromStation, endLines, toStation, transfers, startLevel, level, false, false);
 
                         // Do a faster search
                         linesChecked = 0;
@@ -240,7 +240,7 @@ namespace TalbeTo.TravelerXmlAssembly
                         deadEndTransferLineNumbers.Clear();
 
                         transfers = new Stack();
-                        FindSubRoutes(normalRoutesFound, startLines[normalLineArrayCount], startLines[normalLineArrayCount].Name, fromStation, endLines, toStation, transfers, levelForReverse, level, true, false);
+                        FindSubRoutes(normalRoutesFound, startLines[normalLineArrayCount], startLines[normalLineArrayCount].Name, fromStation, endLines, toStation, transfers, startLevel, level, true, false);
                     }
                     else
                     {
@@ -253,7 +253,7 @@ namespace TalbeTo.TravelerXmlAssembly
                         transferLineNumbers.Clear();
                         deadEndTransferLineNumbers.Clear();
                         transfers = new Stack();
-                        FindSubRoutes(normalRoutesFound, startLines[normalLineArrayCount], startLines[normalLineArrayCount].Name, fromStation, endLines, toStation, transfers, levelForReverse, level, useFasterSearch, false);
+                        FindSubRoutes(normalRoutesFound, startLines[normalLineArrayCount], startLines[normalLineArrayCount].Name, fromStation, endLines, toStation, transfers, startLevel, level, useFasterSearch, false);
                     }
                 }
             }
@@ -275,7 +275,7 @@ namespace TalbeTo.TravelerXmlAssembly
                         // The reverse search swaps the ends: it starts from the lines through the
                         // destination and targets the start lines, and its routes are marked
                         // IsReverse.
-                        FindSubRoutes(reverseRoutesFound, endLines[reverseLineArrayCount], endLines[reverseLineArrayCount].Name, toStation, startLines, fromStation, transfers, levelForReverse, level2, false, true);
+                        FindSubRoutes(reverseRoutesFound, endLines[reverseLineArrayCount], endLines[reverseLineArrayCount].Name, toStation, startLines, fromStation, transfers, startLevel, level2, false, true);
 
                         // Do a faster search
                         linesChecked = 0;
@@ -283,7 +283,7 @@ namespace TalbeTo.TravelerXmlAssembly
                         transferLineNumbers.Clear();
                         deadEndTransferLineNumbers.Clear();
                         transfers = new Stack();
-                        FindSubRoutes(reverseRoutesFound, endLines[reverseLineArrayCount], endLines[reverseLineArrayCount].Name, toStation, startLines, fromStation, transfers, levelForReverse, level2, true, true);
+                        FindSubRoutes(reverseRoutesFound, endLines[reverseLineArrayCount], endLines[reverseLineArrayCount].Name, toStation, startLines, fromStation, transfers, startLevel, level2, true, true);
                     }
                     else
                     {
@@ -296,7 +296,7 @@ namespace TalbeTo.TravelerXmlAssembly
                         transferLineNumbers.Clear();
                         deadEndTransferLineNumbers.Clear();
                         transfers = new Stack();
-                        FindSubRoutes(reverseRoutesFound, endLines[reverseLineArrayCount], endLines[reverseLineArrayCount].Name, toStation, startLines, fromStation, transfers, levelForReverse, level2, useFasterSearch, true);
+                        FindSubRoutes(reverseRoutesFound, endLines[reverseLineArrayCount], endLines[reverseLineArrayCount].Name, toStation, startLines, fromStation, transfers, startLevel, level2, useFasterSearch, true);
                     }
                 }
             }
