@@ -758,7 +758,6 @@ namespace TalbeTo.TravelerXmlAssembly
                                         // current path when GatherData reads it.
                                         transferLineNumbers.Push(tln);
                                         Reader.TrainLineInfo nextLine = Reader.Instance.Train.TrainLine(tln);
-                                        station.TransferLineName(transferCnt);
                                         transfers.Push(new TransferStation(nextLine.Name, station.Name));
 
                                         if (FindSubRoutes(routeFoundComposite, nextLine, fromLine, fromStation, toLines, toStation, transfers, level, maxLevel, useFasterSearch, reverseSearch))
