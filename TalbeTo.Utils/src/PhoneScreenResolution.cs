@@ -225,7 +225,7 @@ namespace TalbeTo.Utils
                 {
                     if (MaintainAspectRatio(c))
                     {
-                        bestGuessAspectRatio = ((double)Screen.PrimaryScreen.Bounds.Width / (double)Screen.PrimaryScreen.Bounds.Height);
+                        bestGuessAspectRatio = ((double)Screen.PrimaryScreen.Bounds.Width / Screen.PrimaryScreen.Bounds.Height);
                     }
                 }
             }
