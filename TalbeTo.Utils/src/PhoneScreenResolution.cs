@@ -251,8 +251,7 @@ namespace TalbeTo.Utils
         private Font GetNewFont(Font origFont)
         {
             // The original font is ignored; every control gets the same fixed font.
-            Font newFont = new Font("MS Mincho", 8, FontStyle.Regular);
-            return newFont;
+            return new Font("MS Mincho", 8, FontStyle.Regular);
         }
         
         private void SetNewControlDimensions(Control c, bool changeFontToo)
