@@ -19,7 +19,7 @@ namespace TalbeTo
             this.uxSlash = new System.Windows.Forms.Button();
             this.uxMinus = new System.Windows.Forms.Button();
             this.uxPlus = new System.Windows.Forms.Button();
-            this.button3 = new System.Windows.Forms.Button();
+            this.ux9 = new System.Windows.Forms.Button();
             this.ux8 = new System.Windows.Forms.Button();
             this.ux7 = new System.Windows.Forms.Button();
             this.ux6 = new System.Windows.Forms.Button();
@@ -33,12 +33,12 @@ namespace TalbeTo
             this.ux0 = new System.Windows.Forms.Button();
             this.uxColon = new System.Windows.Forms.Button();
             this.uxComma = new System.Windows.Forms.Button();
-            this.uxsomething = new System.Windows.Forms.Button();
+            this.uxOpenBracket = new System.Windows.Forms.Button();
             this.uxAt = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
-            this.button2 = new System.Windows.Forms.Button();
-            this.button4 = new System.Windows.Forms.Button();
-            this.button5 = new System.Windows.Forms.Button();
+            this.uxSemicolon = new System.Windows.Forms.Button();
+            this.uxUnderscore = new System.Windows.Forms.Button();
+            this.uxCloseBracket = new System.Windows.Forms.Button();
+            this.uxQuestionMark = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // uxMultiply
@@ -85,16 +85,16 @@ namespace TalbeTo
             this.uxPlus.Text = "+";
             this.uxPlus.Click += new System.EventHandler(this.Control_Click);
             // 
-            // button3
+            // ux9
             // 
-            this.button3.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
-            this.button3.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
-            this.button3.Location = new System.Drawing.Point(68, 59);
-            this.button3.Name = "button3";
-            this.button3.Size = new System.Drawing.Size(33, 29);
-            this.button3.TabIndex = 9;
-            this.button3.Text = "9";
-            this.button3.Click += new System.EventHandler(this.Control_Click);
+            this.ux9.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
+            this.ux9.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
+            this.ux9.Location = new System.Drawing.Point(68, 59);
+            this.ux9.Name = "ux9";
+            this.ux9.Size = new System.Drawing.Size(33, 29);
+            this.ux9.TabIndex = 9;
+            this.ux9.Text = "9";
+            this.ux9.Click += new System.EventHandler(this.Control_Click);
             // 
             // ux8
             // 
@@ -238,16 +238,16 @@ namespace TalbeTo
             this.uxComma.Text = ",";
             this.uxComma.Click += new System.EventHandler(this.Control_Click);
             // 
-            // uxsomething
+            // uxOpenBracket
             // 
-            this.uxsomething.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
-            this.uxsomething.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
-            this.uxsomething.Location = new System.Drawing.Point(134, 59);
-            this.uxsomething.Name = "uxsomething";
-            this.uxsomething.Size = new System.Drawing.Size(33, 29);
-            this.uxsomething.TabIndex = 22;
-            this.uxsomething.Text = "[";
-            this.uxsomething.Click += new System.EventHandler(this.Control_Click);
+            this.uxOpenBracket.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
+            this.uxOpenBracket.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
+            this.uxOpenBracket.Location = new System.Drawing.Point(134, 59);
+            this.uxOpenBracket.Name = "uxOpenBracket";
+            this.uxOpenBracket.Size = new System.Drawing.Size(33, 29);
+            this.uxOpenBracket.TabIndex = 22;
+            this.uxOpenBracket.Text = "[";
+            this.uxOpenBracket.Click += new System.EventHandler(this.Control_Click);
             // 
             // uxAt
             // 
@@ -260,60 +260,60 @@ namespace TalbeTo
             this.uxAt.Text = "@";
             this.uxAt.Click += new System.EventHandler(this.Control_Click);
             // 
-            // button1
+            // uxSemicolon
             // 
-            this.button1.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
-            this.button1.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
-            this.button1.Location = new System.Drawing.Point(166, 3);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(33, 29);
-            this.button1.TabIndex = 24;
-            this.button1.Text = ";";
-            this.button1.Click += new System.EventHandler(this.Control_Click);
+            this.uxSemicolon.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
+            this.uxSemicolon.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
+            this.uxSemicolon.Location = new System.Drawing.Point(166, 3);
+            this.uxSemicolon.Name = "uxSemicolon";
+            this.uxSemicolon.Size = new System.Drawing.Size(33, 29);
+            this.uxSemicolon.TabIndex = 24;
+            this.uxSemicolon.Text = ";";
+            this.uxSemicolon.Click += new System.EventHandler(this.Control_Click);
             // 
-            // button2
+            // uxUnderscore
             // 
-            this.button2.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
-            this.button2.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
-            this.button2.Location = new System.Drawing.Point(166, 31);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(33, 29);
-            this.button2.TabIndex = 25;
-            this.button2.Text = "_";
-            this.button2.Click += new System.EventHandler(this.Control_Click);
+            this.uxUnderscore.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
+            this.uxUnderscore.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
+            this.uxUnderscore.Location = new System.Drawing.Point(166, 31);
+            this.uxUnderscore.Name = "uxUnderscore";
+            this.uxUnderscore.Size = new System.Drawing.Size(33, 29);
+            this.uxUnderscore.TabIndex = 25;
+            this.uxUnderscore.Text = "_";
+            this.uxUnderscore.Click += new System.EventHandler(this.Control_Click);
             // 
-            // button4
+            // uxCloseBracket
             // 
-            this.button4.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
-            this.button4.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
-            this.button4.Location = new System.Drawing.Point(166, 59);
-            this.button4.Name = "button4";
-            this.button4.Size = new System.Drawing.Size(33, 29);
-            this.button4.TabIndex = 26;
-            this.button4.Text = "]";
-            this.button4.Click += new System.EventHandler(this.Control_Click);
+            this.uxCloseBracket.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
+            this.uxCloseBracket.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
+            this.uxCloseBracket.Location = new System.Drawing.Point(166, 59);
+            this.uxCloseBracket.Name = "uxCloseBracket";
+            this.uxCloseBracket.Size = new System.Drawing.Size(33, 29);
+            this.uxCloseBracket.TabIndex = 26;
+            this.uxCloseBracket.Text = "]";
+            this.uxCloseBracket.Click += new System.EventHandler(this.Control_Click);
             // 
-            // button5
+            // uxQuestionMark
             // 
-            this.button5.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
-            this.button5.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
-            this.button5.Location = new System.Drawing.Point(166, 87);
-            this.button5.Name = "button5";
-            this.button5.Size = new System.Drawing.Size(33, 29);
-            this.button5.TabIndex = 27;
-            this.button5.Text = "?";
-            this.button5.Click += new System.EventHandler(this.Control_Click);
+            this.uxQuestionMark.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
+            this.uxQuestionMark.ForeColor = System.Drawing.Color.FromArgb(0, 0, 64);
+            this.uxQuestionMark.Location = new System.Drawing.Point(166, 87);
+            this.uxQuestionMark.Name = "uxQuestionMark";
+            this.uxQuestionMark.Size = new System.Drawing.Size(33, 29);
+            this.uxQuestionMark.TabIndex = 27;
+            this.uxQuestionMark.Text = "?";
+            this.uxQuestionMark.Click += new System.EventHandler(this.Control_Click);
             // 
             // NumericKeyBoard
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackColor = System.Drawing.Color.Black;
-            this.Controls.Add(this.button5);
-            this.Controls.Add(this.button4);
-            this.Controls.Add(this.button2);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.uxQuestionMark);
+            this.Controls.Add(this.uxCloseBracket);
+            this.Controls.Add(this.uxUnderscore);
+            this.Controls.Add(this.uxSemicolon);
             this.Controls.Add(this.uxAt);
-            this.Controls.Add(this.uxsomething);
+            this.Controls.Add(this.uxOpenBracket);
             this.Controls.Add(this.uxComma);
             this.Controls.Add(this.uxColon);
             this.Controls.Add(this.ux0);
@@ -325,7 +325,7 @@ namespace TalbeTo
             this.Controls.Add(this.ux5);
             this.Controls.Add(this.ux4);
             this.Controls.Add(this.uxPlus);
-            this.Controls.Add(this.button3);
+            this.Controls.Add(this.ux9);
             this.Controls.Add(this.ux8);
             this.Controls.Add(this.ux7);
             this.Controls.Add(this.uxMinus);
@@ -342,7 +342,7 @@ namespace TalbeTo
         private System.Windows.Forms.Button uxSlash;
         private System.Windows.Forms.Button uxMinus;
         private System.Windows.Forms.Button uxPlus;
-        private System.Windows.Forms.Button button3;
+        private System.Windows.Forms.Button ux9;
         private System.Windows.Forms.Button ux8;
         private System.Windows.Forms.Button ux7;
         private System.Windows.Forms.Button ux6;
@@ -356,11 +356,11 @@ namespace TalbeTo
         private System.Windows.Forms.Button ux0;
         private System.Windows.Forms.Button uxColon;
         private System.Windows.Forms.Button uxComma;
-        private System.Windows.Forms.Button uxsomething;
+        private System.Windows.Forms.Button uxOpenBracket;
         private System.Windows.Forms.Button uxAt;
-        private System.Windows.Forms.Button button1;
-        private System.Windows.Forms.Button button2;
-        private System.Windows.Forms.Button button4;
-        private System.Windows.Forms.Button button5;
+        private System.Windows.Forms.Button uxSemicolon;
+        private System.Windows.Forms.Button uxUnderscore;
+        private System.Windows.Forms.Button uxCloseBracket;
+        private System.Windows.Forms.Button uxQuestionMark;
     }
 }
