@@ -21,8 +21,8 @@ namespace TalbeTo.ControlLibrary
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.PictureBox uxPictureBox;
         private System.Windows.Forms.Label uxLabel;
-        private System.Windows.Forms.Timer timer1;
-        private System.Windows.Forms.Timer timer2;
+        private System.Windows.Forms.Timer uxMarqueeTimer;
+        private System.Windows.Forms.Timer uxLongPressTimer;
         private System.Windows.Forms.PictureBox uxInfoPictureButton;
 
         private int index;
@@ -118,8 +118,8 @@ namespace TalbeTo.ControlLibrary
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DropdownList));
             this.uxPictureBox = new System.Windows.Forms.PictureBox();
             this.uxLabel = new System.Windows.Forms.Label();
-            this.timer1 = new System.Windows.Forms.Timer();
-            this.timer2 = new System.Windows.Forms.Timer();
+            this.uxMarqueeTimer = new System.Windows.Forms.Timer();
+            this.uxLongPressTimer = new System.Windows.Forms.Timer();
             this.uxInfoPictureButton = new System.Windows.Forms.PictureBox();
             this.SuspendLayout();
             // 
@@ -147,14 +147,14 @@ namespace TalbeTo.ControlLibrary
             this.uxLabel.Text = "Font that is used";
             this.uxLabel.Visible = false;
             // 
-            // timer1
+            // uxMarqueeTimer
             // 
-            this.timer1.Enabled = true;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.uxMarqueeTimer.Enabled = true;
+            this.uxMarqueeTimer.Tick += new System.EventHandler(this.uxMarqueeTimer_Tick);
             // 
-            // timer2
+            // uxLongPressTimer
             // 
-            this.timer2.Tick += new System.EventHandler(this.timer2_Tick);
+            this.uxLongPressTimer.Tick += new System.EventHandler(this.uxLongPressTimer_Tick);
             // 
             // uxInfoPictureButton
             // 
@@ -198,7 +198,7 @@ namespace TalbeTo.ControlLibrary
 
         public void DisableTimer()
         {
-            timer1.Enabled = false;
+            uxMarqueeTimer.Enabled = false;
         }
 
         public string this[int index]
@@ -496,9 +496,9 @@ namespace TalbeTo.ControlLibrary
 
                                         // Pause at either end of the marquee.
                                         if (timerTickDirection == 0)
-                                            timer1.Interval = 1000;
+                                            uxMarqueeTimer.Interval = 1000;
                                         else
-                                            timer1.Interval = 100;
+                                            uxMarqueeTimer.Interval = 100;
                                         lastTimerTickStartIndex += timerTickDirection;
                                         System.Drawing.Rectangle rectangle0 = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
                                         this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
@@ -538,9 +538,9 @@ namespace TalbeTo.ControlLibrary
             }
             catch
             {
-                // Any painting failure stops timer1, so the marquee tick does not keep repeating
+                // Any painting failure stops uxMarqueeTimer, so the marquee tick does not keep repeating
                 // it.
-                timer1.Enabled = false;
+                uxMarqueeTimer.Enabled = false;
                 if (hDCDropdown != IntPtr.Zero)
                     CoreDLL.ReleaseDC(uxPictureBox.Handle, hDCDropdown);
             }
@@ -565,8 +565,8 @@ namespace TalbeTo.ControlLibrary
         private void uxPictureBox_MouseDown(object sender, MouseEventArgs e)
         {
             // Stops the marquee and resets it so the newly tapped row scrolls from its first
-            // character. timer1 restarts on mouse up.
-            timer1.Enabled = false;
+            // character. uxMarqueeTimer restarts on mouse up.
+            uxMarqueeTimer.Enabled = false;
             this.timerTickRedraw = false;
             this.lastTimerTickStartIndex = 0;
             this.timerTickDirection = 1;
@@ -605,9 +605,9 @@ namespace TalbeTo.ControlLibrary
                 if (SelectionChanged != null)
                     SelectionChanged(this, index);
 
-                // Long press fires after 1.5 s unless mouse up or a drag stops timer2 first.
-                this.timer2.Interval = 1500;
-                timer2.Enabled = true;
+                // Long press fires after 1.5 s unless mouse up or a drag stops uxLongPressTimer first.
+                this.uxLongPressTimer.Interval = 1500;
+                uxLongPressTimer.Enabled = true;
             }
         }
 
@@ -624,7 +624,7 @@ namespace TalbeTo.ControlLibrary
             // Click on release.
             if (Math.Abs(lastY - e.Y) > 25)
             {
-                this.timer2.Enabled = false;
+                this.uxLongPressTimer.Enabled = false;
                 moveMode = true;
             }
 
@@ -643,7 +643,7 @@ namespace TalbeTo.ControlLibrary
 
         private void uxPictureBox_MouseUp(object sender, MouseEventArgs e)
         {
-            this.timer2.Enabled = false;
+            this.uxLongPressTimer.Enabled = false;
             prevHeightOffset += proportionalScrollFactor * (lastY - e.Y);
             if (prevHeightOffset < -screenHeight)
             {
@@ -690,7 +690,7 @@ namespace TalbeTo.ControlLibrary
             }
             redrawNeeded = true;
             PaintIt();
-            timer1.Enabled = true;
+            uxMarqueeTimer.Enabled = true;
             // Click is only raised for a tap, not after a drag.
             if ((moveMode == false) && (Click != null))
                 Click(this, index);
@@ -703,7 +703,7 @@ namespace TalbeTo.ControlLibrary
         }
 
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void uxMarqueeTimer_Tick(object sender, EventArgs e)
         {
             if (this.Visible == true)
             {
@@ -717,12 +717,12 @@ namespace TalbeTo.ControlLibrary
         {
         }
 
-        private void timer2_Tick(object sender, EventArgs e)
+        private void uxLongPressTimer_Tick(object sender, EventArgs e)
         {
             if (LongMouseDown != null)
                 LongMouseDown(this, index);
             // One-shot, so the event fires at most once per press.
-            this.timer2.Enabled = false;
+            this.uxLongPressTimer.Enabled = false;
         }
     }
 }
