@@ -500,28 +500,28 @@ namespace TalbeTo.ControlLibrary
                                         else
                                             uxMarqueeTimer.Interval = 100;
                                         lastTimerTickStartIndex += timerTickDirection;
-                                        System.Drawing.Rectangle rectangle0 = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
+                                        System.Drawing.Rectangle textRectangle = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
                                         this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
-                                        System.Drawing.StringFormat stringFormat0 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
-                                        g.DrawString(items[i].Substring(strIndex), font, textBrush, rectangle0, stringFormat0);
-                                        stringFormat0.Dispose();
+                                        System.Drawing.StringFormat noWrapFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+                                        g.DrawString(items[i].Substring(strIndex), font, textBrush, textRectangle, noWrapFormat);
+                                        noWrapFormat.Dispose();
                                     }
                                     else
                                     {
-                                        System.Drawing.Rectangle rectangle1 = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
+                                        System.Drawing.Rectangle textRectangle = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
                                             this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
-                                        System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
-                                        g.DrawString(items[i], font, textBrush, rectangle1, stringFormat1);
-                                        stringFormat1.Dispose();
+                                        System.Drawing.StringFormat noWrapFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+                                        g.DrawString(items[i], font, textBrush, textRectangle, noWrapFormat);
+                                        noWrapFormat.Dispose();
                                     }
                                 }
                                 else
                                 {
-                                    System.Drawing.Rectangle rectangle1 = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
+                                    System.Drawing.Rectangle textRectangle = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
                                     this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
-                                    System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
-                                    g.DrawString(items[i], font, textBrush, rectangle1, stringFormat1);
-                                    stringFormat1.Dispose();
+                                    System.Drawing.StringFormat noWrapFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+                                    g.DrawString(items[i], font, textBrush, textRectangle, noWrapFormat);
+                                    noWrapFormat.Dispose();
                                 }
                             }
                         }
