@@ -21,7 +21,7 @@ namespace TelephoneControl
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TelephoneControl));
             this.uxNumber = new System.Windows.Forms.Label();
             this.uxCloseButton = new System.Windows.Forms.PictureBox();
-            this.pictureBox1 = new System.Windows.Forms.PictureBox();
+            this.uxNextTabButton = new System.Windows.Forms.PictureBox();
             this.uxScrollTimer = new System.Windows.Forms.Timer();
             this.uxInputPanel = new Microsoft.WindowsCE.Forms.InputPanel(this.components);
             this.tabPage2 = new System.Windows.Forms.TabPage();
@@ -72,14 +72,14 @@ namespace TelephoneControl
             this.uxCloseButton.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
             this.uxCloseButton.Click += new System.EventHandler(this.uxCloseButton_Click);
             // 
-            // pictureBox1
+            // uxNextTabButton
             // 
-            this.pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject("pictureBox1.Image")));
-            this.pictureBox1.Location = new System.Drawing.Point(277, -1);
-            this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new System.Drawing.Size(44, 44);
-            this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-            this.pictureBox1.Click += new System.EventHandler(this.pictureBox1_Click);
+            this.uxNextTabButton.Image = ((System.Drawing.Image)(resources.GetObject("uxNextTabButton.Image")));
+            this.uxNextTabButton.Location = new System.Drawing.Point(277, -1);
+            this.uxNextTabButton.Name = "uxNextTabButton";
+            this.uxNextTabButton.Size = new System.Drawing.Size(44, 44);
+            this.uxNextTabButton.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+            this.uxNextTabButton.Click += new System.EventHandler(this.uxNextTabButton_Click);
             // 
             // uxScrollTimer
             // 
@@ -358,7 +358,7 @@ namespace TelephoneControl
             this.BackColor = System.Drawing.SystemColors.ControlLight;
             this.Controls.Add(this.uxCallPictureButton);
             this.Controls.Add(this.uxTabControl);
-            this.Controls.Add(this.pictureBox1);
+            this.Controls.Add(this.uxNextTabButton);
             this.Controls.Add(this.uxCloseButton);
             this.Controls.Add(this.uxNumber);
             this.Name = "TelephoneControl";
@@ -375,7 +375,7 @@ namespace TelephoneControl
 
         private System.Windows.Forms.Label uxNumber;
         private System.Windows.Forms.PictureBox uxCloseButton;
-        private System.Windows.Forms.PictureBox pictureBox1;
+        private System.Windows.Forms.PictureBox uxNextTabButton;
         private System.Windows.Forms.Timer uxScrollTimer;
         private Microsoft.WindowsCE.Forms.InputPanel uxInputPanel;
         private System.Windows.Forms.TabPage tabPage2;

@@ -471,7 +471,7 @@ namespace TelephoneControl
 
         #endregion
 
-        private void pictureBox1_Click(object sender, EventArgs e)
+        private void uxNextTabButton_Click(object sender, EventArgs e)
         {
             // Cycles forward through the tabs and wraps to the first one.
             if (uxTabControl.SelectedIndex < uxTabControl.TabPages.Count - 1)

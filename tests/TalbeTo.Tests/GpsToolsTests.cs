@@ -226,7 +226,7 @@ namespace TalbeTo.Tests
                     .Then<TelephoneForm>(t =>
                     {
                         // The numpad is the next tab; Close steps back to the phone book.
-                        Ui.Press(t, "pictureBox1");
+                        Ui.Press(t, "uxNextTabButton");
                         foreach (string key in new[] { "ux0", "ux4", "ux5", "ux9", "uxDelOneDigit", "ux6" })
                             Ui.Press(t, key);
                         Ui.Press(t, "uxCallPictureButton");
