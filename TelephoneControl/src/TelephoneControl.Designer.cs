@@ -24,7 +24,7 @@ namespace TelephoneControl
             this.uxNextTabButton = new System.Windows.Forms.PictureBox();
             this.uxScrollTimer = new System.Windows.Forms.Timer();
             this.uxInputPanel = new Microsoft.WindowsCE.Forms.InputPanel(this.components);
-            this.tabPage2 = new System.Windows.Forms.TabPage();
+            this.uxNumPadTabPage = new System.Windows.Forms.TabPage();
             this.ux7 = new System.Windows.Forms.Button();
             this.ux8 = new System.Windows.Forms.Button();
             this.uxPlus = new System.Windows.Forms.Button();
@@ -39,7 +39,7 @@ namespace TelephoneControl
             this.ux3 = new System.Windows.Forms.Button();
             this.ux0 = new System.Windows.Forms.Button();
             this.ux4 = new System.Windows.Forms.Button();
-            this.tabPage1 = new System.Windows.Forms.TabPage();
+            this.uxPhoneBookTabPage = new System.Windows.Forms.TabPage();
             this.uxArrowBack = new System.Windows.Forms.PictureBox();
             this.uxCellPhone = new System.Windows.Forms.PictureBox();
             this.uxBussinessPhone = new System.Windows.Forms.PictureBox();
@@ -48,8 +48,8 @@ namespace TelephoneControl
             this.uxTelephoneNumbersDropDownListbox = new TalbeTo.ControlLibrary.DropdownList();
             this.uxTabControl = new System.Windows.Forms.TabControl();
             this.uxCallPictureButton = new System.Windows.Forms.PictureBox();
-            this.tabPage2.SuspendLayout();
-            this.tabPage1.SuspendLayout();
+            this.uxNumPadTabPage.SuspendLayout();
+            this.uxPhoneBookTabPage.SuspendLayout();
             this.uxTabControl.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -86,27 +86,27 @@ namespace TelephoneControl
             this.uxScrollTimer.Interval = 180;
             this.uxScrollTimer.Tick += new System.EventHandler(this.uxScrollTimer_Tick);
             // 
-            // tabPage2
+            // uxNumPadTabPage
             // 
-            this.tabPage2.BackColor = System.Drawing.SystemColors.ControlLight;
-            this.tabPage2.Controls.Add(this.ux7);
-            this.tabPage2.Controls.Add(this.ux8);
-            this.tabPage2.Controls.Add(this.uxPlus);
-            this.tabPage2.Controls.Add(this.ux9);
-            this.tabPage2.Controls.Add(this.ux5);
-            this.tabPage2.Controls.Add(this.uxStar);
-            this.tabPage2.Controls.Add(this.ux6);
-            this.tabPage2.Controls.Add(this.uxSharp);
-            this.tabPage2.Controls.Add(this.ux1);
-            this.tabPage2.Controls.Add(this.uxDelOneDigit);
-            this.tabPage2.Controls.Add(this.ux2);
-            this.tabPage2.Controls.Add(this.ux3);
-            this.tabPage2.Controls.Add(this.ux0);
-            this.tabPage2.Controls.Add(this.ux4);
-            this.tabPage2.Location = new System.Drawing.Point(0, 0);
-            this.tabPage2.Name = "tabPage2";
-            this.tabPage2.Size = new System.Drawing.Size(312, 167);
-            this.tabPage2.Text = "numpad";
+            this.uxNumPadTabPage.BackColor = System.Drawing.SystemColors.ControlLight;
+            this.uxNumPadTabPage.Controls.Add(this.ux7);
+            this.uxNumPadTabPage.Controls.Add(this.ux8);
+            this.uxNumPadTabPage.Controls.Add(this.uxPlus);
+            this.uxNumPadTabPage.Controls.Add(this.ux9);
+            this.uxNumPadTabPage.Controls.Add(this.ux5);
+            this.uxNumPadTabPage.Controls.Add(this.uxStar);
+            this.uxNumPadTabPage.Controls.Add(this.ux6);
+            this.uxNumPadTabPage.Controls.Add(this.uxSharp);
+            this.uxNumPadTabPage.Controls.Add(this.ux1);
+            this.uxNumPadTabPage.Controls.Add(this.uxDelOneDigit);
+            this.uxNumPadTabPage.Controls.Add(this.ux2);
+            this.uxNumPadTabPage.Controls.Add(this.ux3);
+            this.uxNumPadTabPage.Controls.Add(this.ux0);
+            this.uxNumPadTabPage.Controls.Add(this.ux4);
+            this.uxNumPadTabPage.Location = new System.Drawing.Point(0, 0);
+            this.uxNumPadTabPage.Name = "uxNumPadTabPage";
+            this.uxNumPadTabPage.Size = new System.Drawing.Size(312, 167);
+            this.uxNumPadTabPage.Text = "numpad";
             // 
             // ux7
             // 
@@ -262,20 +262,20 @@ namespace TelephoneControl
             this.ux4.Text = "4";
             this.ux4.Click += new System.EventHandler(this.ux4_Click);
             // 
-            // tabPage1
+            // uxPhoneBookTabPage
             // 
-            this.tabPage1.AutoScroll = true;
-            this.tabPage1.BackColor = System.Drawing.SystemColors.ControlLight;
-            this.tabPage1.Controls.Add(this.uxArrowBack);
-            this.tabPage1.Controls.Add(this.uxCellPhone);
-            this.tabPage1.Controls.Add(this.uxBussinessPhone);
-            this.tabPage1.Controls.Add(this.uxHomePhone);
-            this.tabPage1.Controls.Add(this.uxPersonImage);
-            this.tabPage1.Controls.Add(this.uxTelephoneNumbersDropDownListbox);
-            this.tabPage1.Location = new System.Drawing.Point(0, 0);
-            this.tabPage1.Name = "tabPage1";
-            this.tabPage1.Size = new System.Drawing.Size(320, 169);
-            this.tabPage1.Text = "phonebook";
+            this.uxPhoneBookTabPage.AutoScroll = true;
+            this.uxPhoneBookTabPage.BackColor = System.Drawing.SystemColors.ControlLight;
+            this.uxPhoneBookTabPage.Controls.Add(this.uxArrowBack);
+            this.uxPhoneBookTabPage.Controls.Add(this.uxCellPhone);
+            this.uxPhoneBookTabPage.Controls.Add(this.uxBussinessPhone);
+            this.uxPhoneBookTabPage.Controls.Add(this.uxHomePhone);
+            this.uxPhoneBookTabPage.Controls.Add(this.uxPersonImage);
+            this.uxPhoneBookTabPage.Controls.Add(this.uxTelephoneNumbersDropDownListbox);
+            this.uxPhoneBookTabPage.Location = new System.Drawing.Point(0, 0);
+            this.uxPhoneBookTabPage.Name = "uxPhoneBookTabPage";
+            this.uxPhoneBookTabPage.Size = new System.Drawing.Size(320, 169);
+            this.uxPhoneBookTabPage.Text = "phonebook";
             // 
             // uxArrowBack
             // 
@@ -332,8 +332,8 @@ namespace TelephoneControl
             // uxTabControl
             // 
             this.uxTabControl.Anchor = System.Windows.Forms.AnchorStyles.Top;
-            this.uxTabControl.Controls.Add(this.tabPage1);
-            this.uxTabControl.Controls.Add(this.tabPage2);
+            this.uxTabControl.Controls.Add(this.uxPhoneBookTabPage);
+            this.uxTabControl.Controls.Add(this.uxNumPadTabPage);
             this.uxTabControl.Dock = System.Windows.Forms.DockStyle.None;
             this.uxTabControl.Location = new System.Drawing.Point(0, 44);
             this.uxTabControl.Name = "uxTabControl";
@@ -364,8 +364,8 @@ namespace TelephoneControl
             this.Name = "TelephoneControl";
             this.Size = new System.Drawing.Size(320, 240);
             this.Click += new System.EventHandler(this.TelephoneControl_Click);
-            this.tabPage2.ResumeLayout(false);
-            this.tabPage1.ResumeLayout(false);
+            this.uxNumPadTabPage.ResumeLayout(false);
+            this.uxPhoneBookTabPage.ResumeLayout(false);
             this.uxTabControl.ResumeLayout(false);
             this.ResumeLayout(false);
 
@@ -378,7 +378,7 @@ namespace TelephoneControl
         private System.Windows.Forms.PictureBox uxNextTabButton;
         private System.Windows.Forms.Timer uxScrollTimer;
         private Microsoft.WindowsCE.Forms.InputPanel uxInputPanel;
-        private System.Windows.Forms.TabPage tabPage2;
+        private System.Windows.Forms.TabPage uxNumPadTabPage;
         private System.Windows.Forms.Button ux7;
         private System.Windows.Forms.Button ux8;
         private System.Windows.Forms.Button uxPlus;
@@ -393,7 +393,7 @@ namespace TelephoneControl
         private System.Windows.Forms.Button ux3;
         private System.Windows.Forms.Button ux0;
         private System.Windows.Forms.Button ux4;
-        private System.Windows.Forms.TabPage tabPage1;
+        private System.Windows.Forms.TabPage uxPhoneBookTabPage;
         private TalbeTo.ControlLibrary.DropdownList uxTelephoneNumbersDropDownListbox;
         private System.Windows.Forms.TabControl uxTabControl;
         private System.Windows.Forms.PictureBox uxPersonImage;
