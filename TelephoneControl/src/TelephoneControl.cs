@@ -153,11 +153,10 @@ namespace TelephoneControl
             uxTelephoneNumbersDropDownListbox.Clear();
             foreach (string category in categoryList)
             {
-                string tempCategory = category;
                 // Contacts with no category give an empty name. It is left out here and reached
                 // through "OTHER" instead.
-                if (category.Length > 0 && !uxTelephoneNumbersDropDownListbox.Contains(tempCategory))
-                    uxTelephoneNumbersDropDownListbox.Add(tempCategory);
+                if (category.Length > 0 && !uxTelephoneNumbersDropDownListbox.Contains(category))
+                    uxTelephoneNumbersDropDownListbox.Add(category);
             }
             // These two entries always come last, after the real categories. PopulateContactList
             // treats both as special names.
@@ -189,7 +188,7 @@ namespace TelephoneControl
                     if (this.ContactHasAtLeastOnePhoneNumber(contactKey.Value))
                     {
                         if (contactKey.Value.Picture != null)
-                            uxTelephoneNumbersDropDownListbox.Add(contactKey.Key, (Image)contactKey.Value.Picture);
+                            uxTelephoneNumbersDropDownListbox.Add(contactKey.Key, contactKey.Value.Picture);
                         else
                             uxTelephoneNumbersDropDownListbox.Add(contactKey.Key, uxPersonImage.Image);
                     }
