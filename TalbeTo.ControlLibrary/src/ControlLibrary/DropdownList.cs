@@ -530,9 +530,8 @@ namespace TalbeTo.ControlLibrary
                         tbEven.Dispose(); tbOdd.Dispose(); tbSelected.Dispose(); brushEven.Dispose();
                         brushOdd.Dispose(); brushFocused.Dispose(); brushSelected.Dispose(); p.Dispose();
                     }
-                    int height = heightOffset;
                     if (hMapDC != IntPtr.Zero)
-                        CoreDLL.BitBlt(hDCDropdown, 0, 0, this.Width, this.Height, hMapDC, 0, height - prevHeightStart, CoreDLL.SCRCOPY);
+                        CoreDLL.BitBlt(hDCDropdown, 0, 0, this.Width, this.Height, hMapDC, 0, heightOffset - prevHeightStart, CoreDLL.SCRCOPY);
                     CoreDLL.ReleaseDC(uxPictureBox.Handle, hDCDropdown);
                 }
             }
