@@ -274,13 +274,13 @@ namespace TalbeTo.ControlLibrary
             string htmlFirstPart = "<html><head></head><body>";
             string html = htmlFirstPart + htmlInfos[index]  + "</body><html>";
 
-            string htmlUpperAdsenseUri = "http://www.ads-host.example/AdsenseKMLAdd.php";
+            string adsenseUri = "http://www.ads-host.example/AdsenseKMLAdd.php";
 
-            WebBrowser browserUp = new WebBrowser();
-            WebBrowser browserDown = new WebBrowser();
+            WebBrowser adBrowser = new WebBrowser();
+            WebBrowser detailsBrowser = new WebBrowser();
 
-            browserUp.Navigate(new Uri(htmlUpperAdsenseUri)); 
-            browserDown.DocumentText = html; 
+            adBrowser.Navigate(new Uri(adsenseUri)); 
+            detailsBrowser.DocumentText = html; 
 
             form = new System.Windows.Forms.Form();
 
@@ -290,8 +290,8 @@ namespace TalbeTo.ControlLibrary
             form.MaximizeBox = false;
             form.WindowState = FormWindowState.Normal;
 
-            form.Controls.Add(browserUp);
-            form.Controls.Add(browserDown);
+            form.Controls.Add(adBrowser);
+            form.Controls.Add(detailsBrowser);
 
 
             form.Top = 0;
@@ -299,15 +299,15 @@ namespace TalbeTo.ControlLibrary
             form.Width = Screen.PrimaryScreen.WorkingArea.Width;
             form.Height = Screen.PrimaryScreen.WorkingArea.Height;
             // Details fill the top half and the advert the bottom half, 5 px lower.
-            browserUp.Top = form.ClientSize.Height /2 + 5;
-            browserUp.Left = 0;
-            browserUp.Width = form.ClientSize.Width;
-            browserUp.Height = form.ClientSize.Height /2 - 5;
+            adBrowser.Top = form.ClientSize.Height /2 + 5;
+            adBrowser.Left = 0;
+            adBrowser.Width = form.ClientSize.Width;
+            adBrowser.Height = form.ClientSize.Height /2 - 5;
 
-            browserDown.Width = form.ClientSize.Width;
-            browserDown.Height = form.ClientSize.Height / 2;
-            browserDown.Top = 0;
-            browserDown.Left = 0;
+            detailsBrowser.Width = form.ClientSize.Width;
+            detailsBrowser.Height = form.ClientSize.Height / 2;
+            detailsBrowser.Top = 0;
+            detailsBrowser.Left = 0;
 
             form.ShowDialog();
         }
