@@ -448,13 +448,13 @@ namespace TalbeTo.ControlLibrary
                                 g.FillRectangle(backGroundColor, 0, i * selectionItemHeight - prevHeightStart, offsetx, backgroundSelectionItemHeight);
                                 g.DrawLine(p, 0, i * selectionItemHeight - prevHeightStart, offsetx, i * selectionItemHeight - prevHeightStart);
                                 int extraOffset = 10;
-                                int extraHeightOffset = 0;
+                                int extraWidthOffset = 0;
                                 if (images[i] != null)
                                 {
                                     extraOffset = selectionItemHeight + 2;
                                     g.DrawImage(images[i], new Rectangle(0, i * selectionItemHeight - heightFontOffset - prevHeightStart, selectionItemHeight, selectionItemHeight),
                                          new Rectangle(0, 0, images[i].Width, images[i].Height), System.Drawing.GraphicsUnit.Pixel);
-                                    extraHeightOffset += selectionItemHeight;
+                                    extraWidthOffset += selectionItemHeight;
                                 }
 
                                 if (htmlInfos[i] != null)
@@ -463,7 +463,7 @@ namespace TalbeTo.ControlLibrary
                                         0, 0, uxInfoPictureButton.Image.Width, uxInfoPictureButton.Image.Height, System.Drawing.GraphicsUnit.Pixel, imAttr);
 
 
-                                    extraHeightOffset += selectionItemHeight;
+                                    extraWidthOffset += selectionItemHeight;
                                 }
 
                                 if (timerTickRedraw)
@@ -484,9 +484,9 @@ namespace TalbeTo.ControlLibrary
                                         else
                                         {
                                             System.Drawing.SizeF sizefMeasure = g.MeasureString(items[i].Substring(strIndex), font);
-                                            // extraHeightOffset holds the width taken by the icon
+                                            // extraWidthOffset holds the width taken by the icon
                                             // and the info button on this row, not a height.
-                                            if (sizefMeasure.Width < Width - extraHeightOffset)
+                                            if (sizefMeasure.Width < Width - extraWidthOffset)
                                                 timerTickDirection--;
                                         }
                                         // Keeps Substring inside the string when the start index
@@ -501,7 +501,7 @@ namespace TalbeTo.ControlLibrary
                                             uxMarqueeTimer.Interval = 100;
                                         lastTimerTickStartIndex += timerTickDirection;
                                         System.Drawing.Rectangle textRectangle = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
-                                        this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
+                                        this.Width - extraWidthOffset - extraOffset, selectionItemHeight);
                                         System.Drawing.StringFormat noWrapFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
                                         g.DrawString(items[i].Substring(strIndex), font, textBrush, textRectangle, noWrapFormat);
                                         noWrapFormat.Dispose();
@@ -509,7 +509,7 @@ namespace TalbeTo.ControlLibrary
                                     else
                                     {
                                         System.Drawing.Rectangle textRectangle = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
-                                            this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
+                                            this.Width - extraWidthOffset - extraOffset, selectionItemHeight);
                                         System.Drawing.StringFormat noWrapFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
                                         g.DrawString(items[i], font, textBrush, textRectangle, noWrapFormat);
                                         noWrapFormat.Dispose();
@@ -518,7 +518,7 @@ namespace TalbeTo.ControlLibrary
                                 else
                                 {
                                     System.Drawing.Rectangle textRectangle = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
-                                    this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
+                                    this.Width - extraWidthOffset - extraOffset, selectionItemHeight);
                                     System.Drawing.StringFormat noWrapFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
                                     g.DrawString(items[i], font, textBrush, textRectangle, noWrapFormat);
                                     noWrapFormat.Dispose();
