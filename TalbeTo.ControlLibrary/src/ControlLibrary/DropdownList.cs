@@ -21,8 +21,8 @@ namespace TalbeTo.ControlLibrary
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.PictureBox uxPictureBox;
         private System.Windows.Forms.Label uxLabel;
-        private System.Windows.Forms.Timer timer1;
-        private System.Windows.Forms.Timer timer2;
+        private System.Windows.Forms.Timer uxMarqueeTimer;
+        private System.Windows.Forms.Timer uxLongPressTimer;
         private System.Windows.Forms.PictureBox uxInfoPictureButton;
 
         private int index;
@@ -118,8 +118,8 @@ namespace TalbeTo.ControlLibrary
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DropdownList));
             this.uxPictureBox = new System.Windows.Forms.PictureBox();
             this.uxLabel = new System.Windows.Forms.Label();
-            this.timer1 = new System.Windows.Forms.Timer();
-            this.timer2 = new System.Windows.Forms.Timer();
+            this.uxMarqueeTimer = new System.Windows.Forms.Timer();
+            this.uxLongPressTimer = new System.Windows.Forms.Timer();
             this.uxInfoPictureButton = new System.Windows.Forms.PictureBox();
             this.SuspendLayout();
             // 
@@ -147,14 +147,14 @@ namespace TalbeTo.ControlLibrary
             this.uxLabel.Text = "Font that is used";
             this.uxLabel.Visible = false;
             // 
-            // timer1
+            // uxMarqueeTimer
             // 
-            this.timer1.Enabled = true;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.uxMarqueeTimer.Enabled = true;
+            this.uxMarqueeTimer.Tick += new System.EventHandler(this.uxMarqueeTimer_Tick);
             // 
-            // timer2
+            // uxLongPressTimer
             // 
-            this.timer2.Tick += new System.EventHandler(this.timer2_Tick);
+            this.uxLongPressTimer.Tick += new System.EventHandler(this.uxLongPressTimer_Tick);
             // 
             // uxInfoPictureButton
             // 
@@ -198,7 +198,7 @@ namespace TalbeTo.ControlLibrary
 
         public void DisableTimer()
         {
-            timer1.Enabled = false;
+            uxMarqueeTimer.Enabled = false;
         }
 
         public string this[int index]
@@ -274,13 +274,13 @@ namespace TalbeTo.ControlLibrary
             string htmlFirstPart = "<html><head></head><body>";
             string html = htmlFirstPart + htmlInfos[index]  + "</body><html>";
 
-            string htmlUpperAdsenseUri = "http://www.ads-host.example/AdsenseKMLAdd.php";
+            string adsenseUri = "http://www.ads-host.example/AdsenseKMLAdd.php";
 
-            WebBrowser browserUp = new WebBrowser();
-            WebBrowser browserDown = new WebBrowser();
+            WebBrowser adBrowser = new WebBrowser();
+            WebBrowser detailsBrowser = new WebBrowser();
 
-            browserUp.Navigate(new Uri(htmlUpperAdsenseUri)); 
-            browserDown.DocumentText = html; 
+            adBrowser.Navigate(new Uri(adsenseUri)); 
+            detailsBrowser.DocumentText = html; 
 
             form = new System.Windows.Forms.Form();
 
@@ -290,8 +290,8 @@ namespace TalbeTo.ControlLibrary
             form.MaximizeBox = false;
             form.WindowState = FormWindowState.Normal;
 
-            form.Controls.Add(browserUp);
-            form.Controls.Add(browserDown);
+            form.Controls.Add(adBrowser);
+            form.Controls.Add(detailsBrowser);
 
 
             form.Top = 0;
@@ -299,15 +299,15 @@ namespace TalbeTo.ControlLibrary
             form.Width = Screen.PrimaryScreen.WorkingArea.Width;
             form.Height = Screen.PrimaryScreen.WorkingArea.Height;
             // Details fill the top half and the advert the bottom half, 5 px lower.
-            browserUp.Top = form.ClientSize.Height /2 + 5;
-            browserUp.Left = 0;
-            browserUp.Width = form.ClientSize.Width;
-            browserUp.Height = form.ClientSize.Height /2 - 5;
+            adBrowser.Top = form.ClientSize.Height /2 + 5;
+            adBrowser.Left = 0;
+            adBrowser.Width = form.ClientSize.Width;
+            adBrowser.Height = form.ClientSize.Height /2 - 5;
 
-            browserDown.Width = form.ClientSize.Width;
-            browserDown.Height = form.ClientSize.Height / 2;
-            browserDown.Top = 0;
-            browserDown.Left = 0;
+            detailsBrowser.Width = form.ClientSize.Width;
+            detailsBrowser.Height = form.ClientSize.Height / 2;
+            detailsBrowser.Top = 0;
+            detailsBrowser.Left = 0;
 
             form.ShowDialog();
         }
@@ -448,13 +448,13 @@ namespace TalbeTo.ControlLibrary
                                 g.FillRectangle(backGroundColor, 0, i * selectionItemHeight - prevHeightStart, offsetx, backgroundSelectionItemHeight);
                                 g.DrawLine(p, 0, i * selectionItemHeight - prevHeightStart, offsetx, i * selectionItemHeight - prevHeightStart);
                                 int extraOffset = 10;
-                                int extraHeightOffset = 0;
+                                int extraWidthOffset = 0;
                                 if (images[i] != null)
                                 {
                                     extraOffset = selectionItemHeight + 2;
                                     g.DrawImage(images[i], new Rectangle(0, i * selectionItemHeight - heightFontOffset - prevHeightStart, selectionItemHeight, selectionItemHeight),
                                          new Rectangle(0, 0, images[i].Width, images[i].Height), System.Drawing.GraphicsUnit.Pixel);
-                                    extraHeightOffset += selectionItemHeight;
+                                    extraWidthOffset += selectionItemHeight;
                                 }
 
                                 if (htmlInfos[i] != null)
@@ -463,7 +463,7 @@ namespace TalbeTo.ControlLibrary
                                         0, 0, uxInfoPictureButton.Image.Width, uxInfoPictureButton.Image.Height, System.Drawing.GraphicsUnit.Pixel, imAttr);
 
 
-                                    extraHeightOffset += selectionItemHeight;
+                                    extraWidthOffset += selectionItemHeight;
                                 }
 
                                 if (timerTickRedraw)
@@ -484,9 +484,9 @@ namespace TalbeTo.ControlLibrary
                                         else
                                         {
                                             System.Drawing.SizeF sizefMeasure = g.MeasureString(items[i].Substring(strIndex), font);
-                                            // extraHeightOffset holds the width taken by the icon
+                                            // extraWidthOffset holds the width taken by the icon
                                             // and the info button on this row, not a height.
-                                            if (sizefMeasure.Width < Width - extraHeightOffset)
+                                            if (sizefMeasure.Width < Width - extraWidthOffset)
                                                 timerTickDirection--;
                                         }
                                         // Keeps Substring inside the string when the start index
@@ -496,32 +496,32 @@ namespace TalbeTo.ControlLibrary
 
                                         // Pause at either end of the marquee.
                                         if (timerTickDirection == 0)
-                                            timer1.Interval = 1000;
+                                            uxMarqueeTimer.Interval = 1000;
                                         else
-                                            timer1.Interval = 100;
+                                            uxMarqueeTimer.Interval = 100;
                                         lastTimerTickStartIndex += timerTickDirection;
-                                        System.Drawing.Rectangle rectangle0 = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
-                                        this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
-                                        System.Drawing.StringFormat stringFormat0 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
-                                        g.DrawString(items[i].Substring(strIndex), font, textBrush, rectangle0, stringFormat0);
-                                        stringFormat0.Dispose();
+                                        System.Drawing.Rectangle textRectangle = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
+                                        this.Width - extraWidthOffset - extraOffset, selectionItemHeight);
+                                        System.Drawing.StringFormat noWrapFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+                                        g.DrawString(items[i].Substring(strIndex), font, textBrush, textRectangle, noWrapFormat);
+                                        noWrapFormat.Dispose();
                                     }
                                     else
                                     {
-                                        System.Drawing.Rectangle rectangle1 = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
-                                            this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
-                                        System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
-                                        g.DrawString(items[i], font, textBrush, rectangle1, stringFormat1);
-                                        stringFormat1.Dispose();
+                                        System.Drawing.Rectangle textRectangle = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
+                                            this.Width - extraWidthOffset - extraOffset, selectionItemHeight);
+                                        System.Drawing.StringFormat noWrapFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+                                        g.DrawString(items[i], font, textBrush, textRectangle, noWrapFormat);
+                                        noWrapFormat.Dispose();
                                     }
                                 }
                                 else
                                 {
-                                    System.Drawing.Rectangle rectangle1 = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
-                                    this.Width - extraHeightOffset - extraOffset, selectionItemHeight);
-                                    System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
-                                    g.DrawString(items[i], font, textBrush, rectangle1, stringFormat1);
-                                    stringFormat1.Dispose();
+                                    System.Drawing.Rectangle textRectangle = new System.Drawing.Rectangle(extraOffset, i * selectionItemHeight - heightFontOffset - prevHeightStart,
+                                    this.Width - extraWidthOffset - extraOffset, selectionItemHeight);
+                                    System.Drawing.StringFormat noWrapFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+                                    g.DrawString(items[i], font, textBrush, textRectangle, noWrapFormat);
+                                    noWrapFormat.Dispose();
                                 }
                             }
                         }
@@ -530,17 +530,16 @@ namespace TalbeTo.ControlLibrary
                         tbEven.Dispose(); tbOdd.Dispose(); tbSelected.Dispose(); brushEven.Dispose();
                         brushOdd.Dispose(); brushFocused.Dispose(); brushSelected.Dispose(); p.Dispose();
                     }
-                    int height = heightOffset;
                     if (hMapDC != IntPtr.Zero)
-                        CoreDLL.BitBlt(hDCDropdown, 0, 0, this.Width, this.Height, hMapDC, 0, height - prevHeightStart, CoreDLL.SCRCOPY);
+                        CoreDLL.BitBlt(hDCDropdown, 0, 0, this.Width, this.Height, hMapDC, 0, heightOffset - prevHeightStart, CoreDLL.SCRCOPY);
                     CoreDLL.ReleaseDC(uxPictureBox.Handle, hDCDropdown);
                 }
             }
             catch
             {
-                // Any painting failure stops timer1, so the marquee tick does not keep repeating
+                // Any painting failure stops uxMarqueeTimer, so the marquee tick does not keep repeating
                 // it.
-                timer1.Enabled = false;
+                uxMarqueeTimer.Enabled = false;
                 if (hDCDropdown != IntPtr.Zero)
                     CoreDLL.ReleaseDC(uxPictureBox.Handle, hDCDropdown);
             }
@@ -565,8 +564,8 @@ namespace TalbeTo.ControlLibrary
         private void uxPictureBox_MouseDown(object sender, MouseEventArgs e)
         {
             // Stops the marquee and resets it so the newly tapped row scrolls from its first
-            // character. timer1 restarts on mouse up.
-            timer1.Enabled = false;
+            // character. uxMarqueeTimer restarts on mouse up.
+            uxMarqueeTimer.Enabled = false;
             this.timerTickRedraw = false;
             this.lastTimerTickStartIndex = 0;
             this.timerTickDirection = 1;
@@ -605,9 +604,9 @@ namespace TalbeTo.ControlLibrary
                 if (SelectionChanged != null)
                     SelectionChanged(this, index);
 
-                // Long press fires after 1.5 s unless mouse up or a drag stops timer2 first.
-                this.timer2.Interval = 1500;
-                timer2.Enabled = true;
+                // Long press fires after 1.5 s unless mouse up or a drag stops uxLongPressTimer first.
+                this.uxLongPressTimer.Interval = 1500;
+                uxLongPressTimer.Enabled = true;
             }
         }
 
@@ -624,7 +623,7 @@ namespace TalbeTo.ControlLibrary
             // Click on release.
             if (Math.Abs(lastY - e.Y) > 25)
             {
-                this.timer2.Enabled = false;
+                this.uxLongPressTimer.Enabled = false;
                 moveMode = true;
             }
 
@@ -643,7 +642,7 @@ namespace TalbeTo.ControlLibrary
 
         private void uxPictureBox_MouseUp(object sender, MouseEventArgs e)
         {
-            this.timer2.Enabled = false;
+            this.uxLongPressTimer.Enabled = false;
             prevHeightOffset += proportionalScrollFactor * (lastY - e.Y);
             if (prevHeightOffset < -screenHeight)
             {
@@ -690,7 +689,7 @@ namespace TalbeTo.ControlLibrary
             }
             redrawNeeded = true;
             PaintIt();
-            timer1.Enabled = true;
+            uxMarqueeTimer.Enabled = true;
             // Click is only raised for a tap, not after a drag.
             if ((moveMode == false) && (Click != null))
                 Click(this, index);
@@ -703,7 +702,7 @@ namespace TalbeTo.ControlLibrary
         }
 
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void uxMarqueeTimer_Tick(object sender, EventArgs e)
         {
             if (this.Visible == true)
             {
@@ -717,12 +716,12 @@ namespace TalbeTo.ControlLibrary
         {
         }
 
-        private void timer2_Tick(object sender, EventArgs e)
+        private void uxLongPressTimer_Tick(object sender, EventArgs e)
         {
             if (LongMouseDown != null)
                 LongMouseDown(this, index);
             // One-shot, so the event fires at most once per press.
-            this.timer2.Enabled = false;
+            this.uxLongPressTimer.Enabled = false;
         }
     }
 }
