@@ -30,26 +30,26 @@ namespace TalbeTo
       this.uxAutoZoom0Picture = new System.Windows.Forms.PictureBox();
       this.uxProgressBar = new System.Windows.Forms.ProgressBar();
       this.uxGpsStatusPanel = new System.Windows.Forms.Panel();
-      this.tabControl1 = new System.Windows.Forms.TabControl();
-      this.tabPage1 = new System.Windows.Forms.TabPage();
+      this.uxGpsStatusTabControl = new System.Windows.Forms.TabControl();
+      this.uxGpsInfoTabPage = new System.Windows.Forms.TabPage();
       this.uxGpsStatus = new System.Windows.Forms.Label();
-      this.tabPage2 = new System.Windows.Forms.TabPage();
+      this.uxUsedMapTabPage = new System.Windows.Forms.TabPage();
       this.uxLastUsedMapFile = new System.Windows.Forms.Label();
-      this.tabPage3 = new System.Windows.Forms.TabPage();
+      this.uxSettingsTabPage = new System.Windows.Forms.TabPage();
       this.uxSimulateGps = new System.Windows.Forms.CheckBox();
       this.uxSwitchGpsReceiverOff = new System.Windows.Forms.CheckBox();
       this.uxUseGps = new System.Windows.Forms.CheckBox();
-      this.tabPage4 = new System.Windows.Forms.TabPage();
+      this.uxStartupLatLonTabPage = new System.Windows.Forms.TabPage();
       this.uxStartupLatLonCurrentPos = new System.Windows.Forms.Button();
       this.uxStartupCountryCity = new System.Windows.Forms.ComboBox();
       this.uxSearchStartupLatLonFromByName = new System.Windows.Forms.Button();
-      this.label3 = new System.Windows.Forms.Label();
+      this.uxStartupCountryCityLabel = new System.Windows.Forms.Label();
       this.uxKeyboardToggle = new System.Windows.Forms.Button();
       this.uxApplyStartupLatLon = new System.Windows.Forms.Button();
       this.uxStartupLongitude = new System.Windows.Forms.TextBox();
       this.uxStartupLatitude = new System.Windows.Forms.TextBox();
-      this.label2 = new System.Windows.Forms.Label();
-      this.label1 = new System.Windows.Forms.Label();
+      this.uxStartupLongitudeLabel = new System.Windows.Forms.Label();
+      this.uxStartupLatitudeLabel = new System.Windows.Forms.Label();
       this.uxCLosePictureBox = new System.Windows.Forms.PictureBox();
       this.uxSatStatus11 = new System.Windows.Forms.PictureBox();
       this.uxSatStatus10 = new System.Windows.Forms.PictureBox();
@@ -110,11 +110,11 @@ namespace TalbeTo
       this.uxGpsInfoScreenKeyboad = new QWERTYKeyBoard();
       this.uxProgressPanel.SuspendLayout();
       this.uxGpsStatusPanel.SuspendLayout();
-      this.tabControl1.SuspendLayout();
-      this.tabPage1.SuspendLayout();
-      this.tabPage2.SuspendLayout();
-      this.tabPage3.SuspendLayout();
-      this.tabPage4.SuspendLayout();
+      this.uxGpsStatusTabControl.SuspendLayout();
+      this.uxGpsInfoTabPage.SuspendLayout();
+      this.uxUsedMapTabPage.SuspendLayout();
+      this.uxSettingsTabPage.SuspendLayout();
+      this.uxStartupLatLonTabPage.SuspendLayout();
       this.uxControlPanel.SuspendLayout();
       this.uxMapPanel.SuspendLayout();
       this.uxQuickMenu1.SuspendLayout();
@@ -245,7 +245,7 @@ namespace TalbeTo
       // 
       this.uxGpsStatusPanel.BackColor = System.Drawing.Color.Gainsboro;
       this.uxGpsStatusPanel.Controls.Add(this.uxGpsInfoScreenKeyboad);
-      this.uxGpsStatusPanel.Controls.Add(this.tabControl1);
+      this.uxGpsStatusPanel.Controls.Add(this.uxGpsStatusTabControl);
       this.uxGpsStatusPanel.Controls.Add(this.uxCLosePictureBox);
       this.uxGpsStatusPanel.Controls.Add(this.uxSatStatus11);
       this.uxGpsStatusPanel.Controls.Add(this.uxSatStatus10);
@@ -264,29 +264,29 @@ namespace TalbeTo
       this.uxGpsStatusPanel.Size = new System.Drawing.Size(320, 240);
       this.uxGpsStatusPanel.Visible = false;
       // 
-      // tabControl1
+      // uxGpsStatusTabControl
       // 
-      this.tabControl1.Controls.Add(this.tabPage1);
-      this.tabControl1.Controls.Add(this.tabPage2);
-      this.tabControl1.Controls.Add(this.tabPage3);
-      this.tabControl1.Controls.Add(this.tabPage4);
-      this.tabControl1.Dock = System.Windows.Forms.DockStyle.None;
-      this.tabControl1.Location = new System.Drawing.Point(4, 111);
-      this.tabControl1.Name = "tabControl1";
-      this.tabControl1.SelectedIndex = 0;
-      this.tabControl1.Size = new System.Drawing.Size(313, 127);
-      this.tabControl1.TabIndex = 33;
-      this.tabControl1.SelectedIndexChanged += new System.EventHandler(this.tabControl1_SelectedIndexChanged);
+      this.uxGpsStatusTabControl.Controls.Add(this.uxGpsInfoTabPage);
+      this.uxGpsStatusTabControl.Controls.Add(this.uxUsedMapTabPage);
+      this.uxGpsStatusTabControl.Controls.Add(this.uxSettingsTabPage);
+      this.uxGpsStatusTabControl.Controls.Add(this.uxStartupLatLonTabPage);
+      this.uxGpsStatusTabControl.Dock = System.Windows.Forms.DockStyle.None;
+      this.uxGpsStatusTabControl.Location = new System.Drawing.Point(4, 111);
+      this.uxGpsStatusTabControl.Name = "uxGpsStatusTabControl";
+      this.uxGpsStatusTabControl.SelectedIndex = 0;
+      this.uxGpsStatusTabControl.Size = new System.Drawing.Size(313, 127);
+      this.uxGpsStatusTabControl.TabIndex = 33;
+      this.uxGpsStatusTabControl.SelectedIndexChanged += new System.EventHandler(this.uxGpsStatusTabControl_SelectedIndexChanged);
       // 
-      // tabPage1
+      // uxGpsInfoTabPage
       // 
-      this.tabPage1.BackColor = System.Drawing.SystemColors.Control;
-      this.tabPage1.Controls.Add(this.uxGpsStatus);
-      this.tabPage1.Location = new System.Drawing.Point(0, 0);
-      this.tabPage1.Name = "tabPage1";
-      this.tabPage1.Size = new System.Drawing.Size(313, 100);
-      this.tabPage1.Text = "gps info";
-      this.tabPage1.Click += new System.EventHandler(this.tabPage1_Click);
+      this.uxGpsInfoTabPage.BackColor = System.Drawing.SystemColors.Control;
+      this.uxGpsInfoTabPage.Controls.Add(this.uxGpsStatus);
+      this.uxGpsInfoTabPage.Location = new System.Drawing.Point(0, 0);
+      this.uxGpsInfoTabPage.Name = "uxGpsInfoTabPage";
+      this.uxGpsInfoTabPage.Size = new System.Drawing.Size(313, 100);
+      this.uxGpsInfoTabPage.Text = "gps info";
+      this.uxGpsInfoTabPage.Click += new System.EventHandler(this.uxGpsInfoTabPage_Click);
       // 
       // uxGpsStatus
       // 
@@ -297,15 +297,15 @@ namespace TalbeTo
       this.uxGpsStatus.Size = new System.Drawing.Size(301, 97);
       this.uxGpsStatus.Text = "Loading gps status...";
       // 
-      // tabPage2
+      // uxUsedMapTabPage
       // 
-      this.tabPage2.BackColor = System.Drawing.SystemColors.Control;
-      this.tabPage2.Controls.Add(this.uxLastUsedMapFile);
-      this.tabPage2.Location = new System.Drawing.Point(0, 0);
-      this.tabPage2.Name = "tabPage2";
-      this.tabPage2.Size = new System.Drawing.Size(305, 98);
-      this.tabPage2.Text = "used map";
-      this.tabPage2.Click += new System.EventHandler(this.tabPage2_Click);
+      this.uxUsedMapTabPage.BackColor = System.Drawing.SystemColors.Control;
+      this.uxUsedMapTabPage.Controls.Add(this.uxLastUsedMapFile);
+      this.uxUsedMapTabPage.Location = new System.Drawing.Point(0, 0);
+      this.uxUsedMapTabPage.Name = "uxUsedMapTabPage";
+      this.uxUsedMapTabPage.Size = new System.Drawing.Size(305, 98);
+      this.uxUsedMapTabPage.Text = "used map";
+      this.uxUsedMapTabPage.Click += new System.EventHandler(this.uxUsedMapTabPage_Click);
       // 
       // uxLastUsedMapFile
       // 
@@ -316,17 +316,17 @@ namespace TalbeTo
       this.uxLastUsedMapFile.Size = new System.Drawing.Size(305, 96);
       this.uxLastUsedMapFile.Text = "no map information";
       // 
-      // tabPage3
+      // uxSettingsTabPage
       // 
-      this.tabPage3.BackColor = System.Drawing.SystemColors.Control;
-      this.tabPage3.Controls.Add(this.uxSimulateGps);
-      this.tabPage3.Controls.Add(this.uxSwitchGpsReceiverOff);
-      this.tabPage3.Controls.Add(this.uxUseGps);
-      this.tabPage3.Location = new System.Drawing.Point(0, 0);
-      this.tabPage3.Name = "tabPage3";
-      this.tabPage3.Size = new System.Drawing.Size(305, 98);
-      this.tabPage3.Text = "Settings";
-      this.tabPage3.Click += new System.EventHandler(this.tabPage3_Click);
+      this.uxSettingsTabPage.BackColor = System.Drawing.SystemColors.Control;
+      this.uxSettingsTabPage.Controls.Add(this.uxSimulateGps);
+      this.uxSettingsTabPage.Controls.Add(this.uxSwitchGpsReceiverOff);
+      this.uxSettingsTabPage.Controls.Add(this.uxUseGps);
+      this.uxSettingsTabPage.Location = new System.Drawing.Point(0, 0);
+      this.uxSettingsTabPage.Name = "uxSettingsTabPage";
+      this.uxSettingsTabPage.Size = new System.Drawing.Size(305, 98);
+      this.uxSettingsTabPage.Text = "Settings";
+      this.uxSettingsTabPage.Click += new System.EventHandler(this.uxSettingsTabPage_Click);
       // 
       // uxSimulateGps
       // 
@@ -361,24 +361,24 @@ namespace TalbeTo
       this.uxUseGps.Text = "fix to gps position";
       this.uxUseGps.CheckedChanged += new System.EventHandler(this.uxUseGps_CheckStateChanged);
       // 
-      // tabPage4
+      // uxStartupLatLonTabPage
       // 
-      this.tabPage4.BackColor = System.Drawing.SystemColors.Control;
-      this.tabPage4.Controls.Add(this.uxStartupLatLonCurrentPos);
-      this.tabPage4.Controls.Add(this.uxStartupCountryCity);
-      this.tabPage4.Controls.Add(this.uxSearchStartupLatLonFromByName);
-      this.tabPage4.Controls.Add(this.label3);
-      this.tabPage4.Controls.Add(this.uxKeyboardToggle);
-      this.tabPage4.Controls.Add(this.uxApplyStartupLatLon);
-      this.tabPage4.Controls.Add(this.uxStartupLongitude);
-      this.tabPage4.Controls.Add(this.uxStartupLatitude);
-      this.tabPage4.Controls.Add(this.label2);
-      this.tabPage4.Controls.Add(this.label1);
-      this.tabPage4.Location = new System.Drawing.Point(0, 0);
-      this.tabPage4.Name = "tabPage4";
-      this.tabPage4.Size = new System.Drawing.Size(305, 98);
-      this.tabPage4.Text = "startup lat/lon";
-      this.tabPage4.Click += new System.EventHandler(this.tabPage4_Click);
+      this.uxStartupLatLonTabPage.BackColor = System.Drawing.SystemColors.Control;
+      this.uxStartupLatLonTabPage.Controls.Add(this.uxStartupLatLonCurrentPos);
+      this.uxStartupLatLonTabPage.Controls.Add(this.uxStartupCountryCity);
+      this.uxStartupLatLonTabPage.Controls.Add(this.uxSearchStartupLatLonFromByName);
+      this.uxStartupLatLonTabPage.Controls.Add(this.uxStartupCountryCityLabel);
+      this.uxStartupLatLonTabPage.Controls.Add(this.uxKeyboardToggle);
+      this.uxStartupLatLonTabPage.Controls.Add(this.uxApplyStartupLatLon);
+      this.uxStartupLatLonTabPage.Controls.Add(this.uxStartupLongitude);
+      this.uxStartupLatLonTabPage.Controls.Add(this.uxStartupLatitude);
+      this.uxStartupLatLonTabPage.Controls.Add(this.uxStartupLongitudeLabel);
+      this.uxStartupLatLonTabPage.Controls.Add(this.uxStartupLatitudeLabel);
+      this.uxStartupLatLonTabPage.Location = new System.Drawing.Point(0, 0);
+      this.uxStartupLatLonTabPage.Name = "uxStartupLatLonTabPage";
+      this.uxStartupLatLonTabPage.Size = new System.Drawing.Size(305, 98);
+      this.uxStartupLatLonTabPage.Text = "startup lat/lon";
+      this.uxStartupLatLonTabPage.Click += new System.EventHandler(this.uxStartupLatLonTabPage_Click);
       // 
       // uxStartupLatLonCurrentPos
       // 
@@ -430,14 +430,14 @@ namespace TalbeTo
       this.uxSearchStartupLatLonFromByName.Text = "Search";
       this.uxSearchStartupLatLonFromByName.Click += new System.EventHandler(this.uxSearchStartupLatLonFromByName_Click);
       // 
-      // label3
+      // uxStartupCountryCityLabel
       // 
-      this.label3.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
-      this.label3.Location = new System.Drawing.Point(-5, 35);
-      this.label3.Name = "label3";
-      this.label3.Size = new System.Drawing.Size(80, 20);
-      this.label3.Text = "country / city";
-      this.label3.TextAlign = System.Drawing.ContentAlignment.TopRight;
+      this.uxStartupCountryCityLabel.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
+      this.uxStartupCountryCityLabel.Location = new System.Drawing.Point(-5, 35);
+      this.uxStartupCountryCityLabel.Name = "uxStartupCountryCityLabel";
+      this.uxStartupCountryCityLabel.Size = new System.Drawing.Size(80, 20);
+      this.uxStartupCountryCityLabel.Text = "country / city";
+      this.uxStartupCountryCityLabel.TextAlign = System.Drawing.ContentAlignment.TopRight;
       // 
       // uxKeyboardToggle
       // 
@@ -476,24 +476,24 @@ namespace TalbeTo
       this.uxStartupLatitude.TextChanged += new System.EventHandler(this.uxStartupLatitude_TextChanged);
       this.uxStartupLatitude.GotFocus += new System.EventHandler(this.uxStartupLatitude_GotFocus);
       // 
-      // label2
+      // uxStartupLongitudeLabel
       // 
-      this.label2.Location = new System.Drawing.Point(3, 82);
-      this.label2.Name = "label2";
-      this.label2.Size = new System.Drawing.Size(80, 20);
-      this.label2.Text = "longitude";
-      this.label2.TextAlign = System.Drawing.ContentAlignment.TopRight;
-      this.label2.ParentChanged += new System.EventHandler(this.label2_ParentChanged);
+      this.uxStartupLongitudeLabel.Location = new System.Drawing.Point(3, 82);
+      this.uxStartupLongitudeLabel.Name = "uxStartupLongitudeLabel";
+      this.uxStartupLongitudeLabel.Size = new System.Drawing.Size(80, 20);
+      this.uxStartupLongitudeLabel.Text = "longitude";
+      this.uxStartupLongitudeLabel.TextAlign = System.Drawing.ContentAlignment.TopRight;
+      this.uxStartupLongitudeLabel.ParentChanged += new System.EventHandler(this.uxStartupLongitudeLabel_ParentChanged);
       // 
-      // label1
+      // uxStartupLatitudeLabel
       // 
-      this.label1.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
-      this.label1.Location = new System.Drawing.Point(-5, 59);
-      this.label1.Name = "label1";
-      this.label1.Size = new System.Drawing.Size(80, 20);
-      this.label1.Text = "latitude";
-      this.label1.TextAlign = System.Drawing.ContentAlignment.TopRight;
-      this.label1.ParentChanged += new System.EventHandler(this.label1_ParentChanged);
+      this.uxStartupLatitudeLabel.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
+      this.uxStartupLatitudeLabel.Location = new System.Drawing.Point(-5, 59);
+      this.uxStartupLatitudeLabel.Name = "uxStartupLatitudeLabel";
+      this.uxStartupLatitudeLabel.Size = new System.Drawing.Size(80, 20);
+      this.uxStartupLatitudeLabel.Text = "latitude";
+      this.uxStartupLatitudeLabel.TextAlign = System.Drawing.ContentAlignment.TopRight;
+      this.uxStartupLatitudeLabel.ParentChanged += new System.EventHandler(this.uxStartupLatitudeLabel_ParentChanged);
       // 
       // uxCLosePictureBox
       // 
@@ -1052,11 +1052,11 @@ namespace TalbeTo
       this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.GpsInfo_KeyDown);
       this.uxProgressPanel.ResumeLayout(false);
       this.uxGpsStatusPanel.ResumeLayout(false);
-      this.tabControl1.ResumeLayout(false);
-      this.tabPage1.ResumeLayout(false);
-      this.tabPage2.ResumeLayout(false);
-      this.tabPage3.ResumeLayout(false);
-      this.tabPage4.ResumeLayout(false);
+      this.uxGpsStatusTabControl.ResumeLayout(false);
+      this.uxGpsInfoTabPage.ResumeLayout(false);
+      this.uxUsedMapTabPage.ResumeLayout(false);
+      this.uxSettingsTabPage.ResumeLayout(false);
+      this.uxStartupLatLonTabPage.ResumeLayout(false);
       this.uxControlPanel.ResumeLayout(false);
       this.uxMapPanel.ResumeLayout(false);
       this.uxQuickMenu1.ResumeLayout(false);

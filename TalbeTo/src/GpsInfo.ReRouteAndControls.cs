@@ -599,7 +599,7 @@ namespace TalbeTo
             }
         }
 
-        private void tabPage1_Click(object sender, EventArgs e)
+        private void uxGpsInfoTabPage_Click(object sender, EventArgs e)
         {
             uxGpsInfoScreenKeyboad.Visible = false;
         }
@@ -608,7 +608,7 @@ namespace TalbeTo
         {
         }
 
-        private void label2_ParentChanged(object sender, EventArgs e)
+        private void uxStartupLongitudeLabel_ParentChanged(object sender, EventArgs e)
         {
 
         }
@@ -618,25 +618,25 @@ namespace TalbeTo
             uxGpsInfoScreenKeyboad.Visible = !uxGpsInfoScreenKeyboad.Visible; 
         }
 
-        private void tabPage2_Click(object sender, EventArgs e)
+        private void uxUsedMapTabPage_Click(object sender, EventArgs e)
         {
             uxGpsInfoScreenKeyboad.Visible = false; 
         }
 
-        private void tabPage3_Click(object sender, EventArgs e)
+        private void uxSettingsTabPage_Click(object sender, EventArgs e)
         {
             uxGpsInfoScreenKeyboad.Visible = false; 
         }
 
-        private void tabPage4_Click(object sender, EventArgs e) 
+        private void uxStartupLatLonTabPage_Click(object sender, EventArgs e) 
         {
             uxGpsInfoScreenKeyboad.Visible = true; 
         }
 
-        private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
+        private void uxGpsStatusTabControl_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Index 3 is the fourth tab, the same page whose click shows the keyboard.
-            if (tabControl1.SelectedIndex == 3)
+            if (uxGpsStatusTabControl.SelectedIndex == 3)
             {
                 uxGpsInfoScreenKeyboad.Visible = true;
             }
@@ -909,7 +909,7 @@ namespace TalbeTo
 
         }
 
-        private void label1_ParentChanged(object sender, EventArgs e)
+        private void uxStartupLatitudeLabel_ParentChanged(object sender, EventArgs e)
         {
 
         }

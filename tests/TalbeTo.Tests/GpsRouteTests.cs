@@ -391,7 +391,7 @@ namespace TalbeTo.Tests
                     .Then<GpsInfo>(f =>
                     {
                         Ui.Press(f, "uxShowGpsStatus");
-                        ((TabControl)Ui.Find(f, "tabControl1")).SelectedTab = (TabPage)Ui.Find(f, "tabPage4");
+                        ((TabControl)Ui.Find(f, "uxGpsStatusTabControl")).SelectedTab = (TabPage)Ui.Find(f, "uxStartupLatLonTabPage");
                         Ui.Find(f, "uxStartupLatitude").Text = "35.658581";
                         Ui.Find(f, "uxStartupLongitude").Text = "139.745433";
                         Ui.Press(f, "uxApplyStartupLatLon");
