@@ -90,12 +90,12 @@ namespace TalbeTo
       this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
       this.uxInitialLoadMapTimer = new System.Windows.Forms.Timer();
       this.uxGpsUpdateTimer = new System.Windows.Forms.Timer();
-      this.uxQuickMenu1 = new System.Windows.Forms.Panel();
+      this.uxQuickInfoMenu = new System.Windows.Forms.Panel();
       this.uxCoords = new System.Windows.Forms.Button();
       this.uxReroutePictureBox = new System.Windows.Forms.PictureBox();
       this.uxQuickOptionsPictureButton = new System.Windows.Forms.PictureBox();
       this.uxHideButton = new System.Windows.Forms.PictureBox();
-      this.uxQuickMenu2 = new System.Windows.Forms.Panel();
+      this.uxQuickZoomMenu = new System.Windows.Forms.Panel();
       this.uxQuickZoomIn = new System.Windows.Forms.Button();
       this.uxQuickZoomOut = new System.Windows.Forms.Button();
       this.uxGpsOnOff = new System.Windows.Forms.Button();
@@ -117,8 +117,8 @@ namespace TalbeTo
       this.uxStartupLatLonTabPage.SuspendLayout();
       this.uxControlPanel.SuspendLayout();
       this.uxMapPanel.SuspendLayout();
-      this.uxQuickMenu1.SuspendLayout();
-      this.uxQuickMenu2.SuspendLayout();
+      this.uxQuickInfoMenu.SuspendLayout();
+      this.uxQuickZoomMenu.SuspendLayout();
       ((System.ComponentModel.ISupportInitialize)(this.bindingSource1)).BeginInit();
       this.uxRouteDescribtionPanel.SuspendLayout();
       this.SuspendLayout();
@@ -868,17 +868,17 @@ namespace TalbeTo
       this.uxGpsUpdateTimer.Interval = 200;
       this.uxGpsUpdateTimer.Tick += new System.EventHandler(this.uxGpsUpdateTimer_Tick);
       // 
-      // uxQuickMenu1
+      // uxQuickInfoMenu
       // 
-      this.uxQuickMenu1.BackColor = System.Drawing.Color.Black;
-      this.uxQuickMenu1.Controls.Add(this.uxCoords);
-      this.uxQuickMenu1.Controls.Add(this.uxTrackLength);
-      this.uxQuickMenu1.Controls.Add(this.uxLon);
-      this.uxQuickMenu1.Controls.Add(this.uxLat);
-      this.uxQuickMenu1.Controls.Add(this.uxReroutePictureBox);
-      this.uxQuickMenu1.Location = new System.Drawing.Point(0, 196);
-      this.uxQuickMenu1.Name = "uxQuickMenu1";
-      this.uxQuickMenu1.Size = new System.Drawing.Size(117, 44);
+      this.uxQuickInfoMenu.BackColor = System.Drawing.Color.Black;
+      this.uxQuickInfoMenu.Controls.Add(this.uxCoords);
+      this.uxQuickInfoMenu.Controls.Add(this.uxTrackLength);
+      this.uxQuickInfoMenu.Controls.Add(this.uxLon);
+      this.uxQuickInfoMenu.Controls.Add(this.uxLat);
+      this.uxQuickInfoMenu.Controls.Add(this.uxReroutePictureBox);
+      this.uxQuickInfoMenu.Location = new System.Drawing.Point(0, 196);
+      this.uxQuickInfoMenu.Name = "uxQuickInfoMenu";
+      this.uxQuickInfoMenu.Size = new System.Drawing.Size(117, 44);
       // 
       // uxCoords
       // 
@@ -922,14 +922,14 @@ namespace TalbeTo
       this.uxHideButton.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
       this.uxHideButton.Click += new System.EventHandler(this.uxHideButton_Click);
       // 
-      // uxQuickMenu2
+      // uxQuickZoomMenu
       // 
-      this.uxQuickMenu2.BackColor = System.Drawing.Color.Transparent;
-      this.uxQuickMenu2.Controls.Add(this.uxQuickZoomIn);
-      this.uxQuickMenu2.Location = new System.Drawing.Point(276, 57);
-      this.uxQuickMenu2.Name = "uxQuickMenu2";
-      this.uxQuickMenu2.Size = new System.Drawing.Size(44, 44);
-      this.uxQuickMenu2.Visible = false;
+      this.uxQuickZoomMenu.BackColor = System.Drawing.Color.Transparent;
+      this.uxQuickZoomMenu.Controls.Add(this.uxQuickZoomIn);
+      this.uxQuickZoomMenu.Location = new System.Drawing.Point(276, 57);
+      this.uxQuickZoomMenu.Name = "uxQuickZoomMenu";
+      this.uxQuickZoomMenu.Size = new System.Drawing.Size(44, 44);
+      this.uxQuickZoomMenu.Visible = false;
       // 
       // uxQuickZoomIn
       // 
@@ -1030,10 +1030,10 @@ namespace TalbeTo
       this.ControlBox = false;
       this.Controls.Add(this.uxControlPanel);
       this.Controls.Add(this.uxRouteDescribtionPanel);
-      this.Controls.Add(this.uxQuickMenu1);
+      this.Controls.Add(this.uxQuickInfoMenu);
       this.Controls.Add(this.uxGpsStatusPanel);
       this.Controls.Add(this.uxProgressPanel);
-      this.Controls.Add(this.uxQuickMenu2);
+      this.Controls.Add(this.uxQuickZoomMenu);
       this.Controls.Add(this.uxMapPanel);
       this.Controls.Add(this.uxCenterPanel);
       this.Font = new System.Drawing.Font("MS Mincho", 10F, System.Drawing.FontStyle.Regular);
@@ -1059,8 +1059,8 @@ namespace TalbeTo
       this.uxStartupLatLonTabPage.ResumeLayout(false);
       this.uxControlPanel.ResumeLayout(false);
       this.uxMapPanel.ResumeLayout(false);
-      this.uxQuickMenu1.ResumeLayout(false);
-      this.uxQuickMenu2.ResumeLayout(false);
+      this.uxQuickInfoMenu.ResumeLayout(false);
+      this.uxQuickZoomMenu.ResumeLayout(false);
       ((System.ComponentModel.ISupportInitialize)(this.bindingSource1)).EndInit();
       this.uxRouteDescribtionPanel.ResumeLayout(false);
       this.ResumeLayout(false);

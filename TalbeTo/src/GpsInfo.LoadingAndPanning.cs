@@ -750,7 +750,7 @@ namespace TalbeTo
                 // shows them again, the route panel only when a track exists.
                 if (but != Buttons.Menu)
                 {
-                    uxQuickMenu1.Visible = true;
+                    uxQuickInfoMenu.Visible = true;
 
                     if (GpsTracker.Instance.Count > 0)
                     {
@@ -762,7 +762,7 @@ namespace TalbeTo
             else
             {
                 // show quick menu again
-                uxQuickMenu1.Visible = true;
+                uxQuickInfoMenu.Visible = true;
                 if (GpsTracker.Instance.Count > 0)
                 {
                     uxRouteDescribtionPanel.Visible = true;

@@ -32,7 +32,7 @@ namespace TalbeTo
             }
             else
             {
-                uxQuickMenu1.Visible = false;
+                uxQuickInfoMenu.Visible = false;
                 uxRouteDescribtionPanel.Visible = false;
                 uxRouteDescribtionPanel.SendToBack();
                 IntPtr hWnd = uxPictureMap.Handle;
@@ -504,22 +504,22 @@ namespace TalbeTo
             GpsInfoWidth = this.Width;
             GpsInfoHeight = this.Height;
 
-            hQuickMenu1 = uxQuickMenu1.Height;
+            hQuickInfoMenu = uxQuickInfoMenu.Height;
             int dcx = -12;
             int dcy = -12;
-            int ws = uxQuickMenu2.Width;
+            int ws = uxQuickZoomMenu.Width;
             // For an upright quick menu, the button size blends both sides. For example, 40 x 60
             // gives (52 + 42) / 2 = 47. Gaps scale from a 240 x 320 layout, so a height of 320
             // gives dcy = 15.
-            if (uxQuickMenu2.Width < uxQuickMenu2.Height)
+            if (uxQuickZoomMenu.Width < uxQuickZoomMenu.Height)
             {
-                ws = (int) ( ((1.3 * uxQuickMenu2.Width) + 0.7 * uxQuickMenu2.Height) / 2 );
+                ws = (int) ( ((1.3 * uxQuickZoomMenu.Width) + 0.7 * uxQuickZoomMenu.Height) / 2 );
                 dcx = Width / 240;
                 dcy = 15 * Height / 320;
             }
             else
             {
-                ws = uxQuickMenu2.Height;
+                ws = uxQuickZoomMenu.Height;
                 if (Width <= 320)
                 {
                     dcx = 10 * Width / 320;

@@ -25,7 +25,7 @@ namespace TalbeTo
 				if(des == null)
 				{
 					distanceToNextRouteChange = 0;
-					if(uxQuickMenu1.Visible)
+					if(uxQuickInfoMenu.Visible)
 					{
 						uxRouteDescribtionPanel.Visible = false;
 						uxRouteDescribtionPanel.SendToBack();
@@ -35,7 +35,7 @@ namespace TalbeTo
 				}
 				string lowDes = des.ToLower();
 				string navDes = des;
-				if(uxQuickMenu1.Visible)
+				if(uxQuickInfoMenu.Visible)
 				{
 					uxRouteDescribtionPanel.BringToFront();
 					uxRouteDescribtionPanel.Visible = true;
@@ -496,7 +496,7 @@ namespace TalbeTo
 			int pixels = 0;
 			string scaleText = "0 Km";
 			pixels = GetPixelsScale(out scaleText);
-			int y = GpsInfoHeight - hQuickMenu1 - 55;
+			int y = GpsInfoHeight - hQuickInfoMenu - 55;
 			if(useFullScreen)
 			{
 				g.FillRectangle(scaleBrush, 5, y, pixels, 4*GpsInfoHeight/240);
@@ -903,7 +903,7 @@ namespace TalbeTo
 			{
 				//**************** draw everything again, all but pan-indication ***************
 
-				uxQuickMenu1.Visible = false;
+				uxQuickInfoMenu.Visible = false;
 				uxRouteDescribtionPanel.Visible = false;
 				uxRouteDescribtionPanel.SendToBack();
 				JoinAndPaintMap(dcPictureMap, 1, XPos, YPos, Width, Height);
@@ -911,7 +911,7 @@ namespace TalbeTo
 			else
 			{
 				//***************** hide UI *******************
-				uxQuickMenu1.Visible = false;
+				uxQuickInfoMenu.Visible = false;
 				uxRouteDescribtionPanel.Visible = false;
 				uxRouteDescribtionPanel.SendToBack();
 

@@ -78,7 +78,7 @@ namespace TalbeTo {
     private SolidBrush infoFontBrush = new SolidBrush(Color.Black);
     private int shadowWidth = 320;
     private int shadowHeight = 240;
-    private int hQuickMenu1 = 20;
+    private int hQuickInfoMenu = 20;
     private int wZoomIn = 20;
     private int hZoomIn = 20;
     private int wZoomOut = 20;
@@ -250,8 +250,8 @@ namespace TalbeTo {
     private Panel uxGpsStatusPanel;
     private Label uxGpsStatus;
     private System.Windows.Forms.Timer uxGpsUpdateTimer;
-    private Panel uxQuickMenu1;
-    private Panel uxQuickMenu2;
+    private Panel uxQuickInfoMenu;
+    private Panel uxQuickZoomMenu;
     private Button uxQuickZoomOut;
     private Button uxQuickZoomIn;
     private Panel uxProgressPanel;
@@ -463,8 +463,8 @@ namespace TalbeTo {
     public void ShowGpsStatusPanel()
     {
       showMapRequestDone = false;
-      uxQuickMenu1.Visible = false;
-      uxQuickMenu1.SendToBack();
+      uxQuickInfoMenu.Visible = false;
+      uxQuickInfoMenu.SendToBack();
       uxRouteDescribtionPanel.Visible = false;
       uxRouteDescribtionPanel.SendToBack();
       // The update timer is stopped while the map is hidden. GPS fixes then redraw the map through
@@ -517,8 +517,8 @@ namespace TalbeTo {
       uxMapPanel.BringToFront();
       MapPanelVisible = true;
       uxGpsUpdateTimer.Enabled = true;
-      uxQuickMenu1.Visible = true;
-      uxQuickMenu1.BringToFront();
+      uxQuickInfoMenu.Visible = true;
+      uxQuickInfoMenu.BringToFront();
       uxRouteDescribtionPanel.Visible = true;
 
       UpdateAutoZoomVisualSettings();
@@ -655,8 +655,8 @@ namespace TalbeTo {
         uxRouteDescribtionPanel.SendToBack();
         showMapRequestDone = false;
         uxGpsUpdateTimer.Enabled = false;
-        uxQuickMenu1.Visible = false;
-        uxQuickMenu1.SendToBack();
+        uxQuickInfoMenu.Visible = false;
+        uxQuickInfoMenu.SendToBack();
 
         uxCenterPanel.AutoScroll = false;
 

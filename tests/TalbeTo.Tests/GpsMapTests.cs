@@ -370,7 +370,7 @@ namespace TalbeTo.Tests
                             return n;
                         };
                         up = upward();
-                        scale = shot.GetPixel(40, shot.Height - Get<int>(f, "hQuickMenu1") - 55 + 2 * shot.Height / 240);
+                        scale = shot.GetPixel(40, shot.Height - Get<int>(f, "hQuickInfoMenu") - 55 + 2 * shot.Height / 240);
                         map = shot.GetPixel(shot.Width / 2 + 100, shot.Height / 2 - 100);
                         // Headings either side of 0 (south; the reader's north is 180), each drawn: the line points down.
                         foreach (float heading in new float[] { 358, 2, 358, 2, 358, 2 })
