@@ -513,7 +513,7 @@ namespace TalbeTo
       this.uxSatStatus11.Name = "uxSatStatus11";
       this.uxSatStatus11.Size = new System.Drawing.Size(20, 104);
       this.uxSatStatus11.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-      this.uxSatStatus11.Click += new System.EventHandler(this.pictureBox5_Click);
+      this.uxSatStatus11.Click += new System.EventHandler(this.uxSatStatus11_Click);
       // 
       // uxSatStatus10
       // 
@@ -522,7 +522,7 @@ namespace TalbeTo
       this.uxSatStatus10.Name = "uxSatStatus10";
       this.uxSatStatus10.Size = new System.Drawing.Size(20, 104);
       this.uxSatStatus10.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-      this.uxSatStatus10.Click += new System.EventHandler(this.pictureBox6_Click);
+      this.uxSatStatus10.Click += new System.EventHandler(this.uxSatStatus10_Click);
       // 
       // uxSatStatus9
       // 
@@ -531,7 +531,7 @@ namespace TalbeTo
       this.uxSatStatus9.Name = "uxSatStatus9";
       this.uxSatStatus9.Size = new System.Drawing.Size(20, 104);
       this.uxSatStatus9.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-      this.uxSatStatus9.Click += new System.EventHandler(this.pictureBox7_Click);
+      this.uxSatStatus9.Click += new System.EventHandler(this.uxSatStatus9_Click);
       // 
       // uxSatStatus8
       // 
@@ -540,7 +540,7 @@ namespace TalbeTo
       this.uxSatStatus8.Name = "uxSatStatus8";
       this.uxSatStatus8.Size = new System.Drawing.Size(20, 104);
       this.uxSatStatus8.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-      this.uxSatStatus8.Click += new System.EventHandler(this.pictureBox8_Click);
+      this.uxSatStatus8.Click += new System.EventHandler(this.uxSatStatus8_Click);
       // 
       // uxSatStatus7
       // 
@@ -861,7 +861,7 @@ namespace TalbeTo
       // 
       this.uxInitialLoadMapTimer.Enabled = true;
       this.uxInitialLoadMapTimer.Interval = 250;
-      this.uxInitialLoadMapTimer.Tick += new System.EventHandler(this.timer1_Tick);
+      this.uxInitialLoadMapTimer.Tick += new System.EventHandler(this.uxInitialLoadMapTimer_Tick);
       // 
       // uxGpsUpdateTimer
       // 

@@ -845,7 +845,7 @@ namespace TalbeTo
             mapLoader.YPoiPos = mapLoader.YPos;
         }
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void uxInitialLoadMapTimer_Tick(object sender, EventArgs e)
         {
             // The timer disables itself first, so startup runs once per enable.
             uxInitialLoadMapTimer.Enabled = false;

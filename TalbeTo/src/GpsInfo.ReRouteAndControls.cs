@@ -344,22 +344,22 @@ namespace TalbeTo
             ShowControlBoxPanel();
         }
 
-        private void pictureBox8_Click(object sender, EventArgs e)
+        private void uxSatStatus8_Click(object sender, EventArgs e)
         {
 
         }
 
-        private void pictureBox7_Click(object sender, EventArgs e)
+        private void uxSatStatus9_Click(object sender, EventArgs e)
         {
 
         }
 
-        private void pictureBox6_Click(object sender, EventArgs e)
+        private void uxSatStatus10_Click(object sender, EventArgs e)
         {
 
         }
 
-        private void pictureBox5_Click(object sender, EventArgs e)
+        private void uxSatStatus11_Click(object sender, EventArgs e)
         {
 
         }
