@@ -133,14 +133,14 @@ namespace TalbeTo
         {
             try
             {
-                // The routes are copied into reRouteSub1Vars, so the loop below walks this copy
+                // The routes are copied into reRouteThreadVars, so the loop below walks this copy
                 // rather than the tracker's own Routes list.
-                reRouteSub1Vars.routes.Clear();
-                reRouteSub1Vars.destLat.Clear();
-                reRouteSub1Vars.destLng.Clear();
+                reRouteThreadVars.routes.Clear();
+                reRouteThreadVars.destLat.Clear();
+                reRouteThreadVars.destLng.Clear();
                 foreach (GpsTracker.Route route in GpsTracker.Instance.Routes)
                 {
-                    reRouteSub1Vars.routes.Add(new GpsTracker.Route(
+                    reRouteThreadVars.routes.Add(new GpsTracker.Route(
                          route.RouteName,
                          route.RouteOrigLat,
                          route.RouteOrigLng,
@@ -152,27 +152,27 @@ namespace TalbeTo
                 foreach (double dLat in GpsTracker.Instance.DestinationLatitude)
                 {
                     double destLat = (double)dLat;
-                    reRouteSub1Vars.destLat.Add(destLat);
+                    reRouteThreadVars.destLat.Add(destLat);
                 }
 
                 foreach (double dLng in GpsTracker.Instance.DestinationLongitude)
                 {
                     double destLng = (double)dLng;
-                    reRouteSub1Vars.destLng.Add(destLng);
+                    reRouteThreadVars.destLng.Add(destLng);
                 }
 
                 bool first = true;
                 int i = 0;
                 // The index i must stay aligned with destLat and destLng: leg i ends at
                 // destination i and leg i+1 starts there.
-                foreach (GpsTracker.Route route in reRouteSub1Vars.routes)
+                foreach (GpsTracker.Route route in reRouteThreadVars.routes)
                 {
                     double startLng = longitude;
                     double startLat = latitude;
                     if (i > 0)
                     {
-                        startLng = reRouteSub1Vars.destLng[i - 1];
-                        startLat = reRouteSub1Vars.destLat[i - 1];
+                        startLng = reRouteThreadVars.destLng[i - 1];
+                        startLat = reRouteThreadVars.destLat[i - 1];
                     }
                     GoogleMaps.BaseRouteDescriptions routeDescription;
                     // Clear also empties the saved routes, so it comes before the legs are
@@ -181,30 +181,30 @@ namespace TalbeTo
                     {
                         GpsTracker.Instance.Clear();
                     }
-                    reRouteSub1Vars.route = GpsTracker.Instance.CreateNewTrackFromUsingGoogle(
+                    reRouteThreadVars.route = GpsTracker.Instance.CreateNewTrackFromUsingGoogle(
                                  startLng,
                                  startLat,
                                  out routeDescription,
                                  GpsMapLoader.Instance.UseCache,
-                                 out reRouteSub1Vars.useCache,
+                                 out reRouteThreadVars.useCache,
                                  first,
-                                 reRouteSub1Vars.destLng[i], reRouteSub1Vars.destLat[i]);
-                    reRouteSub1Vars.routeDescription = routeDescription;
+                                 reRouteThreadVars.destLng[i], reRouteThreadVars.destLat[i]);
+                    reRouteThreadVars.routeDescription = routeDescription;
                     // A leg that yields no route, or only a single point, adds nothing to the
                     // tracker.
-                    if (reRouteSub1Vars.route != null && reRouteSub1Vars.route.Count > 1)
+                    if (reRouteThreadVars.route != null && reRouteThreadVars.route.Count > 1)
                     {
                         GpsTracker gpsTracker = GpsTracker.Instance;
-                        gpsTracker.routeDescriptions.Add(reRouteSub1Vars.routeDescription);
+                        gpsTracker.routeDescriptions.Add(reRouteThreadVars.routeDescription);
 
-                        long count = reRouteSub1Vars.route.Count;
+                        long count = reRouteThreadVars.route.Count;
                         long runner = 0;
                         double lastLng = -1000;
                         double lastLat = -1000;
 
                         int oldPercent = 0;
                         int newPercent;
-                        foreach (PointLatLng p in reRouteSub1Vars.route)
+                        foreach (PointLatLng p in reRouteThreadVars.route)
                         {
                             // The value -1000 marks "no previous point yet". No real latitude or
                             // longitude reaches it, so the first point of a leg is never joined to

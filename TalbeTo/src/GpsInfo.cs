@@ -193,7 +193,7 @@ namespace TalbeTo {
 
     private System.Threading.Thread checkIfStillOnRouteThread;
 
-    class ReRouteSub1Vars
+    class ReRouteThreadVars
     {
       public ArrayList gl            ;
       public ArrayList la            ;
@@ -212,7 +212,7 @@ namespace TalbeTo {
       public TalbeTo.GMapCF.GoogleMaps.BaseRouteDescriptions routeDescription;
     };
 
-    ReRouteSub1Vars reRouteSub1Vars = new ReRouteSub1Vars();
+    ReRouteThreadVars reRouteThreadVars = new ReRouteThreadVars();
     private bool useFullScreen = true;
 
     private bool drawGridLinesToo = true;
