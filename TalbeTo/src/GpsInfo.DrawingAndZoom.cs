@@ -301,11 +301,11 @@ namespace TalbeTo
                         c *= ((double)Screen.PrimaryScreen.Bounds.Height) / 240d;
                     }
 
-                    Pen blackPen2 = new Pen(Color.DarkRed, 4);
+                    Pen darkRedPen = new Pen(Color.DarkRed, 4);
                     // Track pen widths scale with c. The wider dark blue line drawn under the red
                     // one gives the track an outline.
-                    Pen redPen2 = new Pen(Color.Red, (int)(3.5d * c));
-                    Pen bluePen2 = new Pen(Color.DarkBlue, (int)(6d * c));
+                    Pen trackPen = new Pen(Color.Red, (int)(3.5d * c));
+                    Pen trackOutlinePen = new Pen(Color.DarkBlue, (int)(6d * c));
                     Pen blackPen3 = new Pen(Color.Black, 4);
                     Pen greenPen2 = new Pen(Color.LightGreen, 4);
                     Pen orangePen = new Pen(Color.DarkOrange);
@@ -399,14 +399,14 @@ namespace TalbeTo
                                 int y2 = yOffset + 256 - trackLines[i, j][k].y2;
                                 point2[0] = new Point(x1, y1);
                                 point2[1] = new Point(x2, y2);
-                                g.DrawLine(bluePen2, point2[0].X, point2[0].Y, point2[1].X, point2[1].Y);
-                                g.DrawLine(redPen2, point2[0].X, point2[0].Y, point2[1].X, point2[1].Y);
+                                g.DrawLine(trackOutlinePen, point2[0].X, point2[0].Y, point2[1].X, point2[1].Y);
+                                g.DrawLine(trackPen, point2[0].X, point2[0].Y, point2[1].X, point2[1].Y);
                             }
                         }
                     }
-                    blackPen2.Dispose();
-                    redPen2.Dispose();
-                    bluePen2.Dispose();
+                    darkRedPen.Dispose();
+                    trackPen.Dispose();
+                    trackOutlinePen.Dispose();
                     blackPen3.Dispose();
                     greenPen2.Dispose();
                     orangePen.Dispose();

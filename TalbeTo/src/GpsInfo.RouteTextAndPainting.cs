@@ -660,13 +660,13 @@ namespace TalbeTo
 							pixelsPerTile = GetPixelsScale(out scaleString);
 							if(pixelsPerTile > 0)
 							{
-								for(int tmp = 0; tmp < this.nY*256; tmp=tmp+pixelsPerTile)
+								for(int lineY = 0; lineY < this.nY*256; lineY=lineY+pixelsPerTile)
 								{
-									gMapBitmap.DrawLine(penGray, 0, tmp, nX*256, tmp);
+									gMapBitmap.DrawLine(penGray, 0, lineY, nX*256, lineY);
 								}
-								for(int tmp = 0; tmp < this.nX*256; tmp=tmp+pixelsPerTile)
+								for(int lineX = 0; lineX < this.nX*256; lineX=lineX+pixelsPerTile)
 								{
-									gMapBitmap.DrawLine(penGray, tmp, 0, tmp, nY*256);
+									gMapBitmap.DrawLine(penGray, lineX, 0, lineX, nY*256);
 								}
 							}
 						}//***************  end of draw grid lines  ***************

@@ -113,9 +113,9 @@ namespace TalbeTo
             // centerX 2 and XPos 100 give 612, and a 240-wide panel then scrolls to 492.
             int xPos = 256 * centerX + mapLoader.XPos;
             int yPos = 256 * centerY - mapLoader.YPos;
-            int xxx = xPos - uxCenterPanel.ClientRectangle.Width / 2;
-            int yyy = yPos - uxCenterPanel.ClientRectangle.Height / 2;
-            uxCenterPanel.AutoScrollPosition = new Point(xxx, yyy);
+            int scrollX = xPos - uxCenterPanel.ClientRectangle.Width / 2;
+            int scrollY = yPos - uxCenterPanel.ClientRectangle.Height / 2;
+            uxCenterPanel.AutoScrollPosition = new Point(scrollX, scrollY);
         }
 
         private void uxDrawGrid_CheckStateChanged(object sender, EventArgs e)
