@@ -79,12 +79,12 @@ namespace TalbeTo
             double d = 1d;
             if (Screen.PrimaryScreen.Bounds.Height > Screen.PrimaryScreen.Bounds.Width)
             {
-                c *= ((double)Screen.PrimaryScreen.Bounds.Height) / 320d;
+                c *= Screen.PrimaryScreen.Bounds.Height / 320d;
                 d = ((double)(Screen.PrimaryScreen.Bounds.Height)) / ((double)(Screen.PrimaryScreen.Bounds.Width));
             }
             else
             {
-                c *= ((double)Screen.PrimaryScreen.Bounds.Height) / 240d;
+                c *= Screen.PrimaryScreen.Bounds.Height / 240d;
                 d = ((double)(Screen.PrimaryScreen.Bounds.Width)) / ((double)(Screen.PrimaryScreen.Bounds.Height));
             }
             d /= 1.6666666666666667;
@@ -172,19 +172,19 @@ namespace TalbeTo
 
                     // Copies at offsets of 2 and 3 pixels in the background brush form an outline,
                     // and the last draw puts the foreground text on top.
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(x - x2 + -3), (float)(((float)y) - ((float)y2) + -3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + 3), (float)(((float)y) - ((float)y2) + 3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + -3), (float)(((float)y) - ((float)y2) + -3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + 3), (float)(((float)y) - ((float)y2) + 3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + -3), (float)(((float)y) - ((float)y2) + -2));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + 3), (float)(((float)y) - ((float)y2) + 2));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + -2), (float)(((float)y) - ((float)y2) + -3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + 2), (float)(((float)y) - ((float)y2) + 3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + -2), (float)(((float)y) - ((float)y2) + -2));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + 2), (float)(((float)y) - ((float)y2) + 2));
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + -3, y - y2 + -3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + 3, y - y2 + 3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + -3, y - y2 + -3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + 3, y - y2 + 3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + -3, y - y2 + -2);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + 3, y - y2 + 2);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + -2, y - y2 + -3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + 2, y - y2 + 3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + -2, y - y2 + -2);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + 2, y - y2 + 2);
 
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2)), (float)(((float)y) - ((float)y2)));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBrush, (float)(((float)x) - ((float)x2)), (float)(((float)y) - ((float)y2)));
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2, y - y2);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBrush, x - x2, y - y2);
                 }
                 ia.Dispose();
             }
@@ -294,11 +294,11 @@ namespace TalbeTo
                     double c = 1d;
                     if (Screen.PrimaryScreen.Bounds.Height > Screen.PrimaryScreen.Bounds.Width)
                     {
-                        c *= ((double)Screen.PrimaryScreen.Bounds.Height) / 320d;
+                        c *= Screen.PrimaryScreen.Bounds.Height / 320d;
                     }
                     else
                     {
-                        c *= ((double)Screen.PrimaryScreen.Bounds.Height) / 240d;
+                        c *= Screen.PrimaryScreen.Bounds.Height / 240d;
                     }
 
                     Pen darkRedPen = new Pen(Color.DarkRed, 4);
@@ -503,7 +503,7 @@ namespace TalbeTo
                 uxProgressPanel.BringToFront();
                 // Clears the cached images of the depth above the one just left, only while
                 // oldDepth plus numberOfShadowDepthToRemember is below the number of tables.
-                if ((int)(oldDepth + numberOfShadowDepthToRemember) < imageNameTables.Length)
+                if (oldDepth + numberOfShadowDepthToRemember < imageNameTables.Length)
                 {
                     ClearShadowImages(oldDepth + 1);
                 }
@@ -524,7 +524,7 @@ namespace TalbeTo
                 uxProgressPanel.BringToFront();
                 // Mirror of zoom in: clears the depth below the one just left, only while oldDepth
                 // minus numberOfShadowDepthToRemember is not negative.
-                if ((int)(oldDepth - numberOfShadowDepthToRemember) >= 0)
+                if (oldDepth - numberOfShadowDepthToRemember >= 0)
                 {
                     ClearShadowImages(oldDepth - 1);
                 }

@@ -317,8 +317,8 @@ namespace TalbeTo
                                     int n = (int)(dist / d);
                                     for (int i = 1; i < n; i++)
                                     {
-                                        double lon = (((double)i * (point.Lng - lastLng)) / (double)n + lastLng);
-                                        double lat = (((double)i * (point.Lat - lastLat)) / (double)n + lastLat);
+                                        double lon = ((i * (point.Lng - lastLng)) / n + lastLng);
+                                        double lat = ((i * (point.Lat - lastLat)) / n + lastLat);
                                         gpsTracker.AddGpsPosAlways(lon, lat, false);
                                     }
                                 }

@@ -151,14 +151,12 @@ namespace TalbeTo
 
                 foreach (double dLat in GpsTracker.Instance.DestinationLatitude)
                 {
-                    double destLat = (double)dLat;
-                    reRouteThreadVars.destLat.Add(destLat);
+                    reRouteThreadVars.destLat.Add(dLat);
                 }
 
                 foreach (double dLng in GpsTracker.Instance.DestinationLongitude)
                 {
-                    double destLng = (double)dLng;
-                    reRouteThreadVars.destLng.Add(destLng);
+                    reRouteThreadVars.destLng.Add(dLng);
                 }
 
                 bool first = true;
