@@ -25,7 +25,7 @@ namespace TalbeTo
 				if(des == null)
 				{
 					distanceToNextRouteChange = 0;
-					if(uxQuickMenu1.Visible)
+					if(uxQuickInfoMenu.Visible)
 					{
 						uxRouteDescribtionPanel.Visible = false;
 						uxRouteDescribtionPanel.SendToBack();
@@ -35,7 +35,7 @@ namespace TalbeTo
 				}
 				string lowDes = des.ToLower();
 				string navDes = des;
-				if(uxQuickMenu1.Visible)
+				if(uxQuickInfoMenu.Visible)
 				{
 					uxRouteDescribtionPanel.BringToFront();
 					uxRouteDescribtionPanel.Visible = true;
@@ -496,7 +496,7 @@ namespace TalbeTo
 			int pixels = 0;
 			string scaleText = "0 Km";
 			pixels = GetPixelsScale(out scaleText);
-			int y = GpsInfoHeight - hQuickMenu1 - 55;
+			int y = GpsInfoHeight - hQuickInfoMenu - 55;
 			if(useFullScreen)
 			{
 				g.FillRectangle(scaleBrush, 5, y, pixels, 4*GpsInfoHeight/240);
@@ -660,13 +660,13 @@ namespace TalbeTo
 							pixelsPerTile = GetPixelsScale(out scaleString);
 							if(pixelsPerTile > 0)
 							{
-								for(int tmp = 0; tmp < this.nY*256; tmp=tmp+pixelsPerTile)
+								for(int lineY = 0; lineY < this.nY*256; lineY=lineY+pixelsPerTile)
 								{
-									gMapBitmap.DrawLine(penGray, 0, tmp, nX*256, tmp);
+									gMapBitmap.DrawLine(penGray, 0, lineY, nX*256, lineY);
 								}
-								for(int tmp = 0; tmp < this.nX*256; tmp=tmp+pixelsPerTile)
+								for(int lineX = 0; lineX < this.nX*256; lineX=lineX+pixelsPerTile)
 								{
-									gMapBitmap.DrawLine(penGray, tmp, 0, tmp, nY*256);
+									gMapBitmap.DrawLine(penGray, lineX, 0, lineX, nY*256);
 								}
 							}
 						}//***************  end of draw grid lines  ***************
@@ -903,7 +903,7 @@ namespace TalbeTo
 			{
 				//**************** draw everything again, all but pan-indication ***************
 
-				uxQuickMenu1.Visible = false;
+				uxQuickInfoMenu.Visible = false;
 				uxRouteDescribtionPanel.Visible = false;
 				uxRouteDescribtionPanel.SendToBack();
 				JoinAndPaintMap(dcPictureMap, 1, XPos, YPos, Width, Height);
@@ -911,7 +911,7 @@ namespace TalbeTo
 			else
 			{
 				//***************** hide UI *******************
-				uxQuickMenu1.Visible = false;
+				uxQuickInfoMenu.Visible = false;
 				uxRouteDescribtionPanel.Visible = false;
 				uxRouteDescribtionPanel.SendToBack();
 

@@ -317,8 +317,8 @@ namespace TalbeTo
                                     int n = (int)(dist / d);
                                     for (int i = 1; i < n; i++)
                                     {
-                                        double lon = (((double)i * (point.Lng - lastLng)) / (double)n + lastLng);
-                                        double lat = (((double)i * (point.Lat - lastLat)) / (double)n + lastLat);
+                                        double lon = ((i * (point.Lng - lastLng)) / n + lastLng);
+                                        double lat = ((i * (point.Lat - lastLat)) / n + lastLat);
                                         gpsTracker.AddGpsPosAlways(lon, lat, false);
                                     }
                                 }
@@ -750,7 +750,7 @@ namespace TalbeTo
                 // shows them again, the route panel only when a track exists.
                 if (but != Buttons.Menu)
                 {
-                    uxQuickMenu1.Visible = true;
+                    uxQuickInfoMenu.Visible = true;
 
                     if (GpsTracker.Instance.Count > 0)
                     {
@@ -762,7 +762,7 @@ namespace TalbeTo
             else
             {
                 // show quick menu again
-                uxQuickMenu1.Visible = true;
+                uxQuickInfoMenu.Visible = true;
                 if (GpsTracker.Instance.Count > 0)
                 {
                     uxRouteDescribtionPanel.Visible = true;
@@ -845,7 +845,7 @@ namespace TalbeTo
             mapLoader.YPoiPos = mapLoader.YPos;
         }
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void uxInitialLoadMapTimer_Tick(object sender, EventArgs e)
         {
             // The timer disables itself first, so startup runs once per enable.
             uxInitialLoadMapTimer.Enabled = false;

@@ -79,12 +79,12 @@ namespace TalbeTo
             double d = 1d;
             if (Screen.PrimaryScreen.Bounds.Height > Screen.PrimaryScreen.Bounds.Width)
             {
-                c *= ((double)Screen.PrimaryScreen.Bounds.Height) / 320d;
+                c *= Screen.PrimaryScreen.Bounds.Height / 320d;
                 d = ((double)(Screen.PrimaryScreen.Bounds.Height)) / ((double)(Screen.PrimaryScreen.Bounds.Width));
             }
             else
             {
-                c *= ((double)Screen.PrimaryScreen.Bounds.Height) / 240d;
+                c *= Screen.PrimaryScreen.Bounds.Height / 240d;
                 d = ((double)(Screen.PrimaryScreen.Bounds.Width)) / ((double)(Screen.PrimaryScreen.Bounds.Height));
             }
             d /= 1.6666666666666667;
@@ -172,19 +172,19 @@ namespace TalbeTo
 
                     // Copies at offsets of 2 and 3 pixels in the background brush form an outline,
                     // and the last draw puts the foreground text on top.
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(x - x2 + -3), (float)(((float)y) - ((float)y2) + -3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + 3), (float)(((float)y) - ((float)y2) + 3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + -3), (float)(((float)y) - ((float)y2) + -3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + 3), (float)(((float)y) - ((float)y2) + 3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + -3), (float)(((float)y) - ((float)y2) + -2));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + 3), (float)(((float)y) - ((float)y2) + 2));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + -2), (float)(((float)y) - ((float)y2) + -3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + 2), (float)(((float)y) - ((float)y2) + 3));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + -2), (float)(((float)y) - ((float)y2) + -2));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2) + 2), (float)(((float)y) - ((float)y2) + 2));
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + -3, y - y2 + -3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + 3, y - y2 + 3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + -3, y - y2 + -3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + 3, y - y2 + 3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + -3, y - y2 + -2);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + 3, y - y2 + 2);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + -2, y - y2 + -3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + 2, y - y2 + 3);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + -2, y - y2 + -2);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2 + 2, y - y2 + 2);
 
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, (float)(((float)x) - ((float)x2)), (float)(((float)y) - ((float)y2)));
-                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBrush, (float)(((float)x) - ((float)x2)), (float)(((float)y) - ((float)y2)));
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBackgroundBrush, x - x2, y - y2);
+                    g.DrawString(distanceText, nextTurnDistanceFont, distanceBrush, x - x2, y - y2);
                 }
                 ia.Dispose();
             }
@@ -294,18 +294,18 @@ namespace TalbeTo
                     double c = 1d;
                     if (Screen.PrimaryScreen.Bounds.Height > Screen.PrimaryScreen.Bounds.Width)
                     {
-                        c *= ((double)Screen.PrimaryScreen.Bounds.Height) / 320d;
+                        c *= Screen.PrimaryScreen.Bounds.Height / 320d;
                     }
                     else
                     {
-                        c *= ((double)Screen.PrimaryScreen.Bounds.Height) / 240d;
+                        c *= Screen.PrimaryScreen.Bounds.Height / 240d;
                     }
 
-                    Pen blackPen2 = new Pen(Color.DarkRed, 4);
+                    Pen darkRedPen = new Pen(Color.DarkRed, 4);
                     // Track pen widths scale with c. The wider dark blue line drawn under the red
                     // one gives the track an outline.
-                    Pen redPen2 = new Pen(Color.Red, (int)(3.5d * c));
-                    Pen bluePen2 = new Pen(Color.DarkBlue, (int)(6d * c));
+                    Pen trackPen = new Pen(Color.Red, (int)(3.5d * c));
+                    Pen trackOutlinePen = new Pen(Color.DarkBlue, (int)(6d * c));
                     Pen blackPen3 = new Pen(Color.Black, 4);
                     Pen greenPen2 = new Pen(Color.LightGreen, 4);
                     Pen orangePen = new Pen(Color.DarkOrange);
@@ -399,14 +399,14 @@ namespace TalbeTo
                                 int y2 = yOffset + 256 - trackLines[i, j][k].y2;
                                 point2[0] = new Point(x1, y1);
                                 point2[1] = new Point(x2, y2);
-                                g.DrawLine(bluePen2, point2[0].X, point2[0].Y, point2[1].X, point2[1].Y);
-                                g.DrawLine(redPen2, point2[0].X, point2[0].Y, point2[1].X, point2[1].Y);
+                                g.DrawLine(trackOutlinePen, point2[0].X, point2[0].Y, point2[1].X, point2[1].Y);
+                                g.DrawLine(trackPen, point2[0].X, point2[0].Y, point2[1].X, point2[1].Y);
                             }
                         }
                     }
-                    blackPen2.Dispose();
-                    redPen2.Dispose();
-                    bluePen2.Dispose();
+                    darkRedPen.Dispose();
+                    trackPen.Dispose();
+                    trackOutlinePen.Dispose();
                     blackPen3.Dispose();
                     greenPen2.Dispose();
                     orangePen.Dispose();
@@ -503,7 +503,7 @@ namespace TalbeTo
                 uxProgressPanel.BringToFront();
                 // Clears the cached images of the depth above the one just left, only while
                 // oldDepth plus numberOfShadowDepthToRemember is below the number of tables.
-                if ((int)(oldDepth + numberOfShadowDepthToRemember) < imageNameTables.Length)
+                if (oldDepth + numberOfShadowDepthToRemember < imageNameTables.Length)
                 {
                     ClearShadowImages(oldDepth + 1);
                 }
@@ -524,7 +524,7 @@ namespace TalbeTo
                 uxProgressPanel.BringToFront();
                 // Mirror of zoom in: clears the depth below the one just left, only while oldDepth
                 // minus numberOfShadowDepthToRemember is not negative.
-                if ((int)(oldDepth - numberOfShadowDepthToRemember) >= 0)
+                if (oldDepth - numberOfShadowDepthToRemember >= 0)
                 {
                     ClearShadowImages(oldDepth - 1);
                 }

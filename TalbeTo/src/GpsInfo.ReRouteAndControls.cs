@@ -32,7 +32,7 @@ namespace TalbeTo
             }
             else
             {
-                uxQuickMenu1.Visible = false;
+                uxQuickInfoMenu.Visible = false;
                 uxRouteDescribtionPanel.Visible = false;
                 uxRouteDescribtionPanel.SendToBack();
                 IntPtr hWnd = uxPictureMap.Handle;
@@ -133,14 +133,14 @@ namespace TalbeTo
         {
             try
             {
-                // The routes are copied into reRouteSub1Vars, so the loop below walks this copy
+                // The routes are copied into reRouteThreadVars, so the loop below walks this copy
                 // rather than the tracker's own Routes list.
-                reRouteSub1Vars.routes.Clear();
-                reRouteSub1Vars.destLat.Clear();
-                reRouteSub1Vars.destLng.Clear();
+                reRouteThreadVars.routes.Clear();
+                reRouteThreadVars.destLat.Clear();
+                reRouteThreadVars.destLng.Clear();
                 foreach (GpsTracker.Route route in GpsTracker.Instance.Routes)
                 {
-                    reRouteSub1Vars.routes.Add(new GpsTracker.Route(
+                    reRouteThreadVars.routes.Add(new GpsTracker.Route(
                          route.RouteName,
                          route.RouteOrigLat,
                          route.RouteOrigLng,
@@ -151,28 +151,26 @@ namespace TalbeTo
 
                 foreach (double dLat in GpsTracker.Instance.DestinationLatitude)
                 {
-                    double destLat = (double)dLat;
-                    reRouteSub1Vars.destLat.Add(destLat);
+                    reRouteThreadVars.destLat.Add(dLat);
                 }
 
                 foreach (double dLng in GpsTracker.Instance.DestinationLongitude)
                 {
-                    double destLng = (double)dLng;
-                    reRouteSub1Vars.destLng.Add(destLng);
+                    reRouteThreadVars.destLng.Add(dLng);
                 }
 
                 bool first = true;
                 int i = 0;
                 // The index i must stay aligned with destLat and destLng: leg i ends at
                 // destination i and leg i+1 starts there.
-                foreach (GpsTracker.Route route in reRouteSub1Vars.routes)
+                foreach (GpsTracker.Route route in reRouteThreadVars.routes)
                 {
                     double startLng = longitude;
                     double startLat = latitude;
                     if (i > 0)
                     {
-                        startLng = reRouteSub1Vars.destLng[i - 1];
-                        startLat = reRouteSub1Vars.destLat[i - 1];
+                        startLng = reRouteThreadVars.destLng[i - 1];
+                        startLat = reRouteThreadVars.destLat[i - 1];
                     }
                     GoogleMaps.BaseRouteDescriptions routeDescription;
                     // Clear also empties the saved routes, so it comes before the legs are
@@ -181,30 +179,30 @@ namespace TalbeTo
                     {
                         GpsTracker.Instance.Clear();
                     }
-                    reRouteSub1Vars.route = GpsTracker.Instance.CreateNewTrackFromUsingGoogle(
+                    reRouteThreadVars.route = GpsTracker.Instance.CreateNewTrackFromUsingGoogle(
                                  startLng,
                                  startLat,
                                  out routeDescription,
                                  GpsMapLoader.Instance.UseCache,
-                                 out reRouteSub1Vars.useCache,
+                                 out reRouteThreadVars.useCache,
                                  first,
-                                 reRouteSub1Vars.destLng[i], reRouteSub1Vars.destLat[i]);
-                    reRouteSub1Vars.routeDescription = routeDescription;
+                                 reRouteThreadVars.destLng[i], reRouteThreadVars.destLat[i]);
+                    reRouteThreadVars.routeDescription = routeDescription;
                     // A leg that yields no route, or only a single point, adds nothing to the
                     // tracker.
-                    if (reRouteSub1Vars.route != null && reRouteSub1Vars.route.Count > 1)
+                    if (reRouteThreadVars.route != null && reRouteThreadVars.route.Count > 1)
                     {
                         GpsTracker gpsTracker = GpsTracker.Instance;
-                        gpsTracker.routeDescriptions.Add(reRouteSub1Vars.routeDescription);
+                        gpsTracker.routeDescriptions.Add(reRouteThreadVars.routeDescription);
 
-                        long count = reRouteSub1Vars.route.Count;
+                        long count = reRouteThreadVars.route.Count;
                         long runner = 0;
                         double lastLng = -1000;
                         double lastLat = -1000;
 
                         int oldPercent = 0;
                         int newPercent;
-                        foreach (PointLatLng p in reRouteSub1Vars.route)
+                        foreach (PointLatLng p in reRouteThreadVars.route)
                         {
                             // The value -1000 marks "no previous point yet". No real latitude or
                             // longitude reaches it, so the first point of a leg is never joined to
@@ -344,22 +342,22 @@ namespace TalbeTo
             ShowControlBoxPanel();
         }
 
-        private void pictureBox8_Click(object sender, EventArgs e)
+        private void uxSatStatus8_Click(object sender, EventArgs e)
         {
 
         }
 
-        private void pictureBox7_Click(object sender, EventArgs e)
+        private void uxSatStatus9_Click(object sender, EventArgs e)
         {
 
         }
 
-        private void pictureBox6_Click(object sender, EventArgs e)
+        private void uxSatStatus10_Click(object sender, EventArgs e)
         {
 
         }
 
-        private void pictureBox5_Click(object sender, EventArgs e)
+        private void uxSatStatus11_Click(object sender, EventArgs e)
         {
 
         }
@@ -504,22 +502,22 @@ namespace TalbeTo
             GpsInfoWidth = this.Width;
             GpsInfoHeight = this.Height;
 
-            hQuickMenu1 = uxQuickMenu1.Height;
+            hQuickInfoMenu = uxQuickInfoMenu.Height;
             int dcx = -12;
             int dcy = -12;
-            int ws = uxQuickMenu2.Width;
+            int ws = uxQuickZoomMenu.Width;
             // For an upright quick menu, the button size blends both sides. For example, 40 x 60
             // gives (52 + 42) / 2 = 47. Gaps scale from a 240 x 320 layout, so a height of 320
             // gives dcy = 15.
-            if (uxQuickMenu2.Width < uxQuickMenu2.Height)
+            if (uxQuickZoomMenu.Width < uxQuickZoomMenu.Height)
             {
-                ws = (int) ( ((1.3 * uxQuickMenu2.Width) + 0.7 * uxQuickMenu2.Height) / 2 );
+                ws = (int) ( ((1.3 * uxQuickZoomMenu.Width) + 0.7 * uxQuickZoomMenu.Height) / 2 );
                 dcx = Width / 240;
                 dcy = 15 * Height / 320;
             }
             else
             {
-                ws = uxQuickMenu2.Height;
+                ws = uxQuickZoomMenu.Height;
                 if (Width <= 320)
                 {
                     dcx = 10 * Width / 320;
@@ -599,7 +597,7 @@ namespace TalbeTo
             }
         }
 
-        private void tabPage1_Click(object sender, EventArgs e)
+        private void uxGpsInfoTabPage_Click(object sender, EventArgs e)
         {
             uxGpsInfoScreenKeyboad.Visible = false;
         }
@@ -608,7 +606,7 @@ namespace TalbeTo
         {
         }
 
-        private void label2_ParentChanged(object sender, EventArgs e)
+        private void uxStartupLongitudeLabel_ParentChanged(object sender, EventArgs e)
         {
 
         }
@@ -618,25 +616,25 @@ namespace TalbeTo
             uxGpsInfoScreenKeyboad.Visible = !uxGpsInfoScreenKeyboad.Visible; 
         }
 
-        private void tabPage2_Click(object sender, EventArgs e)
+        private void uxUsedMapTabPage_Click(object sender, EventArgs e)
         {
             uxGpsInfoScreenKeyboad.Visible = false; 
         }
 
-        private void tabPage3_Click(object sender, EventArgs e)
+        private void uxSettingsTabPage_Click(object sender, EventArgs e)
         {
             uxGpsInfoScreenKeyboad.Visible = false; 
         }
 
-        private void tabPage4_Click(object sender, EventArgs e) 
+        private void uxStartupLatLonTabPage_Click(object sender, EventArgs e) 
         {
             uxGpsInfoScreenKeyboad.Visible = true; 
         }
 
-        private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
+        private void uxGpsStatusTabControl_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Index 3 is the fourth tab, the same page whose click shows the keyboard.
-            if (tabControl1.SelectedIndex == 3)
+            if (uxGpsStatusTabControl.SelectedIndex == 3)
             {
                 uxGpsInfoScreenKeyboad.Visible = true;
             }
@@ -909,7 +907,7 @@ namespace TalbeTo
 
         }
 
-        private void label1_ParentChanged(object sender, EventArgs e)
+        private void uxStartupLatitudeLabel_ParentChanged(object sender, EventArgs e)
         {
 
         }
