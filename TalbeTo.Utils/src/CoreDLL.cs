@@ -25,6 +25,6 @@ namespace TalbeTo.Utils {
         public static extern int BitBlt(IntPtr hdcDest, int nXDest, int nYDest, int nWidth, int nHeight, IntPtr hdcSrc, int nXSrc, int nYSrc, uint dwRop);
         [DllImport("coredll.dll")]
         public static extern int StretchBlt(IntPtr hdcDest, int nXOriginDest, int nYOriginDest, int nWidthDest, int nHeightDest, IntPtr hdcSrc, int nXOriginSrc, int nYOriginSrc, int nWidthSrc, int nHeightSrc, uint dwRop);
-        public static uint SCRCOPY = 0x00CC0020;
+        public static uint SRCCOPY = 0x00CC0020;
     }
 }

@@ -637,7 +637,7 @@ namespace TalbeTo
                     g.Clear(Color.White);
                     g.Dispose();
                     CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x3 + xm, y3 + ym,
-                         dw, dh, CoreDLL.SCRCOPY);
+                         dw, dh, CoreDLL.SRCCOPY);
                 }
                 else
                 {
@@ -652,7 +652,7 @@ namespace TalbeTo
                         int dh = (shadowHeight / zoomFactor);
 
                         CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x3 + xm, y3 + ym,
-                             dw, dh, CoreDLL.SCRCOPY);
+                             dw, dh, CoreDLL.SRCCOPY);
                         Graphics g = Graphics.FromHdc(hdc);
                         g.Dispose();
                     }
@@ -704,7 +704,7 @@ namespace TalbeTo
                     g.Clear(Color.White);
                     g.Dispose();
                     CoreDLL.StretchBlt(hdc, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x3 + endX, y3 + endY,
-                        bigShadowW, bigShadowH, CoreDLL.SCRCOPY);
+                        bigShadowW, bigShadowH, CoreDLL.SRCCOPY);
                 }
                 else
                 {
@@ -730,7 +730,7 @@ namespace TalbeTo
                     g.Clear(Color.White);
                     g.Dispose();
                     CoreDLL.StretchBlt(hdc, startX, startY, GpsInfoWidth, GpsInfoHeight, hMapDC, endX, endY,
-                        2 * doubleShadowW, 2 * doubleShadowH, CoreDLL.SCRCOPY);
+                        2 * doubleShadowW, 2 * doubleShadowH, CoreDLL.SRCCOPY);
                 }
                 CoreDLL.ReleaseDC(uxPictureMap.Handle, hdc);
             }

@@ -744,7 +744,7 @@ namespace TalbeTo
 		private void JoinAndPaintMap(IntPtr hDCPictureMap, double pixelZoom, int x, int y, int width, int height)
 		{
 			IntPtr dcGdi = DeviceContectManager.Instance.ShadowDC;
-			CoreDLL.StretchBlt(dcGdi, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x, y, width, height, CoreDLL.SCRCOPY);
+			CoreDLL.StretchBlt(dcGdi, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x, y, width, height, CoreDLL.SRCCOPY);
 			Graphics gGdi = Graphics.FromHdc(dcGdi);
 			//**** draw scale *****
 			DrawScale(gGdi);
@@ -814,7 +814,7 @@ namespace TalbeTo
 			}
 			imgAttr.Dispose();
 			gGdi.Dispose();
-			CoreDLL.BitBlt(hDCPictureMap, 0, 0, GpsInfoWidth, GpsInfoHeight, dcGdi, 0, 0, CoreDLL.SCRCOPY);
+			CoreDLL.BitBlt(hDCPictureMap, 0, 0, GpsInfoWidth, GpsInfoHeight, dcGdi, 0, 0, CoreDLL.SRCCOPY);
 		} // eof JoinAndPaintMap
 
 		/// <summary>
@@ -1011,7 +1011,7 @@ namespace TalbeTo
 					}
 
 					//**** draw only UI (not expensive) ****
-					CoreDLL.StretchBlt(dcPictureMap, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x, y, shadowWidth, shadowHeight, CoreDLL.SCRCOPY);
+					CoreDLL.StretchBlt(dcPictureMap, 0, 0, GpsInfoWidth, GpsInfoHeight, hMapDC, x, y, shadowWidth, shadowHeight, CoreDLL.SRCCOPY);
 					//******************* move mode ****************
 					DrawLocation(screen, GpsInfoWidth/2 - dX, GpsInfoHeight/2 - dY, gpsSignalOk, mapLoader.Direction, 0, 0);
 					screen.Dispose();

@@ -531,7 +531,7 @@ namespace TalbeTo.ControlLibrary
                         brushOdd.Dispose(); brushFocused.Dispose(); brushSelected.Dispose(); p.Dispose();
                     }
                     if (hMapDC != IntPtr.Zero)
-                        CoreDLL.BitBlt(hDCDropdown, 0, 0, this.Width, this.Height, hMapDC, 0, heightOffset - prevHeightStart, CoreDLL.SCRCOPY);
+                        CoreDLL.BitBlt(hDCDropdown, 0, 0, this.Width, this.Height, hMapDC, 0, heightOffset - prevHeightStart, CoreDLL.SRCCOPY);
                     CoreDLL.ReleaseDC(uxPictureBox.Handle, hDCDropdown);
                 }
             }
