@@ -19,7 +19,7 @@ namespace TalbeTo
 		private System.Windows.Forms.DataGrid uxPoiTable;
 		private System.Windows.Forms.DataGridTableStyle PoiList;
 		private System.Windows.Forms.ComboBox uxType;
-		private System.Windows.Forms.Label label3;
+		private System.Windows.Forms.Label uxTypeLabel;
 		/// <summary>
 		/// Static so the chosen type and row carry over to the next time the screen is opened;
 		/// index 2 is "Home" in the designer list.
@@ -27,8 +27,8 @@ namespace TalbeTo
 		private static int selectedTypeHistory = 2; 
 		private static int rowNumberHistory = 0;  
 
-		private System.Windows.Forms.Button button4;
-		private System.Windows.Forms.Button button3;
+		private System.Windows.Forms.Button uxDown;
+		private System.Windows.Forms.Button uxUp;
 		private System.Windows.Forms.Button uxPhoto;
 		private System.Windows.Forms.Timer uxScrollTimer;
 		private GpsManager.GpsInfoArrayList poiArrayList;
@@ -65,9 +65,9 @@ namespace TalbeTo
             this.uxPoiTable = new System.Windows.Forms.DataGrid();
             this.PoiList = new System.Windows.Forms.DataGridTableStyle();
             this.uxType = new System.Windows.Forms.ComboBox();
-            this.label3 = new System.Windows.Forms.Label();
-            this.button4 = new System.Windows.Forms.Button();
-            this.button3 = new System.Windows.Forms.Button();
+            this.uxTypeLabel = new System.Windows.Forms.Label();
+            this.uxDown = new System.Windows.Forms.Button();
+            this.uxUp = new System.Windows.Forms.Button();
             this.uxPhoto = new System.Windows.Forms.Button();
             this.uxScrollTimer = new System.Windows.Forms.Timer();
             this.SuspendLayout();
@@ -160,34 +160,34 @@ namespace TalbeTo
             this.uxType.SelectedIndexChanged += new System.EventHandler(this.uxType_SelectedIndexChanged);
             this.uxType.GotFocus += new System.EventHandler(this.uxType_GotFocus);
             // 
-            // label3
+            // uxTypeLabel
             // 
-            this.label3.Location = new System.Drawing.Point(2, 5);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(40, 20);
-            this.label3.Text = "type";
+            this.uxTypeLabel.Location = new System.Drawing.Point(2, 5);
+            this.uxTypeLabel.Name = "uxTypeLabel";
+            this.uxTypeLabel.Size = new System.Drawing.Size(40, 20);
+            this.uxTypeLabel.Text = "type";
             // 
-            // button4
+            // uxDown
             // 
-            this.button4.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
-            this.button4.Location = new System.Drawing.Point(275, 203);
-            this.button4.Name = "button4";
-            this.button4.Size = new System.Drawing.Size(45, 35);
-            this.button4.TabIndex = 46;
-            this.button4.Text = "Down";
-            this.button4.Visible = false;
-            this.button4.Click += new System.EventHandler(this.button4_Click_1);
+            this.uxDown.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
+            this.uxDown.Location = new System.Drawing.Point(275, 203);
+            this.uxDown.Name = "uxDown";
+            this.uxDown.Size = new System.Drawing.Size(45, 35);
+            this.uxDown.TabIndex = 46;
+            this.uxDown.Text = "Down";
+            this.uxDown.Visible = false;
+            this.uxDown.Click += new System.EventHandler(this.uxDown_Click);
             // 
-            // button3
+            // uxUp
             // 
-            this.button3.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
-            this.button3.Location = new System.Drawing.Point(228, 203);
-            this.button3.Name = "button3";
-            this.button3.Size = new System.Drawing.Size(45, 35);
-            this.button3.TabIndex = 47;
-            this.button3.Text = "Up";
-            this.button3.Visible = false;
-            this.button3.Click += new System.EventHandler(this.button3_Click_1);
+            this.uxUp.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
+            this.uxUp.Location = new System.Drawing.Point(228, 203);
+            this.uxUp.Name = "uxUp";
+            this.uxUp.Size = new System.Drawing.Size(45, 35);
+            this.uxUp.TabIndex = 47;
+            this.uxUp.Text = "Up";
+            this.uxUp.Visible = false;
+            this.uxUp.Click += new System.EventHandler(this.uxUp_Click);
             // 
             // uxPhoto
             // 
@@ -212,10 +212,10 @@ namespace TalbeTo
             this.ControlBox = false;
             this.Controls.Add(this.uxGoToPoi);
             this.Controls.Add(this.uxPhoto);
-            this.Controls.Add(this.button4);
-            this.Controls.Add(this.button3);
+            this.Controls.Add(this.uxDown);
+            this.Controls.Add(this.uxUp);
             this.Controls.Add(this.uxType);
-            this.Controls.Add(this.label3);
+            this.Controls.Add(this.uxTypeLabel);
             this.Controls.Add(this.uxPoiTable);
             this.Controls.Add(this.uxEditPoi);
             this.Controls.Add(this.uxClose);
@@ -504,7 +504,7 @@ namespace TalbeTo
 			DisplayPoiTable(uxType.Items[uxType.SelectedIndex].ToString());
 		}
 
-		private void button3_Click_1(object sender, System.EventArgs e)
+		private void uxUp_Click(object sender, System.EventArgs e)
 		{
 			if (uxPoiTable == focused)
 			{
@@ -533,7 +533,7 @@ namespace TalbeTo
 			}
 		}
 
-		private void button4_Click_1(object sender, System.EventArgs e)
+		private void uxDown_Click(object sender, System.EventArgs e)
 		{
 			if (uxPoiTable == focused)
 			{
@@ -615,14 +615,14 @@ namespace TalbeTo
 		/// </summary>
 		public string NextPhotoHandler(Object sender, System.EventArgs e)
 		{
-			button4_Click_1(sender, e);
+			uxDown_Click(sender, e);
 			FindSelectedGpsInfo();
 			return gpsInfo.Photo;
 		}
 
 		public string PreviousPhotoHandler(Object sender, System.EventArgs e)
 		{
-			button3_Click_1(sender, e);
+			uxUp_Click(sender, e);
 			FindSelectedGpsInfo();
 			return gpsInfo.Photo;
 		}
