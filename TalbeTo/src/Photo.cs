@@ -199,7 +199,7 @@ namespace TalbeTo
         /// <summary>
         /// Delete only clears the viewer and the stored path. No file is touched.
         /// </summary>
-        private void menuItem2_Click(object sender, EventArgs e)
+        private void uxDeletePhoto_Click(object sender, EventArgs e)
         {
             this.uxImage.Image = null;
             photoPath = "";
@@ -210,7 +210,7 @@ namespace TalbeTo
         /// earlier ones failed, so their order sets the priority. The final fallback is used
         /// without checking.
         /// </summary>
-        private void menuItem3_Click(object sender, EventArgs e)
+        private void uxLoadPhoto_Click(object sender, EventArgs e)
         {
             string initDir = "\\Storage Card\\DCIM\\100XPRIA";
             if (!Directory.Exists(initDir))
@@ -247,19 +247,19 @@ namespace TalbeTo
             {
                 initDir = FileSystem.PhotosPath;
             }
-            this.openFileDialog1.InitialDirectory = initDir;
-            this.openFileDialog1.Filter = "JPG (*.jpg)|*.jpg";
-            this.openFileDialog1.FileName = "";
+            this.uxOpenPhotoDialog.InitialDirectory = initDir;
+            this.uxOpenPhotoDialog.Filter = "JPG (*.jpg)|*.jpg";
+            this.uxOpenPhotoDialog.FileName = "";
 
 
-            DialogResult result = this.openFileDialog1.ShowDialog();
+            DialogResult result = this.uxOpenPhotoDialog.ShowDialog();
             try
             {
                 if (result == DialogResult.OK)
                 {
                     // The path is stored before loading, so PhotoPath reports the chosen file even
                     // if loading fails.
-                    this.photoPath = this.openFileDialog1.FileName;
+                    this.photoPath = this.uxOpenPhotoDialog.FileName;
                     try
                     {
                         this.LoadPhoto(this.photoPath, this.uxImage);
@@ -288,7 +288,7 @@ namespace TalbeTo
         /// times. Empty results clear the image and ask again. LoadPhoto reports its own bitmap
         /// errors, so those never cause a retry.
         /// </summary>
-        private void menuItem4_Click(object sender, EventArgs e)
+        private void uxPreviousPhoto_Click(object sender, EventArgs e)
         {
             if (this.PreviousPhotoHandler != null)
             {
@@ -322,7 +322,7 @@ namespace TalbeTo
         /// <summary>
         /// Same loop as for the previous photo, using NextPhotoHandler.
         /// </summary>
-        private void menuItem5_Click(object sender, EventArgs e)
+        private void uxNextPhoto_Click(object sender, EventArgs e)
         {
             if (this.NextPhotoHandler != null)
             {
@@ -353,7 +353,7 @@ namespace TalbeTo
             }
         }
 
-        private void menuItem6_Click(object sender, EventArgs e)
+        private void uxClose_Click(object sender, EventArgs e)
         {
             this.Close();
         }
@@ -484,14 +484,14 @@ namespace TalbeTo
 
         private IContainer components;
         private MainMenu uxMenu;
-        private MenuItem menuItem1;
-        private MenuItem menuItem2;
-        private MenuItem menuItem3;
+        private MenuItem uxPhotoMenu;
+        private MenuItem uxDeletePhoto;
+        private MenuItem uxLoadPhoto;
         private PictureBox uxImage;
-        private OpenFileDialog openFileDialog1;
-        private MenuItem menuItem4;
-        private MenuItem menuItem5;
-        private MenuItem menuItem6;
+        private OpenFileDialog uxOpenPhotoDialog;
+        private MenuItem uxPreviousPhoto;
+        private MenuItem uxNextPhoto;
+        private MenuItem uxClose;
         private Timer uxZoomInTimer;
         private Timer uxMouseDownDoubleClickTimer;
 
@@ -508,48 +508,48 @@ namespace TalbeTo
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(Photo));
             this.uxMenu = new MainMenu();
-            this.menuItem4 = new MenuItem();
-            this.menuItem1 = new MenuItem();
-            this.menuItem2 = new MenuItem();
-            this.menuItem3 = new MenuItem();
-            this.menuItem5 = new MenuItem();
-            this.menuItem6 = new MenuItem();
+            this.uxPreviousPhoto = new MenuItem();
+            this.uxPhotoMenu = new MenuItem();
+            this.uxDeletePhoto = new MenuItem();
+            this.uxLoadPhoto = new MenuItem();
+            this.uxNextPhoto = new MenuItem();
+            this.uxClose = new MenuItem();
             this.uxImage = new PictureBox();
-            this.openFileDialog1 = new OpenFileDialog();
+            this.uxOpenPhotoDialog = new OpenFileDialog();
             this.uxZoomInTimer = new Timer();
             this.uxMouseDownDoubleClickTimer = new Timer();
             this.SuspendLayout();
 
             // uxMenu
-            this.uxMenu.MenuItems.Add(this.menuItem4);
-            this.uxMenu.MenuItems.Add(this.menuItem1);
-            this.uxMenu.MenuItems.Add(this.menuItem5);
-            this.uxMenu.MenuItems.Add(this.menuItem6);
+            this.uxMenu.MenuItems.Add(this.uxPreviousPhoto);
+            this.uxMenu.MenuItems.Add(this.uxPhotoMenu);
+            this.uxMenu.MenuItems.Add(this.uxNextPhoto);
+            this.uxMenu.MenuItems.Add(this.uxClose);
 
-            // menuItem4
-            this.menuItem4.Text = "<<";
-            this.menuItem4.Click += new EventHandler(this.menuItem4_Click);
+            // uxPreviousPhoto
+            this.uxPreviousPhoto.Text = "<<";
+            this.uxPreviousPhoto.Click += new EventHandler(this.uxPreviousPhoto_Click);
 
-            // menuItem1
-            this.menuItem1.MenuItems.Add(this.menuItem2);
-            this.menuItem1.MenuItems.Add(this.menuItem3);
-            this.menuItem1.Text = "Photo";
+            // uxPhotoMenu
+            this.uxPhotoMenu.MenuItems.Add(this.uxDeletePhoto);
+            this.uxPhotoMenu.MenuItems.Add(this.uxLoadPhoto);
+            this.uxPhotoMenu.Text = "Photo";
 
-            // menuItem2
-            this.menuItem2.Text = "Delete";
-            this.menuItem2.Click += new EventHandler(this.menuItem2_Click);
+            // uxDeletePhoto
+            this.uxDeletePhoto.Text = "Delete";
+            this.uxDeletePhoto.Click += new EventHandler(this.uxDeletePhoto_Click);
 
-            // menuItem3
-            this.menuItem3.Text = "Load";
-            this.menuItem3.Click += new EventHandler(this.menuItem3_Click);
+            // uxLoadPhoto
+            this.uxLoadPhoto.Text = "Load";
+            this.uxLoadPhoto.Click += new EventHandler(this.uxLoadPhoto_Click);
 
-            // menuItem5
-            this.menuItem5.Text = ">>";
-            this.menuItem5.Click += new EventHandler(this.menuItem5_Click);
+            // uxNextPhoto
+            this.uxNextPhoto.Text = ">>";
+            this.uxNextPhoto.Click += new EventHandler(this.uxNextPhoto_Click);
 
-            // menuItem6
-            this.menuItem6.Text = "   Close";
-            this.menuItem6.Click += new EventHandler(this.menuItem6_Click);
+            // uxClose
+            this.uxClose.Text = "   Close";
+            this.uxClose.Click += new EventHandler(this.uxClose_Click);
 
             // uxImage
             this.uxImage.Image = (Image)resources.GetObject("uxImage.Image");
@@ -562,8 +562,8 @@ namespace TalbeTo
             this.uxImage.MouseDown += new MouseEventHandler(this.uxImage_MouseDown);
             this.uxImage.MouseUp += new MouseEventHandler(this.uxImage_MouseUp);
 
-            // openFileDialog1
-            this.openFileDialog1.FileName = "openFileDialog1";
+            // uxOpenPhotoDialog
+            this.uxOpenPhotoDialog.FileName = "openFileDialog1";
 
             // uxZoomInTimer
             this.uxZoomInTimer.Tick += new EventHandler(this.uxZoomInTimer_Tick);
