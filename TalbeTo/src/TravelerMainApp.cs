@@ -23,10 +23,10 @@ namespace TalbeTo
 	{
 		private System.Windows.Forms.Label uxLabel;
 		private System.Windows.Forms.Button uxClickMe;
-        private System.Windows.Forms.Panel panel1;
-        private System.Windows.Forms.Panel panel2;
+        private System.Windows.Forms.Panel uxBackgroundPanel;
+        private System.Windows.Forms.Panel uxMenuPanel;
         private System.Windows.Forms.ProgressBar uxProgressBar;
-        private System.Windows.Forms.Timer timer1;
+        private System.Windows.Forms.Timer uxProgressTimer;
         private System.Windows.Forms.Button uxClose;
         private System.Windows.Forms.Button uxOk;
         private System.Windows.Forms.Button uxHide;
@@ -60,8 +60,8 @@ namespace TalbeTo
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TravelerMainApp));
             this.uxLabel = new System.Windows.Forms.Label();
             this.uxClickMe = new System.Windows.Forms.Button();
-            this.panel1 = new System.Windows.Forms.Panel();
-            this.panel2 = new System.Windows.Forms.Panel();
+            this.uxBackgroundPanel = new System.Windows.Forms.Panel();
+            this.uxMenuPanel = new System.Windows.Forms.Panel();
             this.uxHide = new System.Windows.Forms.Button();
             this.uxUseTrainMode = new System.Windows.Forms.PictureBox();
             this.uxCar = new System.Windows.Forms.PictureBox();
@@ -71,12 +71,12 @@ namespace TalbeTo
             this.uxClose = new System.Windows.Forms.Button();
             this.uxSpashPicture = new System.Windows.Forms.PictureBox();
             this.uxOk = new System.Windows.Forms.Button();
-            this.timer1 = new System.Windows.Forms.Timer();
+            this.uxProgressTimer = new System.Windows.Forms.Timer();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
             this.uxInputPanel = new Microsoft.WindowsCE.Forms.InputPanel(this.components);
             this.timer2 = new System.Windows.Forms.Timer();
-            this.panel1.SuspendLayout();
-            this.panel2.SuspendLayout();
+            this.uxBackgroundPanel.SuspendLayout();
+            this.uxMenuPanel.SuspendLayout();
             this.SuspendLayout();
             // 
             // uxLabel
@@ -92,30 +92,30 @@ namespace TalbeTo
             this.uxClickMe.Size = new System.Drawing.Size(72, 20);
             this.uxClickMe.TabIndex = 0;
             // 
-            // panel1
+            // uxBackgroundPanel
             // 
-            this.panel1.BackColor = System.Drawing.Color.Black;
-            this.panel1.Controls.Add(this.panel2);
-            this.panel1.Controls.Add(this.uxOk);
-            this.panel1.Location = new System.Drawing.Point(4, 3);
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(313, 234);
+            this.uxBackgroundPanel.BackColor = System.Drawing.Color.Black;
+            this.uxBackgroundPanel.Controls.Add(this.uxMenuPanel);
+            this.uxBackgroundPanel.Controls.Add(this.uxOk);
+            this.uxBackgroundPanel.Location = new System.Drawing.Point(4, 3);
+            this.uxBackgroundPanel.Name = "uxBackgroundPanel";
+            this.uxBackgroundPanel.Size = new System.Drawing.Size(313, 234);
             // 
-            // panel2
+            // uxMenuPanel
             // 
-            this.panel2.BackColor = System.Drawing.Color.White;
-            this.panel2.Controls.Add(this.uxHide);
-            this.panel2.Controls.Add(this.uxUseTrainMode);
-            this.panel2.Controls.Add(this.uxCar);
-            this.panel2.Controls.Add(this.uxVersion);
-            this.panel2.Controls.Add(this.uxUpdate);
-            this.panel2.Controls.Add(this.uxProgressBar);
-            this.panel2.Controls.Add(this.uxClose);
-            this.panel2.Controls.Add(this.uxSpashPicture);
-            this.panel2.Location = new System.Drawing.Point(-4, 3);
-            this.panel2.Name = "panel2";
-            this.panel2.Size = new System.Drawing.Size(320, 228);
-            this.panel2.GotFocus += new System.EventHandler(this.panel2_GotFocus);
+            this.uxMenuPanel.BackColor = System.Drawing.Color.White;
+            this.uxMenuPanel.Controls.Add(this.uxHide);
+            this.uxMenuPanel.Controls.Add(this.uxUseTrainMode);
+            this.uxMenuPanel.Controls.Add(this.uxCar);
+            this.uxMenuPanel.Controls.Add(this.uxVersion);
+            this.uxMenuPanel.Controls.Add(this.uxUpdate);
+            this.uxMenuPanel.Controls.Add(this.uxProgressBar);
+            this.uxMenuPanel.Controls.Add(this.uxClose);
+            this.uxMenuPanel.Controls.Add(this.uxSpashPicture);
+            this.uxMenuPanel.Location = new System.Drawing.Point(-4, 3);
+            this.uxMenuPanel.Name = "uxMenuPanel";
+            this.uxMenuPanel.Size = new System.Drawing.Size(320, 228);
+            this.uxMenuPanel.GotFocus += new System.EventHandler(this.uxMenuPanel_GotFocus);
             // 
             // uxHide
             // 
@@ -203,9 +203,9 @@ namespace TalbeTo
             this.uxOk.Text = "Agree and continue (version 1.1.0.0)";
             this.uxOk.Click += new System.EventHandler(this.uxOk_Click);
             // 
-            // timer1
+            // uxProgressTimer
             // 
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.uxProgressTimer.Tick += new System.EventHandler(this.uxProgressTimer_Tick);
             // 
             // openFileDialog1
             // 
@@ -221,7 +221,7 @@ namespace TalbeTo
             this.BackColor = System.Drawing.Color.Black;
             this.ClientSize = new System.Drawing.Size(320, 240);
             this.ControlBox = false;
-            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.uxBackgroundPanel);
             this.Font = new System.Drawing.Font("MS Mincho", 8F, System.Drawing.FontStyle.Regular);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.KeyPreview = true;
@@ -237,8 +237,8 @@ namespace TalbeTo
             this.GotFocus += new System.EventHandler(this.TravelerMainApp_GotFocus);
             this.Resize += new System.EventHandler(this.TravelerMainApp_Resize);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TravelerMainApp_KeyDown);
-            this.panel1.ResumeLayout(false);
-            this.panel2.ResumeLayout(false);
+            this.uxBackgroundPanel.ResumeLayout(false);
+            this.uxMenuPanel.ResumeLayout(false);
             this.ResumeLayout(false);
 
 		}
@@ -289,7 +289,7 @@ namespace TalbeTo
 
         private void uxSelectXmlFile_Click(object sender, System.EventArgs e)
         {
-            timer1.Enabled = true;
+            uxProgressTimer.Enabled = true;
             // The bar animates only while messages are pumped, and it is hidden again before the
             // dialog opens.
             Application.DoEvents();
@@ -299,7 +299,7 @@ namespace TalbeTo
             LoadData(fileName);
             SelectTransportationType select = new SelectTransportationType();
             select.Owner = this;
-            timer1.Enabled = false;
+            uxProgressTimer.Enabled = false;
             uxProgressBar.Visible = false;
             select.ShowDialog();
         }
@@ -319,7 +319,7 @@ namespace TalbeTo
             }
         }
 
-        private void timer1_Tick(object sender, System.EventArgs e)
+        private void uxProgressTimer_Tick(object sender, System.EventArgs e)
         {
             uxProgressBar.Visible = true;
             // The value cycles 0, 10, …, 90, then back to 0, staying inside the bar's default
@@ -385,7 +385,7 @@ namespace TalbeTo
 
         private void uxGps_Click(object sender, System.EventArgs e)
         {
-            timer1.Enabled = true;
+            uxProgressTimer.Enabled = true;
             
             uxProgressBar.Visible = false;
             // The menu is disabled and replaced by the splash while GpsInfo and the tracker load
@@ -403,7 +403,7 @@ namespace TalbeTo
             
             Application.DoEvents();
 
-            timer1.Enabled = false;
+            uxProgressTimer.Enabled = false;
 
 
             GpsInfo info = GpsInfo.Instance;
@@ -647,7 +647,7 @@ namespace TalbeTo
         }
 
 
-        private void panel2_GotFocus(object sender, EventArgs e)
+        private void uxMenuPanel_GotFocus(object sender, EventArgs e)
         {
         
         }
