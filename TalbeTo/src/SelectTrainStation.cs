@@ -17,8 +17,8 @@ namespace TalbeTo
         private enum FromOrToEnum { From, To }
 
         private IContainer components;
-        private Panel panel1;
-        private Panel panel2;
+        private Panel uxBackgroundPanel;
+        private Panel uxContentPanel;
         private Button uxFindRoute;
         private Label uxNumberOfRoutes;
         private Label uxProgressText2;
@@ -42,7 +42,7 @@ namespace TalbeTo
         private TextBox uxToTextTyped;
         private Label uxFromLabel;
         private Label uxToLabel;
-        private Label label1;
+        private Label uxNumberOfResultsLabel;
         private ComboBox uxNumberOfResults;
         private Button uxClose;
         private Button uxGps;
@@ -105,14 +105,14 @@ namespace TalbeTo
 
         private void InitializeComponent()
         {
-            this.panel1 = new System.Windows.Forms.Panel();
-            this.panel2 = new System.Windows.Forms.Panel();
+            this.uxBackgroundPanel = new System.Windows.Forms.Panel();
+            this.uxContentPanel = new System.Windows.Forms.Panel();
             this.uxGps = new System.Windows.Forms.Button();
             this.uxClose = new System.Windows.Forms.Button();
             this.uxNumberOfResults = new System.Windows.Forms.ComboBox();
             this.uxFromTextTyped = new System.Windows.Forms.TextBox();
             this.uxFromLabel = new System.Windows.Forms.Label();
-            this.label1 = new System.Windows.Forms.Label();
+            this.uxNumberOfResultsLabel = new System.Windows.Forms.Label();
             this.uxToTextTyped = new System.Windows.Forms.TextBox();
             this.uxClear = new System.Windows.Forms.Button();
             this.uxKeyBoard = new TalbeTo.QWERTYKeyBoard();
@@ -127,44 +127,44 @@ namespace TalbeTo
             this.uxProgressBar = new System.Windows.Forms.ProgressBar();
             this.uxStop = new System.Windows.Forms.Button();
             this.uxToLabel = new System.Windows.Forms.Label();
-            this.panel1.SuspendLayout();
-            this.panel2.SuspendLayout();
+            this.uxBackgroundPanel.SuspendLayout();
+            this.uxContentPanel.SuspendLayout();
             this.SuspendLayout();
             // 
-            // panel1
+            // uxBackgroundPanel
             // 
-            this.panel1.BackColor = System.Drawing.Color.Black;
-            this.panel1.Controls.Add(this.panel2);
-            this.panel1.Location = new System.Drawing.Point(4, 4);
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(313, 233);
+            this.uxBackgroundPanel.BackColor = System.Drawing.Color.Black;
+            this.uxBackgroundPanel.Controls.Add(this.uxContentPanel);
+            this.uxBackgroundPanel.Location = new System.Drawing.Point(4, 4);
+            this.uxBackgroundPanel.Name = "uxBackgroundPanel";
+            this.uxBackgroundPanel.Size = new System.Drawing.Size(313, 233);
             // 
-            // panel2
+            // uxContentPanel
             // 
-            this.panel2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(224)))), ((int)(((byte)(255)))));
-            this.panel2.Controls.Add(this.uxGps);
-            this.panel2.Controls.Add(this.uxClose);
-            this.panel2.Controls.Add(this.uxNumberOfResults);
-            this.panel2.Controls.Add(this.uxFromTextTyped);
-            this.panel2.Controls.Add(this.uxFromLabel);
-            this.panel2.Controls.Add(this.label1);
-            this.panel2.Controls.Add(this.uxToTextTyped);
-            this.panel2.Controls.Add(this.uxClear);
-            this.panel2.Controls.Add(this.uxKeyBoard);
-            this.panel2.Controls.Add(this.uxUseFasterSearch);
-            this.panel2.Controls.Add(this.uxTrainStationsTo);
-            this.panel2.Controls.Add(this.uxTrainStationsFrom);
-            this.panel2.Controls.Add(this.uxProgressText1);
-            this.panel2.Controls.Add(this.uxLinesChecked);
-            this.panel2.Controls.Add(this.uxNumberOfRoutes);
-            this.panel2.Controls.Add(this.uxProgressText2);
-            this.panel2.Controls.Add(this.uxFindRoute);
-            this.panel2.Controls.Add(this.uxProgressBar);
-            this.panel2.Controls.Add(this.uxStop);
-            this.panel2.Controls.Add(this.uxToLabel);
-            this.panel2.Location = new System.Drawing.Point(0, 0);
-            this.panel2.Name = "panel2";
-            this.panel2.Size = new System.Drawing.Size(320, 240);
+            this.uxContentPanel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(224)))), ((int)(((byte)(255)))));
+            this.uxContentPanel.Controls.Add(this.uxGps);
+            this.uxContentPanel.Controls.Add(this.uxClose);
+            this.uxContentPanel.Controls.Add(this.uxNumberOfResults);
+            this.uxContentPanel.Controls.Add(this.uxFromTextTyped);
+            this.uxContentPanel.Controls.Add(this.uxFromLabel);
+            this.uxContentPanel.Controls.Add(this.uxNumberOfResultsLabel);
+            this.uxContentPanel.Controls.Add(this.uxToTextTyped);
+            this.uxContentPanel.Controls.Add(this.uxClear);
+            this.uxContentPanel.Controls.Add(this.uxKeyBoard);
+            this.uxContentPanel.Controls.Add(this.uxUseFasterSearch);
+            this.uxContentPanel.Controls.Add(this.uxTrainStationsTo);
+            this.uxContentPanel.Controls.Add(this.uxTrainStationsFrom);
+            this.uxContentPanel.Controls.Add(this.uxProgressText1);
+            this.uxContentPanel.Controls.Add(this.uxLinesChecked);
+            this.uxContentPanel.Controls.Add(this.uxNumberOfRoutes);
+            this.uxContentPanel.Controls.Add(this.uxProgressText2);
+            this.uxContentPanel.Controls.Add(this.uxFindRoute);
+            this.uxContentPanel.Controls.Add(this.uxProgressBar);
+            this.uxContentPanel.Controls.Add(this.uxStop);
+            this.uxContentPanel.Controls.Add(this.uxToLabel);
+            this.uxContentPanel.Location = new System.Drawing.Point(0, 0);
+            this.uxContentPanel.Name = "uxContentPanel";
+            this.uxContentPanel.Size = new System.Drawing.Size(320, 240);
             // 
             // uxGps
             // 
@@ -230,12 +230,12 @@ namespace TalbeTo
             this.uxFromLabel.Size = new System.Drawing.Size(64, 20);
             this.uxFromLabel.Text = "From : ";
             // 
-            // label1
+            // uxNumberOfResultsLabel
             // 
-            this.label1.Location = new System.Drawing.Point(50, 59);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(130, 20);
-            this.label1.Text = "number of results";
+            this.uxNumberOfResultsLabel.Location = new System.Drawing.Point(50, 59);
+            this.uxNumberOfResultsLabel.Name = "uxNumberOfResultsLabel";
+            this.uxNumberOfResultsLabel.Size = new System.Drawing.Size(130, 20);
+            this.uxNumberOfResultsLabel.Text = "number of results";
             // 
             // uxToTextTyped
             // 
@@ -374,7 +374,7 @@ namespace TalbeTo
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackColor = System.Drawing.Color.Black;
             this.ClientSize = new System.Drawing.Size(320, 240);
-            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.uxBackgroundPanel);
             this.Font = new System.Drawing.Font("MS Mincho", 8F, System.Drawing.FontStyle.Regular);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.KeyPreview = true;
@@ -388,8 +388,8 @@ namespace TalbeTo
             this.Closing += new System.ComponentModel.CancelEventHandler(this.SelectTrainStation_Closing);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.SelectTrainStation_KeyPress);
             this.Resize += new System.EventHandler(this.SelectTrainStation_Resize);
-            this.panel1.ResumeLayout(false);
-            this.panel2.ResumeLayout(false);
+            this.uxBackgroundPanel.ResumeLayout(false);
+            this.uxContentPanel.ResumeLayout(false);
             this.ResumeLayout(false);
 
         }
