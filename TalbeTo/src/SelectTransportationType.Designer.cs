@@ -29,13 +29,13 @@ namespace TalbeTo
         private void InitializeComponent()
         {
             this.uxTravelTypes = new System.Windows.Forms.ListBox();
-            this.panel1 = new System.Windows.Forms.Panel();
-            this.panel2 = new System.Windows.Forms.Panel();
-            this.label1 = new System.Windows.Forms.Label();
+            this.uxBackgroundPanel = new System.Windows.Forms.Panel();
+            this.uxInfoPanel = new System.Windows.Forms.Panel();
+            this.uxInfoLabel = new System.Windows.Forms.Label();
             this.uxParseProgress = new System.Windows.Forms.ProgressBar();
-            this.timer1 = new System.Windows.Forms.Timer();
-            this.panel1.SuspendLayout();
-            this.panel2.SuspendLayout();
+            this.uxSelectFirstTimer = new System.Windows.Forms.Timer();
+            this.uxBackgroundPanel.SuspendLayout();
+            this.uxInfoPanel.SuspendLayout();
             this.SuspendLayout();
             // 
             // uxTravelTypes
@@ -48,31 +48,31 @@ namespace TalbeTo
             this.uxTravelTypes.TabIndex = 0;
             this.uxTravelTypes.SelectedIndexChanged += new System.EventHandler( this.uxTravelTypes_SelectedIndexChanged );
             // 
-            // panel1
+            // uxBackgroundPanel
             // 
-            this.panel1.BackColor = System.Drawing.Color.Black;
-            this.panel1.Controls.Add( this.panel2 );
-            this.panel1.Controls.Add( this.uxParseProgress );
-            this.panel1.Controls.Add( this.uxTravelTypes );
-            this.panel1.Location = new System.Drawing.Point( 4, 4 );
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size( 313, 233 );
+            this.uxBackgroundPanel.BackColor = System.Drawing.Color.Black;
+            this.uxBackgroundPanel.Controls.Add( this.uxInfoPanel );
+            this.uxBackgroundPanel.Controls.Add( this.uxParseProgress );
+            this.uxBackgroundPanel.Controls.Add( this.uxTravelTypes );
+            this.uxBackgroundPanel.Location = new System.Drawing.Point( 4, 4 );
+            this.uxBackgroundPanel.Name = "uxBackgroundPanel";
+            this.uxBackgroundPanel.Size = new System.Drawing.Size( 313, 233 );
             // 
-            // panel2
+            // uxInfoPanel
             // 
-            this.panel2.BackColor = System.Drawing.SystemColors.Control;
-            this.panel2.Controls.Add( this.label1 );
-            this.panel2.Location = new System.Drawing.Point( 4, 4 );
-            this.panel2.Name = "panel2";
-            this.panel2.Size = new System.Drawing.Size( 305, 156 );
+            this.uxInfoPanel.BackColor = System.Drawing.SystemColors.Control;
+            this.uxInfoPanel.Controls.Add( this.uxInfoLabel );
+            this.uxInfoPanel.Location = new System.Drawing.Point( 4, 4 );
+            this.uxInfoPanel.Name = "uxInfoPanel";
+            this.uxInfoPanel.Size = new System.Drawing.Size( 305, 156 );
             // 
-            // label1
+            // uxInfoLabel
             // 
-            this.label1.Font = new System.Drawing.Font( "Tahoma", 12F, System.Drawing.FontStyle.Regular );
-            this.label1.Location = new System.Drawing.Point( 3, 4 );
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size( 298, 152 );
-            this.label1.Text = "TalbeTo currently almost supports all Japans Honsu area train lines.  \r\n\r\nThe search results are ordered on minimum number of transfers first and then on shortest distance.";
+            this.uxInfoLabel.Font = new System.Drawing.Font( "Tahoma", 12F, System.Drawing.FontStyle.Regular );
+            this.uxInfoLabel.Location = new System.Drawing.Point( 3, 4 );
+            this.uxInfoLabel.Name = "uxInfoLabel";
+            this.uxInfoLabel.Size = new System.Drawing.Size( 298, 152 );
+            this.uxInfoLabel.Text = "TalbeTo currently almost supports all Japans Honsu area train lines.  \r\n\r\nThe search results are ordered on minimum number of transfers first and then on shortest distance.";
             // 
             // uxParseProgress
             // 
@@ -80,11 +80,11 @@ namespace TalbeTo
             this.uxParseProgress.Name = "uxParseProgress";
             this.uxParseProgress.Size = new System.Drawing.Size( 305, 20 );
             // 
-            // timer1
+            // uxSelectFirstTimer
             // 
-            this.timer1.Enabled = true;
-            this.timer1.Interval = 1;
-            this.timer1.Tick += new System.EventHandler( this.timer1_Tick );
+            this.uxSelectFirstTimer.Enabled = true;
+            this.uxSelectFirstTimer.Interval = 1;
+            this.uxSelectFirstTimer.Tick += new System.EventHandler( this.uxSelectFirstTimer_Tick );
             // 
             // SelectTransportationType
             // 
@@ -92,7 +92,7 @@ namespace TalbeTo
             this.BackColor = System.Drawing.Color.FromArgb(255,255,192);
             this.ClientSize = new System.Drawing.Size( 320, 240);
             this.ControlBox = false;
-            this.Controls.Add( this.panel1 );
+            this.Controls.Add( this.uxBackgroundPanel );
             this.Font = new System.Drawing.Font( "MS Mincho", 8F, System.Drawing.FontStyle.Regular );
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.KeyPreview = true;
@@ -105,19 +105,19 @@ namespace TalbeTo
             this.Activated += new System.EventHandler( this.SelectTransportationType_Activated );
             this.Resize += new System.EventHandler( this.SelectTransportationType_Resize );
             this.KeyDown += new System.Windows.Forms.KeyEventHandler( this.SelectTransportationType_KeyDown );
-            this.panel1.ResumeLayout( false );
-            this.panel2.ResumeLayout( false );
+            this.uxBackgroundPanel.ResumeLayout( false );
+            this.uxInfoPanel.ResumeLayout( false );
             this.ResumeLayout( false );
          }
 
         #endregion
 
         private System.Windows.Forms.ListBox uxTravelTypes;
-        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Panel uxBackgroundPanel;
         private System.Windows.Forms.ProgressBar uxParseProgress;
-        private System.Windows.Forms.Timer timer1;
-        private System.Windows.Forms.Panel panel2;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Timer uxSelectFirstTimer;
+        private System.Windows.Forms.Panel uxInfoPanel;
+        private System.Windows.Forms.Label uxInfoLabel;
 
     }
 }

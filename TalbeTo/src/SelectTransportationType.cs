@@ -11,7 +11,7 @@ namespace TalbeTo
       
       /// <summary>
       /// Fills the list from Reader.Instance.TravelTypes in reader order. Nothing is selected here;
-      /// timer1_Tick selects the first entry once the form is running.
+      /// uxSelectFirstTimer_Tick selects the first entry once the form is running.
       /// </summary>
       public SelectTransportationType()
       {
@@ -86,11 +86,11 @@ namespace TalbeTo
          }
       }
 
-      private void timer1_Tick( object sender, EventArgs e )
+      private void uxSelectFirstTimer_Tick( object sender, EventArgs e )
       {
          // Disabled first so the tick runs once. With an empty TravelTypes list, setting index 0
          // throws.
-         timer1.Enabled = false;
+         uxSelectFirstTimer.Enabled = false;
 
          uxTravelTypes.SelectedIndex = 0;
       }
