@@ -34,8 +34,8 @@ namespace TalbeTo
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Panel uxPanelStation;
         private System.Windows.Forms.Panel uxPanelTransfer;
-        private System.Windows.Forms.Panel panel1;
-        private System.Windows.Forms.Panel panel3;
+        private System.Windows.Forms.Panel uxPanelStationFrame;
+        private System.Windows.Forms.Panel uxPanelTransferFrame;
         private System.Windows.Forms.Label uxLine;
         private System.Windows.Forms.Panel uxPhotoPanel;
         private System.Windows.Forms.PictureBox uxPhoto;
@@ -87,8 +87,8 @@ namespace TalbeTo
             this.uxPanelStation = new System.Windows.Forms.Panel();
             this.uxPhoto = new System.Windows.Forms.PictureBox();
             this.uxPanelTransfer = new System.Windows.Forms.Panel();
-            this.panel1 = new System.Windows.Forms.Panel();
-            this.panel3 = new System.Windows.Forms.Panel();
+            this.uxPanelStationFrame = new System.Windows.Forms.Panel();
+            this.uxPanelTransferFrame = new System.Windows.Forms.Panel();
             this.uxLine = new System.Windows.Forms.Label();
             this.uxPhotoPanel = new System.Windows.Forms.Panel();
             this.uxJpLine = new System.Windows.Forms.Label();
@@ -100,8 +100,8 @@ namespace TalbeTo
             this.uxPhotoBtn = new System.Windows.Forms.Button();
             this.úxClose = new System.Windows.Forms.Button();
             this.uxGps = new System.Windows.Forms.Button();
-            this.panel1.SuspendLayout();
-            this.panel3.SuspendLayout();
+            this.uxPanelStationFrame.SuspendLayout();
+            this.uxPanelTransferFrame.SuspendLayout();
             this.uxPhotoPanel.SuspendLayout();
             this.uxPanelPhotoAndButtons.SuspendLayout();
             this.uxPanelPrevNextClosePhoto.SuspendLayout();
@@ -131,21 +131,21 @@ namespace TalbeTo
             this.uxPanelTransfer.Name = "uxPanelTransfer";
             this.uxPanelTransfer.Size = new System.Drawing.Size(120, 143);
             // 
-            // panel1
+            // uxPanelStationFrame
             // 
-            this.panel1.BackColor = System.Drawing.Color.Black;
-            this.panel1.Controls.Add(this.uxPanelStation);
-            this.panel1.Location = new System.Drawing.Point(4, 48);
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(179, 189);
+            this.uxPanelStationFrame.BackColor = System.Drawing.Color.Black;
+            this.uxPanelStationFrame.Controls.Add(this.uxPanelStation);
+            this.uxPanelStationFrame.Location = new System.Drawing.Point(4, 48);
+            this.uxPanelStationFrame.Name = "uxPanelStationFrame";
+            this.uxPanelStationFrame.Size = new System.Drawing.Size(179, 189);
             // 
-            // panel3
+            // uxPanelTransferFrame
             // 
-            this.panel3.BackColor = System.Drawing.Color.Black;
-            this.panel3.Controls.Add(this.uxPanelTransfer);
-            this.panel3.Location = new System.Drawing.Point(189, 48);
-            this.panel3.Name = "panel3";
-            this.panel3.Size = new System.Drawing.Size(126, 150);
+            this.uxPanelTransferFrame.BackColor = System.Drawing.Color.Black;
+            this.uxPanelTransferFrame.Controls.Add(this.uxPanelTransfer);
+            this.uxPanelTransferFrame.Location = new System.Drawing.Point(189, 48);
+            this.uxPanelTransferFrame.Name = "uxPanelTransferFrame";
+            this.uxPanelTransferFrame.Size = new System.Drawing.Size(126, 150);
             // 
             // uxLine
             // 
@@ -264,8 +264,8 @@ namespace TalbeTo
             this.Controls.Add(this.úxClose);
             this.Controls.Add(this.uxPhotoBtn);
             this.Controls.Add(this.uxLine);
-            this.Controls.Add(this.panel3);
-            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.uxPanelTransferFrame);
+            this.Controls.Add(this.uxPanelStationFrame);
             this.Controls.Add(this.uxJpLine);
             this.Font = new System.Drawing.Font("MS Mincho", 8F, System.Drawing.FontStyle.Regular);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
@@ -279,8 +279,8 @@ namespace TalbeTo
             this.GotFocus += new System.EventHandler(this.TrainLineVisualization_GotFocus);
             this.Resize += new System.EventHandler(this.TrainLineVisualization_Resize);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TrainLineVisualization_KeyDown);
-            this.panel1.ResumeLayout(false);
-            this.panel3.ResumeLayout(false);
+            this.uxPanelStationFrame.ResumeLayout(false);
+            this.uxPanelTransferFrame.ResumeLayout(false);
             this.uxPhotoPanel.ResumeLayout(false);
             this.uxPanelPhotoAndButtons.ResumeLayout(false);
             this.uxPanelPrevNextClosePhoto.ResumeLayout(false);
