@@ -15,7 +15,7 @@ namespace TalbeTo
         private System.Windows.Forms.Label uxOptionInfo;
         private System.Windows.Forms.Button uxPrev;
         private System.Windows.Forms.Button uxNext;
-        private System.Windows.Forms.Panel panel2;
+        private System.Windows.Forms.Panel uxContentPanel;
         private System.Windows.Forms.DataGrid uxRouteGrid;
         private System.Windows.Forms.DataGridTableStyle dgTableStyle0;
 
@@ -230,10 +230,10 @@ namespace TalbeTo
             this.uxOptionInfo = new System.Windows.Forms.Label();
             this.uxPrev = new System.Windows.Forms.Button();
             this.uxNext = new System.Windows.Forms.Button();
-            this.panel2 = new System.Windows.Forms.Panel();
+            this.uxContentPanel = new System.Windows.Forms.Panel();
             this.uxRouteGrid = new System.Windows.Forms.DataGrid();
             this.dgTableStyle0 = new System.Windows.Forms.DataGridTableStyle();
-            this.panel2.SuspendLayout();
+            this.uxContentPanel.SuspendLayout();
             this.SuspendLayout();
             // 
             // uxClose
@@ -273,17 +273,17 @@ namespace TalbeTo
             this.uxNext.Text = ">>";
             this.uxNext.Click += new System.EventHandler(this.uxNext_Click);
             // 
-            // panel2
+            // uxContentPanel
             // 
-            this.panel2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(224)))), ((int)(((byte)(255)))));
-            this.panel2.Controls.Add(this.uxRouteGrid);
-            this.panel2.Controls.Add(this.uxClose);
-            this.panel2.Controls.Add(this.uxOptionInfo);
-            this.panel2.Controls.Add(this.uxPrev);
-            this.panel2.Controls.Add(this.uxNext);
-            this.panel2.Location = new System.Drawing.Point(0, 0);
-            this.panel2.Name = "panel2";
-            this.panel2.Size = new System.Drawing.Size(320, 240);
+            this.uxContentPanel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(224)))), ((int)(((byte)(255)))));
+            this.uxContentPanel.Controls.Add(this.uxRouteGrid);
+            this.uxContentPanel.Controls.Add(this.uxClose);
+            this.uxContentPanel.Controls.Add(this.uxOptionInfo);
+            this.uxContentPanel.Controls.Add(this.uxPrev);
+            this.uxContentPanel.Controls.Add(this.uxNext);
+            this.uxContentPanel.Location = new System.Drawing.Point(0, 0);
+            this.uxContentPanel.Name = "uxContentPanel";
+            this.uxContentPanel.Size = new System.Drawing.Size(320, 240);
             // 
             // uxRouteGrid
             // 
@@ -305,7 +305,7 @@ namespace TalbeTo
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(320, 240);
-            this.Controls.Add(this.panel2);
+            this.Controls.Add(this.uxContentPanel);
             this.Font = new System.Drawing.Font("MS Mincho", 8F, System.Drawing.FontStyle.Regular);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Location = new System.Drawing.Point(0, 0);
@@ -316,7 +316,7 @@ namespace TalbeTo
             this.Deactivate += new System.EventHandler(this.DisplayRouteInfo_Deactivate);
             this.Activated += new System.EventHandler(this.DisplayRouteInfo_Activated);
             this.Resize += new System.EventHandler(this.DisplayRouteInfo_Resize);
-            this.panel2.ResumeLayout(false);
+            this.uxContentPanel.ResumeLayout(false);
             this.ResumeLayout(false);
 
         }
