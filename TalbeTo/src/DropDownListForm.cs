@@ -12,7 +12,7 @@ namespace TalbeTo
 	{
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.TextBox uxDetailedInfo;
-        private System.Windows.Forms.PictureBox pictureBox1;
+        private System.Windows.Forms.PictureBox uxClosePictureBox;
         private System.Windows.Forms.ProgressBar uxProgress;
         private int selectedIndex = -1;
         private TalbeTo.ControlLibrary.DropdownList uxDropDownList;
@@ -51,7 +51,7 @@ namespace TalbeTo
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DropDownListForm));
 			this.uxDetailedInfo = new System.Windows.Forms.TextBox();
-			this.pictureBox1 = new System.Windows.Forms.PictureBox();
+			this.uxClosePictureBox = new System.Windows.Forms.PictureBox();
 			this.uxProgress = new System.Windows.Forms.ProgressBar();
 			this.SuspendLayout();
 			// 
@@ -68,14 +68,14 @@ namespace TalbeTo
 			this.uxDetailedInfo.Size = new System.Drawing.Size(275, 44);
 			this.uxDetailedInfo.TabIndex = 0;
 			// 
-			// pictureBox1
+			// uxClosePictureBox
 			// 
-			this.pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject("pictureBox1.Image")));
-			this.pictureBox1.Location = new System.Drawing.Point(276, 196);
-			this.pictureBox1.Name = "pictureBox1";
-			this.pictureBox1.Size = new System.Drawing.Size(44, 44);
-			this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-			this.pictureBox1.Click += new System.EventHandler(this.pictureBox1_Click);
+			this.uxClosePictureBox.Image = ((System.Drawing.Image)(resources.GetObject("uxClosePictureBox.Image")));
+			this.uxClosePictureBox.Location = new System.Drawing.Point(276, 196);
+			this.uxClosePictureBox.Name = "uxClosePictureBox";
+			this.uxClosePictureBox.Size = new System.Drawing.Size(44, 44);
+			this.uxClosePictureBox.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+			this.uxClosePictureBox.Click += new System.EventHandler(this.uxClosePictureBox_Click);
 			// 
 			// uxProgress
 			// 
@@ -90,7 +90,7 @@ namespace TalbeTo
 			this.ClientSize = new System.Drawing.Size(320, 240);
 			this.ControlBox = false;
 			this.Controls.Add(this.uxProgress);
-			this.Controls.Add(this.pictureBox1);
+			this.Controls.Add(this.uxClosePictureBox);
 			this.Controls.Add(this.uxDetailedInfo);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 			this.KeyPreview = true;
@@ -213,7 +213,7 @@ namespace TalbeTo
             }
         }
 
-        private void pictureBox1_Click(object sender, EventArgs e)
+        private void uxClosePictureBox_Click(object sender, EventArgs e)
         {
             // The list's timer is stopped before the reference is dropped.
             uxDropDownList.DisableTimer();

@@ -312,7 +312,7 @@ namespace TalbeTo.Tests
                 if (list[i] == entry)
                 {
                     list.uxDropDownList_SelectionChanged(list, i);
-                    Ui.Press(list, "pictureBox1");
+                    Ui.Press(list, "uxClosePictureBox");
                     return;
                 }
             }
