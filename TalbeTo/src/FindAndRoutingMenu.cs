@@ -127,7 +127,7 @@ private void InitializeComponent()
     this.uxRecentLocation.Size = new System.Drawing.Size(19, 32);
     this.uxRecentLocation.TabIndex = 20;
     this.uxRecentLocation.Visible = false;
-    this.uxRecentLocation.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
+    this.uxRecentLocation.SelectedIndexChanged += new System.EventHandler(this.uxRecentLocation_SelectedIndexChanged);
     // 
     // uxShowBrowser
     // 
@@ -851,7 +851,7 @@ private void InitializeComponent()
             WindowState = FormWindowState.Maximized;
         }
 
-        private void comboBox1_SelectedIndexChanged(object sender, System.EventArgs e)
+        private void uxRecentLocation_SelectedIndexChanged(object sender, System.EventArgs e)
         {
 
         }
