@@ -119,7 +119,7 @@ namespace TalbeTo
             this.uxLessButton.Name = "uxLessButton";
             this.uxLessButton.Size = new System.Drawing.Size(100, 84);
             this.uxLessButton.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-            this.uxLessButton.Click += new System.EventHandler(this.uxLessButton_Click_1);
+            this.uxLessButton.Click += new System.EventHandler(this.uxLessButton_Click);
             // 
             // SelectMapType
             // 

@@ -66,7 +66,7 @@ namespace TalbeTo
             GpsMapFileManager.Instance.MapType = GMapType.ROADMAP;
         }
 
-        private void uxLessButton_Click_1(object sender, EventArgs e)
+        private void uxLessButton_Click(object sender, EventArgs e)
         {
             this.Close();
         }
