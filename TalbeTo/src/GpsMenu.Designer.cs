@@ -31,7 +31,7 @@ namespace TalbeTo
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GpsMenu));
             this.uxProgressBar = new System.Windows.Forms.ProgressBar();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
-            this.saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
+            this.uxSaveTrackDialog = new System.Windows.Forms.SaveFileDialog();
             this.uxLessButton = new System.Windows.Forms.PictureBox();
             this.uxTrackOnPictureBox = new System.Windows.Forms.PictureBox();
             this.uxTrackOffPictureBox = new System.Windows.Forms.PictureBox();
@@ -215,7 +215,7 @@ namespace TalbeTo
 
         private System.Windows.Forms.ProgressBar uxProgressBar;
         private System.Windows.Forms.OpenFileDialog openFileDialog1;
-        private System.Windows.Forms.SaveFileDialog saveFileDialog1;
+        private System.Windows.Forms.SaveFileDialog uxSaveTrackDialog;
         private System.Windows.Forms.PictureBox uxLessButton;
         private System.Windows.Forms.PictureBox uxTrackOnPictureBox;
         private System.Windows.Forms.PictureBox uxTrackOffPictureBox;

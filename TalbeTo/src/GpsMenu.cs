@@ -173,13 +173,13 @@ namespace TalbeTo
 
         private void uxSaveTrackPictureBox_Click(object sender, EventArgs e)
         {
-            saveFileDialog1.Filter = "Track (*.track)|*.track";
+            uxSaveTrackDialog.Filter = "Track (*.track)|*.track";
 
-            DialogResult dialogResult = saveFileDialog1.ShowDialog();
+            DialogResult dialogResult = uxSaveTrackDialog.ShowDialog();
 
             if (dialogResult == DialogResult.OK)
             {
-                string fileName = saveFileDialog1.FileName;
+                string fileName = uxSaveTrackDialog.FileName;
 
                 TextWriter tw = new StreamWriter(fileName);
                 tw.WriteLine("<Track name='" + fileName.Replace("&", "&amp;").Replace("'", "&apos;") + "'>");

@@ -115,7 +115,7 @@ namespace TalbeTo.Tests
             ui = Menu(ui, "uxSaveTrackPictureBox").Then<Form>(f =>
             {
                 Assert.Equal("DialogForm", f.GetType().Name);
-                FileDialog dialog = (FileDialog)typeof(GpsMenu).GetField("saveFileDialog1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GpsMenu.Instance);
+                FileDialog dialog = (FileDialog)typeof(GpsMenu).GetField("uxSaveTrackDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GpsMenu.Instance);
                 ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = MapsDir + name;
                 ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
             });
