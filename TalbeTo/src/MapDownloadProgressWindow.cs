@@ -34,9 +34,9 @@ namespace TalbeTo
         /// Runs once the window shows. DoEvents keeps the bars and the Stop button alive while
         /// the files download on the UI thread.
         /// </summary>
-        private void timer1_Tick(object sender, EventArgs e)
+        private void uxStartDownloadTimer_Tick(object sender, EventArgs e)
         {
-            timer1.Enabled = false;
+            uxStartDownloadTimer.Enabled = false;
             uxTotalProgress.Maximum = fileNames.Count;
             try
             {
@@ -100,7 +100,7 @@ namespace TalbeTo
             this.uxFileProgress = new System.Windows.Forms.ProgressBar();
             this.uxTotalProgress = new System.Windows.Forms.ProgressBar();
             this.uxStop = new System.Windows.Forms.Button();
-            this.timer1 = new System.Windows.Forms.Timer();
+            this.uxStartDownloadTimer = new System.Windows.Forms.Timer();
             this.SuspendLayout();
             // 
             // uxFileName
@@ -133,11 +133,11 @@ namespace TalbeTo
             this.uxStop.Text = "Stop";
             this.uxStop.Click += new System.EventHandler(this.uxStop_Click);
             // 
-            // timer1
+            // uxStartDownloadTimer
             // 
-            this.timer1.Enabled = true;
-            this.timer1.Interval = 1;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.uxStartDownloadTimer.Enabled = true;
+            this.uxStartDownloadTimer.Interval = 1;
+            this.uxStartDownloadTimer.Tick += new System.EventHandler(this.uxStartDownloadTimer_Tick);
             // 
             // MapDownloadProgressWindow
             // 
@@ -163,6 +163,6 @@ namespace TalbeTo
         private System.Windows.Forms.ProgressBar uxFileProgress;
         private System.Windows.Forms.ProgressBar uxTotalProgress;
         private System.Windows.Forms.Button uxStop;
-        private System.Windows.Forms.Timer timer1;
+        private System.Windows.Forms.Timer uxStartDownloadTimer;
     }
 }
