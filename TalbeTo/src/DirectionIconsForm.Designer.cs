@@ -167,7 +167,7 @@ namespace TalbeTo
             this.uxRoundAbout4.Location = new System.Drawing.Point(56, 224);
             this.uxRoundAbout4.Name = "uxRoundAbout4";
             this.uxRoundAbout4.Size = new System.Drawing.Size(50, 50);
-            this.uxRoundAbout4.Click += new System.EventHandler(this.pictureBox4_Click);
+            this.uxRoundAbout4.Click += new System.EventHandler(this.uxRoundAbout4_Click);
             // 
             // uxRoundAbout5
             // 

@@ -66,7 +66,7 @@ namespace TalbeTo
         public System.Drawing.Image RoundAboutEmpty { get { return uxRoundAboutEmpty.Image; } }
         #endregion
 
-        private void pictureBox4_Click(object sender, EventArgs e)
+        private void uxRoundAbout4_Click(object sender, EventArgs e)
         {
 
         }
