@@ -695,8 +695,8 @@ private void InitializeComponent()
                     GpsInfo.Instance.SetLatLon(point.Lat, point.Lng);
 
                     action = ActionEnum.GotoPosition;
-                    if (uxRecentLocation.Items.Contains(((Control)uxRecentLocation).Text) == false) 
-                        uxRecentLocation.Items.Add(((Control)uxRecentLocation).Text);
+                    if (uxRecentLocation.Items.Contains(uxRecentLocation.Text) == false) 
+                        uxRecentLocation.Items.Add(uxRecentLocation.Text);
                 }
             }
             catch (Exception ex)
@@ -768,13 +768,13 @@ private void InitializeComponent()
 
         private void uxQwertyKeyBoard_BackSpace(object sender)
         {
-            if (((Control)uxRecentLocation).Text.Length > 0)
-                ((Control)uxRecentLocation).Text = ((Control)uxRecentLocation).Text.Remove(((Control)uxRecentLocation).Text.Length - 1, 1);
+            if (uxRecentLocation.Text.Length > 0)
+                uxRecentLocation.Text = uxRecentLocation.Text.Remove(uxRecentLocation.Text.Length - 1, 1);
         }
 
         private void uxQwertyKeyBoard_KeyPressed(object sender, string key)
         {
-            ((Control)uxRecentLocation).Text += key;
+            uxRecentLocation.Text += key;
         }
 
         private void IncreasePictureBox(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -782,10 +782,10 @@ private void InitializeComponent()
             PictureBox pictureBox = (PictureBox)sender;
             try
             {
-                ((Control)pictureBox).Left -= 3;
-                ((Control)pictureBox).Top -= 3;
-                ((Control)pictureBox).Width += 6;
-                ((Control)pictureBox).Height += 6;
+                pictureBox.Left -= 3;
+                pictureBox.Top -= 3;
+                pictureBox.Width += 6;
+                pictureBox.Height += 6;
             }
             catch {}
         }
@@ -795,10 +795,10 @@ private void InitializeComponent()
             PictureBox pictureBox = (PictureBox)sender;
             try
             {
-                ((Control)pictureBox).Left += 3;
-                ((Control)pictureBox).Top += 3;
-                ((Control)pictureBox).Width -= 6;
-                ((Control)pictureBox).Height -= 6;
+                pictureBox.Left += 3;
+                pictureBox.Top += 3;
+                pictureBox.Width -= 6;
+                pictureBox.Height -= 6;
             }
             catch {}
         }
