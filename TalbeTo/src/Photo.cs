@@ -95,13 +95,13 @@ namespace TalbeTo
             //scale width and height to fit image into screen
             if (ratioX > ratioY)
             {
-                photo.Width = (int)((double)photo.Image.Width * ratioY);
-                photo.Height = (int)((double)photo.Image.Height * ratioY);
+                photo.Width = (int)(photo.Image.Width * ratioY);
+                photo.Height = (int)(photo.Image.Height * ratioY);
             }
             else
             {
-                photo.Width = (int)((double)photo.Image.Width * ratioX);
-                photo.Height = (int)((double)photo.Image.Height * ratioX);
+                photo.Width = (int)(photo.Image.Width * ratioX);
+                photo.Height = (int)(photo.Image.Height * ratioX);
             }
         }
 
