@@ -176,11 +176,11 @@ private void InitializeComponent()
     this.Name = "FindAndRoutingMenu";
     this.Text = "POIMenu";
     this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-    this.Deactivate += new System.EventHandler(this.POIMenu_Deactivate);
-    this.Load += new System.EventHandler(this.POIMenu_Load);
-    this.Activated += new System.EventHandler(this.POIMenu_Activated);
-    this.Resize += new System.EventHandler(this.POIMenu_Resize);
-    this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.POIMenu_KeyDown);
+    this.Deactivate += new System.EventHandler(this.FindAndRoutingMenu_Deactivate);
+    this.Load += new System.EventHandler(this.FindAndRoutingMenu_Load);
+    this.Activated += new System.EventHandler(this.FindAndRoutingMenu_Activated);
+    this.Resize += new System.EventHandler(this.FindAndRoutingMenu_Resize);
+    this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.FindAndRoutingMenu_KeyDown);
     this.ResumeLayout(false);
 
 }
@@ -762,7 +762,7 @@ private void InitializeComponent()
             return rs;
         }
 
-        private void POIMenu_Load(object sender, System.EventArgs e)
+        private void FindAndRoutingMenu_Load(object sender, System.EventArgs e)
         {
         }
 
@@ -833,7 +833,7 @@ private void InitializeComponent()
             uxInputPanel.Enabled = false;
         }
 
-        private void POIMenu_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void FindAndRoutingMenu_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
         }
 
@@ -841,12 +841,12 @@ private void InitializeComponent()
         {
         }
 
-        private void POIMenu_Deactivate(object sender, System.EventArgs e)
+        private void FindAndRoutingMenu_Deactivate(object sender, System.EventArgs e)
         {
             WindowState = FormWindowState.Normal;
         }
 
-        private void POIMenu_Activated(object sender, System.EventArgs e)
+        private void FindAndRoutingMenu_Activated(object sender, System.EventArgs e)
         {
             WindowState = FormWindowState.Maximized;
         }
@@ -867,7 +867,7 @@ private void InitializeComponent()
         }
 
         // Needed for the resizing by the PhoneScreenResolution
-        private void POIMenu_Resize(object sender, System.EventArgs e)
+        private void FindAndRoutingMenu_Resize(object sender, System.EventArgs e)
         {
             PhoneScreenResolution.Instance.ApplyScaling(this);
         }
