@@ -29,20 +29,20 @@ namespace TalbeTo
             uxPicture.Image = bmp;
 		}
  
-		private void ImageViewer_Activated(object sender, System.EventArgs e)
+		private void DisplayPhoto_Activated(object sender, System.EventArgs e)
 		{
 			// The form maximizes whenever it becomes active and drops back to Normal when it loses
 			// activation, below.
 			this.WindowState = FormWindowState.Maximized;
 		}
 
-		private void ImageViewer_Deactivate(object sender, System.EventArgs e)
+		private void DisplayPhoto_Deactivate(object sender, System.EventArgs e)
 		{
 			this.WindowState = FormWindowState.Normal;
 		}
 
 
-		private void ImageViewer_Resize(object sender, System.EventArgs e)
+		private void DisplayPhoto_Resize(object sender, System.EventArgs e)
 		{
 			// Each maximize or normal switch raises Resize, so the layout is rescaled after every
 			// one.
@@ -88,9 +88,9 @@ namespace TalbeTo
             this.Name = "ImageViewer";
             this.Text = "ImageViewer";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            this.Deactivate += new System.EventHandler(this.ImageViewer_Deactivate);
-            this.Activated += new System.EventHandler(this.ImageViewer_Activated);
-            this.Resize += new System.EventHandler(this.ImageViewer_Resize);
+            this.Deactivate += new System.EventHandler(this.DisplayPhoto_Deactivate);
+            this.Activated += new System.EventHandler(this.DisplayPhoto_Activated);
+            this.Resize += new System.EventHandler(this.DisplayPhoto_Resize);
             this.ResumeLayout(false);
 
 		}
