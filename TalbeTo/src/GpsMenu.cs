@@ -718,18 +718,18 @@ namespace TalbeTo
                         folderList.Clear();
                         placemarkList.Clear();
                         KmlDecodeFolder(fl.FolderElement);
-                        string tmpXX = fl.Name.TrimStart('[').TrimEnd(']');
+                        string subFolderName = fl.Name.TrimStart('[').TrimEnd(']');
 
                         // Folder names build a dotted path that becomes the POI type. Example:
                         // "KML.tripHikes" with the sub-folder "[Day1]" becomes
                         // "KML.tripHikes.Day1".
                         if (folderName.EndsWith("."))
                         {
-                            folderName = folderName + tmpXX;
+                            folderName = folderName + subFolderName;
                         }
                         else
                         {
-                            folderName = folderName + "." + tmpXX;
+                            folderName = folderName + "." + subFolderName;
                         }
 
                         if (CheckSelection(folderName))
