@@ -215,8 +215,8 @@ namespace TalbeTo
             string initDir = "\\Storage Card\\DCIM\\100XPRIA";
             if (!Directory.Exists(initDir))
             {
-                string hkey_local = @"Software\HTC\Camera\5.07\Strings";
-                RegistryKey key = Registry.CurrentUser.OpenSubKey(hkey_local);
+                string cameraKeyPath = @"Software\HTC\Camera\5.07\Strings";
+                RegistryKey key = Registry.CurrentUser.OpenSubKey(cameraKeyPath);
                 // A missing key leaves initDir unchanged, so the later checks still run.
                 if (key != null)
                 {
