@@ -287,8 +287,7 @@ namespace TalbeTo
         /// </summary>
         Font GetNewFont(Font origFont)
         {
-            Font newFont = new Font("MS Mincho", 8, FontStyle.Regular);
-            return newFont; 
+            return new Font("MS Mincho", 8, FontStyle.Regular);
         }
 
         #endregion
