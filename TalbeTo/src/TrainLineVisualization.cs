@@ -46,7 +46,7 @@ namespace TalbeTo
         private System.Windows.Forms.Button uxNext;
         private System.Windows.Forms.Button uxPrev;
         private System.Windows.Forms.Button uxPhotoBtn;
-        private System.Windows.Forms.Button úxClose;
+        private System.Windows.Forms.Button uxClose;
         private System.Windows.Forms.Button uxGps;
 
         public TrainLineVisualization(string startingPoint)
@@ -98,7 +98,7 @@ namespace TalbeTo
             this.uxNext = new System.Windows.Forms.Button();
             this.uxPrev = new System.Windows.Forms.Button();
             this.uxPhotoBtn = new System.Windows.Forms.Button();
-            this.úxClose = new System.Windows.Forms.Button();
+            this.uxClose = new System.Windows.Forms.Button();
             this.uxGps = new System.Windows.Forms.Button();
             this.uxPanelStationFrame.SuspendLayout();
             this.uxPanelTransferFrame.SuspendLayout();
@@ -232,15 +232,15 @@ namespace TalbeTo
             this.uxPhotoBtn.Visible = false;
             this.uxPhotoBtn.Click += new System.EventHandler(this.uxPhotoBtn_Click);
             // 
-            // úxClose
+            // uxClose
             // 
-            this.úxClose.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
-            this.úxClose.Location = new System.Drawing.Point(248, 3);
-            this.úxClose.Name = "úxClose";
-            this.úxClose.Size = new System.Drawing.Size(67, 30);
-            this.úxClose.TabIndex = 12;
-            this.úxClose.Text = "Close";
-            this.úxClose.Click += new System.EventHandler(this.uxClose_Click);
+            this.uxClose.BackColor = System.Drawing.Color.FromArgb(255, 255, 192);
+            this.uxClose.Location = new System.Drawing.Point(248, 3);
+            this.uxClose.Name = "uxClose";
+            this.uxClose.Size = new System.Drawing.Size(67, 30);
+            this.uxClose.TabIndex = 12;
+            this.uxClose.Text = "Close";
+            this.uxClose.Click += new System.EventHandler(this.uxClose_Click);
             // 
             // uxGps
             // 
@@ -261,7 +261,7 @@ namespace TalbeTo
             this.ControlBox = false;
             this.Controls.Add(this.uxGps);
             this.Controls.Add(this.uxPanelPhotoAndButtons);
-            this.Controls.Add(this.úxClose);
+            this.Controls.Add(this.uxClose);
             this.Controls.Add(this.uxPhotoBtn);
             this.Controls.Add(this.uxLine);
             this.Controls.Add(this.uxPanelTransferFrame);

@@ -705,7 +705,7 @@ namespace TalbeTo.Tests
                     drawn.Add(Shows(f, Color.DarkBlue));
                     Ui.Press(f, "uxCloseMapPicturebox");
                 })
-                .Then<TrainLineVisualization>(f => Ui.Press(f, "úxClose"))));
+                .Then<TrainLineVisualization>(f => Ui.Press(f, "uxClose"))));
             Assert.StartsWith("Tokyo", nearby);
             Assert.StartsWith("Tokyo", line);
             Assert.Equal(new[] { true, true, true }, drawn);

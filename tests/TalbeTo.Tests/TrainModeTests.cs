@@ -391,7 +391,7 @@ namespace TalbeTo.Tests
                 foreach (string on in new[] { "OnDeactivate", "OnActivated" })
                     typeof(Form).GetMethod(on, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { EventArgs.Empty });
                 kept = Ui.Find(f, "uxLine").Text;
-                Ui.Press(f, "úxClose");
+                Ui.Press(f, "uxClose");
             });
             LeaveTrainMode(ui);
             Assert.Equal("Yamanote : Tokyo", line);
@@ -423,7 +423,7 @@ namespace TalbeTo.Tests
                 object shown = photo.Image;
                 typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { new KeyEventArgs(Keys.Right) });
                 paged = photo.Image != shown;
-                Ui.Press(f, "úxClose");
+                Ui.Press(f, "uxClose");
             });
             LeaveTrainMode(ui);
             Assert.True(photoButton);
