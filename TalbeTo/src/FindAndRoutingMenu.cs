@@ -127,7 +127,7 @@ private void InitializeComponent()
     this.uxRecentLocation.Size = new System.Drawing.Size(19, 32);
     this.uxRecentLocation.TabIndex = 20;
     this.uxRecentLocation.Visible = false;
-    this.uxRecentLocation.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
+    this.uxRecentLocation.SelectedIndexChanged += new System.EventHandler(this.uxRecentLocation_SelectedIndexChanged);
     // 
     // uxShowBrowser
     // 
@@ -176,11 +176,11 @@ private void InitializeComponent()
     this.Name = "FindAndRoutingMenu";
     this.Text = "POIMenu";
     this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-    this.Deactivate += new System.EventHandler(this.POIMenu_Deactivate);
-    this.Load += new System.EventHandler(this.POIMenu_Load);
-    this.Activated += new System.EventHandler(this.POIMenu_Activated);
-    this.Resize += new System.EventHandler(this.POIMenu_Resize);
-    this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.POIMenu_KeyDown);
+    this.Deactivate += new System.EventHandler(this.FindAndRoutingMenu_Deactivate);
+    this.Load += new System.EventHandler(this.FindAndRoutingMenu_Load);
+    this.Activated += new System.EventHandler(this.FindAndRoutingMenu_Activated);
+    this.Resize += new System.EventHandler(this.FindAndRoutingMenu_Resize);
+    this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.FindAndRoutingMenu_KeyDown);
     this.ResumeLayout(false);
 
 }
@@ -695,8 +695,8 @@ private void InitializeComponent()
                     GpsInfo.Instance.SetLatLon(point.Lat, point.Lng);
 
                     action = ActionEnum.GotoPosition;
-                    if (uxRecentLocation.Items.Contains(((Control)uxRecentLocation).Text) == false) 
-                        uxRecentLocation.Items.Add(((Control)uxRecentLocation).Text);
+                    if (uxRecentLocation.Items.Contains(uxRecentLocation.Text) == false) 
+                        uxRecentLocation.Items.Add(uxRecentLocation.Text);
                 }
             }
             catch (Exception ex)
@@ -762,19 +762,19 @@ private void InitializeComponent()
             return rs;
         }
 
-        private void POIMenu_Load(object sender, System.EventArgs e)
+        private void FindAndRoutingMenu_Load(object sender, System.EventArgs e)
         {
         }
 
         private void uxQwertyKeyBoard_BackSpace(object sender)
         {
-            if (((Control)uxRecentLocation).Text.Length > 0)
-                ((Control)uxRecentLocation).Text = ((Control)uxRecentLocation).Text.Remove(((Control)uxRecentLocation).Text.Length - 1, 1);
+            if (uxRecentLocation.Text.Length > 0)
+                uxRecentLocation.Text = uxRecentLocation.Text.Remove(uxRecentLocation.Text.Length - 1, 1);
         }
 
         private void uxQwertyKeyBoard_KeyPressed(object sender, string key)
         {
-            ((Control)uxRecentLocation).Text += key;
+            uxRecentLocation.Text += key;
         }
 
         private void IncreasePictureBox(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -782,10 +782,10 @@ private void InitializeComponent()
             PictureBox pictureBox = (PictureBox)sender;
             try
             {
-                ((Control)pictureBox).Left -= 3;
-                ((Control)pictureBox).Top -= 3;
-                ((Control)pictureBox).Width += 6;
-                ((Control)pictureBox).Height += 6;
+                pictureBox.Left -= 3;
+                pictureBox.Top -= 3;
+                pictureBox.Width += 6;
+                pictureBox.Height += 6;
             }
             catch {}
         }
@@ -795,10 +795,10 @@ private void InitializeComponent()
             PictureBox pictureBox = (PictureBox)sender;
             try
             {
-                ((Control)pictureBox).Left += 3;
-                ((Control)pictureBox).Top += 3;
-                ((Control)pictureBox).Width -= 6;
-                ((Control)pictureBox).Height -= 6;
+                pictureBox.Left += 3;
+                pictureBox.Top += 3;
+                pictureBox.Width -= 6;
+                pictureBox.Height -= 6;
             }
             catch {}
         }
@@ -833,7 +833,7 @@ private void InitializeComponent()
             uxInputPanel.Enabled = false;
         }
 
-        private void POIMenu_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void FindAndRoutingMenu_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
         }
 
@@ -841,17 +841,17 @@ private void InitializeComponent()
         {
         }
 
-        private void POIMenu_Deactivate(object sender, System.EventArgs e)
+        private void FindAndRoutingMenu_Deactivate(object sender, System.EventArgs e)
         {
             WindowState = FormWindowState.Normal;
         }
 
-        private void POIMenu_Activated(object sender, System.EventArgs e)
+        private void FindAndRoutingMenu_Activated(object sender, System.EventArgs e)
         {
             WindowState = FormWindowState.Maximized;
         }
 
-        private void comboBox1_SelectedIndexChanged(object sender, System.EventArgs e)
+        private void uxRecentLocation_SelectedIndexChanged(object sender, System.EventArgs e)
         {
 
         }
@@ -867,7 +867,7 @@ private void InitializeComponent()
         }
 
         // Needed for the resizing by the PhoneScreenResolution
-        private void POIMenu_Resize(object sender, System.EventArgs e)
+        private void FindAndRoutingMenu_Resize(object sender, System.EventArgs e)
         {
             PhoneScreenResolution.Instance.ApplyScaling(this);
         }

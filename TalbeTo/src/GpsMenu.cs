@@ -173,13 +173,13 @@ namespace TalbeTo
 
         private void uxSaveTrackPictureBox_Click(object sender, EventArgs e)
         {
-            saveFileDialog1.Filter = "Track (*.track)|*.track";
+            uxSaveTrackDialog.Filter = "Track (*.track)|*.track";
 
-            DialogResult dialogResult = saveFileDialog1.ShowDialog();
+            DialogResult dialogResult = uxSaveTrackDialog.ShowDialog();
 
             if (dialogResult == DialogResult.OK)
             {
-                string fileName = saveFileDialog1.FileName;
+                string fileName = uxSaveTrackDialog.FileName;
 
                 TextWriter tw = new StreamWriter(fileName);
                 tw.WriteLine("<Track name='" + fileName.Replace("&", "&amp;").Replace("'", "&apos;") + "'>");
@@ -718,18 +718,18 @@ namespace TalbeTo
                         folderList.Clear();
                         placemarkList.Clear();
                         KmlDecodeFolder(fl.FolderElement);
-                        string tmpXX = fl.Name.TrimStart('[').TrimEnd(']');
+                        string subFolderName = fl.Name.TrimStart('[').TrimEnd(']');
 
                         // Folder names build a dotted path that becomes the POI type. Example:
                         // "KML.tripHikes" with the sub-folder "[Day1]" becomes
                         // "KML.tripHikes.Day1".
                         if (folderName.EndsWith("."))
                         {
-                            folderName = folderName + tmpXX;
+                            folderName = folderName + subFolderName;
                         }
                         else
                         {
-                            folderName = folderName + "." + tmpXX;
+                            folderName = folderName + "." + subFolderName;
                         }
 
                         if (CheckSelection(folderName))
