@@ -16,8 +16,8 @@ namespace TalbeTo.GpsAssembly
 {
     public partial class GpsMapFileManager
     {
-        private networkTimeoutDelegate r;
-        private ProgressDelegate s;
+        private networkTimeoutDelegate networkTimeout;
+        private ProgressDelegate notifyProgress;
 
         public delegate void ProgressDelegate(object sender, int progress);
 
@@ -52,13 +52,13 @@ namespace TalbeTo.GpsAssembly
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                r = (networkTimeoutDelegate)System.Delegate.Combine(r, value);
+                networkTimeout = (networkTimeoutDelegate)System.Delegate.Combine(networkTimeout, value);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                r = (networkTimeoutDelegate)System.Delegate.Remove(r, value);
+                networkTimeout = (networkTimeoutDelegate)System.Delegate.Remove(networkTimeout, value);
             }
         }
 
@@ -67,13 +67,13 @@ namespace TalbeTo.GpsAssembly
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                s = (ProgressDelegate)System.Delegate.Combine(s, value);
+                notifyProgress = (ProgressDelegate)System.Delegate.Combine(notifyProgress, value);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                s = (ProgressDelegate)System.Delegate.Remove(s, value);
+                notifyProgress = (ProgressDelegate)System.Delegate.Remove(notifyProgress, value);
             }
         }
 
@@ -461,12 +461,12 @@ namespace TalbeTo.GpsAssembly
                                             binWriter.Write(int.Parse(xName));
                                             state = ReadImageState.FindLat;
                                         }
-                                        // s is invoked without a null check, so NotifyProgress
+                                        // notifyProgress is invoked without a null check, so NotifyProgress
                                         // needs a subscriber before this runs; otherwise the
                                         // exception ends the pass and leaves the file truncated.
                                         // Progress is 100*cntr/count, e.g. column 5 of 20 reports
                                         // 25.
-                                        s(this, (int)((100 * cntr) / count));
+                                        notifyProgress(this, (int)((100 * cntr) / count));
                                         cntr++;
                                     }
                                     else
@@ -852,7 +852,7 @@ namespace TalbeTo.GpsAssembly
                 if (useNetwork && (bmp == null))
                 {
                     netWorkFailureCnt++;
-                    if (r != null) r(this, netWorkFailureCnt, null);
+                    if (networkTimeout != null) networkTimeout(this, netWorkFailureCnt, null);
                 }
             }
 
@@ -867,7 +867,7 @@ namespace TalbeTo.GpsAssembly
                         if (useNetwork)
                         {
                             netWorkFailureCnt++;
-                            if (r != null) r(this, netWorkFailureCnt, (WebException)ex);
+                            if (networkTimeout != null) networkTimeout(this, netWorkFailureCnt, (WebException)ex);
                         }
                     }
                 }
