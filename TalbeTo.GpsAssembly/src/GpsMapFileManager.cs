@@ -399,8 +399,8 @@ namespace TalbeTo.GpsAssembly
             rowCount = 0;
             uint cntr = 0;
 
-            string x = "";
-            string y = "";
+            string imageOffset = "";
+            string imageLength = "";
 
             bool ende2 = false;
 
@@ -484,15 +484,15 @@ namespace TalbeTo.GpsAssembly
                                         yName = reader.Value;
                                         reader.MoveToAttribute("o");
                                         reader.ReadAttributeValue();
-                                        x = reader.Value;
+                                        imageOffset = reader.Value;
                                         reader.MoveToAttribute("l");
                                         reader.ReadAttributeValue();
-                                        y = reader.Value;
+                                        imageLength = reader.Value;
                                         // The order y name, offset, length must match what Find
                                         // reads after a y match.
                                         binWriter.Write(int.Parse(yName));
-                                        binWriter.Write(uint.Parse(x));
-                                        binWriter.Write(uint.Parse(y));
+                                        binWriter.Write(uint.Parse(imageOffset));
+                                        binWriter.Write(uint.Parse(imageLength));
                                         //read next sibling
                                         if (!reader.ReadToNextSibling("lat"))
                                         {
