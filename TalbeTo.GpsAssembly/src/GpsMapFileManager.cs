@@ -669,7 +669,6 @@ namespace TalbeTo.GpsAssembly
                     // pictureNameCache, pictureCache and usedMapFileNameCache are parallel lists.
                     // Every add and remove must touch all three at the same index, or lookups
                     // return the wrong image or label.
-                    string name = (string)pictureNameCache[0];
                     pictureNameCache.RemoveAt(0);
                     pictureCache.RemoveAt(0);
                     usedMapFileNameCache.RemoveAt(0);
@@ -682,7 +681,6 @@ namespace TalbeTo.GpsAssembly
             // maxImagesInCache.
             if (pictureNameCache.Count > maxImagesInCache)
             {
-                string name = (string)pictureNameCache[0];
                 pictureNameCache.RemoveAt(0);
                 pictureCache.RemoveAt(0);
                 usedMapFileNameCache.RemoveAt(0);
@@ -722,7 +720,6 @@ namespace TalbeTo.GpsAssembly
         {
             usedMapFileName = "Unknown";
             byte[] image = null;
-            DateTime dt1 = DateTime.UtcNow;
             lock (pictureNameCache)
             {
                 int idx = pictureNameCache.IndexOf(type + "_" + xName + "_" + yName + "_" + zoom);
@@ -732,8 +729,6 @@ namespace TalbeTo.GpsAssembly
                     usedMapFileName = (string)usedMapFileNameCache[idx];
                 }
             }
-            DateTime dt2 = DateTime.UtcNow;
-            dt2.Subtract(dt1);
             return image;
         }
 
@@ -926,7 +921,7 @@ namespace TalbeTo.GpsAssembly
                                 if (b)
                                 {
                                     byte[] mapImage = new byte[length];
-                                    mapFileToReadForCacher.BaseStream.Seek((long)offset, SeekOrigin.Begin);
+                                    mapFileToReadForCacher.BaseStream.Seek(offset, SeekOrigin.Begin);
                                     mapFileToReadForCacher.Read(mapImage, 0, length);
                                     retValue = mapImage;
                                     usedMapFileName = this.pictureSearcherForCacher.IndexFileName;
@@ -1098,7 +1093,7 @@ namespace TalbeTo.GpsAssembly
                                                 //we can't open the picture immediatly because the map file would stay opened
                                                 //therefore read to image data and then close the map file
                                                 byte[] mapImage = new byte[length];
-                                                mapFileToRead.BaseStream.Seek((long)offset, SeekOrigin.Begin);
+                                                mapFileToRead.BaseStream.Seek(offset, SeekOrigin.Begin);
                                                 mapFileToRead.Read(mapImage, 0, length);
                                                 imageData = mapImage;
                                                 MemoryStream stream = new MemoryStream(mapImage);
@@ -1163,7 +1158,7 @@ namespace TalbeTo.GpsAssembly
                                                         //we can't open the picture immediatly because the map file would stay opened
                                                         //therefore read to image data and then close the map file
                                                         byte[] mapImage = new byte[length];
-                                                        mapFileToRead.BaseStream.Seek((long)offset, SeekOrigin.Begin);
+                                                        mapFileToRead.BaseStream.Seek(offset, SeekOrigin.Begin);
                                                         mapFileToRead.Read(mapImage, 0, length);
                                                         imageData = mapImage;
                                                         MemoryStream stream = new MemoryStream(mapImage);
@@ -1302,7 +1297,7 @@ namespace TalbeTo.GpsAssembly
                     // The seek is relative to position 16, past the 8-byte header, the first x
                     // name and the first y name; that is why two 4-byte amounts are subtracted.
                     int seekTo = ((int)horCount - 1) * byteOffset - 4 - 4;
-                    reader.BaseStream.Seek((long)seekTo, SeekOrigin.Current);
+                    reader.BaseStream.Seek(seekTo, SeekOrigin.Current);
                     maxXName = reader.ReadInt32();
 
                     byteOffset = 12;
