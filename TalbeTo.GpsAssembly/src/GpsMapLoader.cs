@@ -170,10 +170,8 @@ namespace TalbeTo.GpsAssembly {
 		/// <returns>Returns pictureName Ex. 14\gm_x_y_14.png</returns>
 		public string GetPictureForCoords(int depthToUse,double longitude,double latitude,int x,int y,
 				out LatLongRectangle latLongRectangle, out string xName, out string yName, int centerX, int centerY) {
-			string pictureName="";
-			pictureName=CalcPictureForCoords(depthToUse,longitude,latitude,x,y,out latLongRectangle, out xName,out yName,
+			return CalcPictureForCoords(depthToUse,longitude,latitude,x,y,out latLongRectangle, out xName,out yName,
 				GpsMapFileManager.Instance.MapType, centerX, centerY);
-			return pictureName;
 		}
 		public string CalcPictureForCoords(int depthToUse,double longitude,double latitude,int x,int y,
 				out LatLongRectangle latLongRectangle, out string xName, out string yName, TalbeTo.GMapCF.GMapType mapType, int centerX, int centerY) {
@@ -233,8 +231,7 @@ namespace TalbeTo.GpsAssembly {
 					// When the latitude is unchanged the division would be by zero, so the
 					// previous direction is kept and only the quadrant offset below is applied.
 					if (Math.Abs(prevLatitude-latitude)>0) {
-						double newDirection=(Math.Atan((longitude-prevLongitude)/(prevLatitude-latitude))*180)/Math.PI;
-						direction=newDirection;
+						direction=(Math.Atan((longitude-prevLongitude)/(prevLatitude-latitude))*180)/Math.PI;
 					}
 					// Atan only returns -90..90, so the offsets place the heading in the right
 					// quadrant using the signs of the longitude and latitude changes.
@@ -429,7 +426,7 @@ namespace TalbeTo.GpsAssembly {
 		/// <summary>
 		/// Gets the cache path.
 		/// </summary>
-		public string CachePath { get { string retVal=mapSubDir+@"Cache"; return retVal;} }
+		public string CachePath { get { return mapSubDir+@"Cache"; } }
 		/// <summary>
 		/// Gets the delta in longitude to the next subpicture.
 		/// </summary>
