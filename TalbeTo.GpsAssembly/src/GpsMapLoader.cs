@@ -183,16 +183,16 @@ namespace TalbeTo.GpsAssembly {
 			// Each column away from centerX moves the pixel one 256-pixel tile width sideways
 			// before the tile index is taken.
 			p.X+=(x-centerX)*256;
-			Point p2=gmaps.FromPixelToTileXY(p);
+			Point tile=gmaps.FromPixelToTileXY(p);
 			int curDepth;
 			Point curTilePnt,nextTilePnt; 
 			PointLatLng llg,nextLatLongs; 
 			double leftLng,rightLng,topLat,bottomLat; 
-			xName=p2.X.ToString();
-			yName=p2.Y.ToString();
-			p=gmaps.FromTileXYToPixel(p2);
+			xName=tile.X.ToString();
+			yName=tile.Y.ToString();
+			p=gmaps.FromTileXYToPixel(tile);
 			curDepth=17-depthToUse;
-			curTilePnt=gmaps.FromTileXYToPixel(p2);
+			curTilePnt=gmaps.FromTileXYToPixel(tile);
 			nextTilePnt=new Point(curTilePnt.X,curTilePnt.Y);
 			nextTilePnt.X+=256;
 			nextTilePnt.Y+=256;
@@ -215,8 +215,8 @@ namespace TalbeTo.GpsAssembly {
 			fileName=postFix[depthToUse]+"\\"+preFix+"_"+xyName+"_"+postFix[depthToUse]+""+extension;
 			// Heading, deltas and on-tile position are only updated for the centre tile; neighbour
 			// tiles only get a name and rectangle.
-			bool firstTime=(x==centerX && y==centerY);
-			if (firstTime) { 
+			bool centerTile=(x==centerX && y==centerY);
+			if (centerTile) { 
 			deltaLongitude=Math.Abs(leftLng-rightLng);
 			deltaLatitude=Math.Abs(topLat-bottomLat);
 				prevXPos=xPos;prevYPos=yPos;
