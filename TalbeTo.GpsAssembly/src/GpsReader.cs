@@ -311,7 +311,7 @@ namespace TalbeTo.GpsAssembly
 		double							prevAngle;
 		int								trackLineNr;
 		int								stepper;
-		GpsPosition						tmp = new GpsPosition();
+		GpsPosition						simulatedPosition = new GpsPosition();
 		GpsManager.GpsInfoBase			prevP;
 
 		private GpsReader()
@@ -423,8 +423,8 @@ namespace TalbeTo.GpsAssembly
 
 					if (prevP == null)
 					{
-						tmp.SpeedKmh = 0.0f;
-						tmp.Heading = 0.0f;
+						simulatedPosition.SpeedKmh = 0.0f;
+						simulatedPosition.Heading = 0.0f;
 					}
 					else
 					{
@@ -435,7 +435,7 @@ namespace TalbeTo.GpsAssembly
 						double	nwSpeed = Math.Abs((dist/500.0)*3600.0/(mapLoader.Depth+1));
 						nwSpeed /= 1.5;		// 4-way grid != square
 
-						double	nwDir = tmp.Heading;
+						double	nwDir = simulatedPosition.Heading;
 						if (Math.Abs(prevP.Latitude - p.Latitude) > 0)
 						{
 							nwDir = Math.Atan((p.Longitude - prevP.Longitude)/(prevP.Latitude - p.Latitude))*180.0/Math.PI;
@@ -453,8 +453,8 @@ namespace TalbeTo.GpsAssembly
 								nwDir = nwDir + 180;
 						}
 
-						float	curSpeed = tmp.SpeedKmh;
-						float	curDir = tmp.Heading;
+						float	curSpeed = simulatedPosition.SpeedKmh;
+						float	curDir = simulatedPosition.Heading;
 
 						double	weight = Math.Abs(1-Math.Abs((curDir - nwDir)/360.0));
 						nwSpeed *= weight;
@@ -462,10 +462,10 @@ namespace TalbeTo.GpsAssembly
 						// Exponential smoothing: 90% old speed, 10% new, e.g. 50 and 100 give 55.
 						// The result is clamped to 200 km/h.
 						nwSpeed = (9*curSpeed + (float)nwSpeed)/10.0f;
-						tmp.SpeedKmh = (float)nwSpeed;
-						if (tmp.SpeedKmh > 200.0f)
-							tmp.SpeedKmh = 200.0f;
-						tmp.Heading = (float)nwDir;
+						simulatedPosition.SpeedKmh = (float)nwSpeed;
+						if (simulatedPosition.SpeedKmh > 200.0f)
+							simulatedPosition.SpeedKmh = 200.0f;
+						simulatedPosition.Heading = (float)nwDir;
 					}
 					if (prevP == null)
 						prevP = p;
@@ -537,9 +537,9 @@ namespace TalbeTo.GpsAssembly
 					}
 					// Linear interpolation between prevP and p; stepper runs 0..stepperMax-1, so p
 					// itself is reached only as the next segment's start.
-					tmp.LongitudeDouble = ((stepper * p.Longitude  +
+					simulatedPosition.LongitudeDouble = ((stepper * p.Longitude  +
 											(stepperMax-stepper) * prevP.Longitude)/stepperMax);
-					tmp.LatitudeDouble = ((stepper * p.Latitude +
+					simulatedPosition.LatitudeDouble = ((stepper * p.Latitude +
 											(stepperMax-stepper) * prevP.Latitude)/stepperMax);
 					++stepper;
 					if (stepper >= stepperMax)
@@ -556,7 +556,7 @@ namespace TalbeTo.GpsAssembly
 						trackLineNr = 0;
 						timer.Interval = 1000;
 						prevP = null;
-						tmp = new GpsPosition();
+						simulatedPosition = new GpsPosition();
 					}
 					else
 						timer.Interval = 100;
@@ -564,7 +564,7 @@ namespace TalbeTo.GpsAssembly
 
 				// The simulated position goes through the same path as a real receiver event, so
 				// all smoothing and notifications apply.
-				gps_LocationChanged(this, new LocationChangedEventArgs(tmp));
+				gps_LocationChanged(this, new LocationChangedEventArgs(simulatedPosition));
 			}
 			timer.Enabled = true;
 		}
