@@ -153,7 +153,7 @@ namespace TalbeTo.GpsAssembly
 													// With an empty queue the heading just computed is
 													// passed on.
 													if (vals.Length > 0)
-														angle = (sum/(float)vals.Length + 360.0) % 360.0;
+														angle = (sum/vals.Length + 360.0) % 360.0;
 													if (angleQueue.Count > 5)
 														angleQueue.Dequeue();
 												}
@@ -174,13 +174,13 @@ namespace TalbeTo.GpsAssembly
 							}
 
 							if (position.SpeedValid)
-								status += "Speed:     " + Math.Round((double)position.SpeedKmh, 1) + "  ";
+								status += "Speed:     " + Math.Round(position.SpeedKmh, 1) + "  ";
 
 							if (simulation)
-								status += "Speed:     " + Math.Round((double)position.SpeedKmh, 1) + "  ";
+								status += "Speed:     " + Math.Round(position.SpeedKmh, 1) + "  ";
 
 							if (position.SeaLevelAltitudeValid)
-								status += "Altitude:  " + Math.Round((double)position.SeaLevelAltitude, 1) + "\n";
+								status += "Altitude:  " + Math.Round(position.SeaLevelAltitude, 1) + "\n";
 
 							if (simulation)
 								status += "Altitude:  " + Math.Round(123.45, 1) + "\n";
