@@ -41,17 +41,17 @@ namespace TalbeTo.GpsAssembly
 		public GpsInfo Find(double longitude, double latitude)
 		{
 			GpsInfo info = null;
-			string pos = "";
+			string name = "";
 			string sym = "";
 			string poiPhoto = "";
 			XmlNode n = InternalFind(longitude, latitude);
 			if (n != null)
 			{
-				pos = n.ChildNodes[0].InnerText;
+				name = n.ChildNodes[0].InnerText;
 				sym = n.ChildNodes[1].InnerText;
 				poiPhoto = n.ChildNodes[2].InnerText;
 
-				info = new GpsInfo(-1, -1, longitude, latitude, pos, sym, poiPhoto, -1);
+				info = new GpsInfo(-1, -1, longitude, latitude, name, sym, poiPhoto, -1);
 			}
 			return info;
 		}
@@ -121,15 +121,15 @@ namespace TalbeTo.GpsAssembly
 			else
 			{
 				newChild = doc.CreateElement("Poi");
-				XmlElement e1 = doc.CreateElement("name");
-				e1.InnerText = poiString;
-				newChild.AppendChild(e1);
-				XmlElement e2 = doc.CreateElement("sym");
-				e2.InnerText = poiSymbol;
-				newChild.AppendChild(e2);
-				XmlElement e3 = doc.CreateElement("photo");
-				e3.InnerText = poiPhoto;
-				newChild.AppendChild(e3);
+				XmlElement nameElement = doc.CreateElement("name");
+				nameElement.InnerText = poiString;
+				newChild.AppendChild(nameElement);
+				XmlElement symElement = doc.CreateElement("sym");
+				symElement.InnerText = poiSymbol;
+				newChild.AppendChild(symElement);
+				XmlElement photoElement = doc.CreateElement("photo");
+				photoElement.InnerText = poiPhoto;
+				newChild.AppendChild(photoElement);
 
 				XmlAttribute longAttr = doc.CreateAttribute("lon");
 				longAttr.Value = Math.Round(longitude,5).ToString(CultureInfo.InvariantCulture);
@@ -281,7 +281,7 @@ namespace TalbeTo.GpsAssembly
 					string sLat = childNode.Attributes.GetNamedItem("lat").Value;
 					double lon = double.Parse(sLon, CultureInfo.InvariantCulture);
 					double lat = double.Parse(sLat, CultureInfo.InvariantCulture);
-					string pos = childNode.ChildNodes[0].InnerText;
+					string name = childNode.ChildNodes[0].InnerText;
 					string sym = "Pin";
 					string poiPhoto = "";
 					int XM = -1;
@@ -294,7 +294,7 @@ namespace TalbeTo.GpsAssembly
 					if (childNode.ChildNodes.Count > 2)
 						poiPhoto = childNode.ChildNodes[2].InnerText;
 
-					if (!pos.StartsWith("DELETED"))
+					if (!name.StartsWith("DELETED"))
 					{
 						bool inserted = false;
 						//insert object in correct position according to distance
@@ -306,14 +306,14 @@ namespace TalbeTo.GpsAssembly
 							{
 								if (distance < retList[i].Distance)
 								{
-									retList.Insert(i, new GpsManager.GpsInfo(XM, YM, lon, lat, pos, sym, poiPhoto, distance));
+									retList.Insert(i, new GpsManager.GpsInfo(XM, YM, lon, lat, name, sym, poiPhoto, distance));
 									inserted = true;
 								}
 							}
 						}
 						if (inserted == false)
 						{
-							retList.Add(new GpsInfo(XM, YM, lon, lat, pos, sym, poiPhoto, distance));
+							retList.Add(new GpsInfo(XM, YM, lon, lat, name, sym, poiPhoto, distance));
 						}
 					}
 				}
@@ -369,7 +369,7 @@ namespace TalbeTo.GpsAssembly
 										{
 											try
 											{
-												string pos = childNode.ChildNodes[0].InnerText;
+												string name = childNode.ChildNodes[0].InnerText;
 												string poiPhoto = "";
 												if (childNode.ChildNodes.Count > 2)
 													poiPhoto = childNode.ChildNodes[2].InnerText;
@@ -378,7 +378,7 @@ namespace TalbeTo.GpsAssembly
 												// Example: XMC 40, X 3, centerX 1 gives 40 + 2*256 =
 												// 552. A point inside several tiles is added once
 												// per tile.
-												retList.Add(new GpsInfo(XMC + (X - centerX) * 256, YMC + (Y - centerY) * 256, lon, lat, pos, sym, poiPhoto, 0.0));
+												retList.Add(new GpsInfo(XMC + (X - centerX) * 256, YMC + (Y - centerY) * 256, lon, lat, name, sym, poiPhoto, 0.0));
 											}
 											catch
 											{
