@@ -76,10 +76,8 @@ namespace TalbeTo.GpsAssembly
 		/// </summary>
 		private string Key(double longitude, double latitude)
 		{
-			string ret;
-			ret = Math.Round(longitude, 3).ToString(CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) +
-				Math.Round(latitude, 3).ToString(CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
-			return ret;
+			return Math.Round(longitude, 3).ToString(CultureInfo.InvariantCulture) +
+				Math.Round(latitude, 3).ToString(CultureInfo.InvariantCulture);
 		}
 		public void Delete(double longitude, double latitude)
 		{
