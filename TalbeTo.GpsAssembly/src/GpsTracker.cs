@@ -291,8 +291,8 @@ namespace TalbeTo.GpsAssembly
                           if (rectangle[centerX, centerY] != null)
                               if (rectangle[centerX, centerY].AlmostInRange(lon, lat))
                               {
-                                  double clac2=GpsUtils.CalcDistance(lon, lat, lastLon, lastLat);
-                                  if (clac2 / (Math.Pow(2,depth)) > 5)
+                                  double distance=GpsUtils.CalcDistance(lon, lat, lastLon, lastLat);
+                                  if (distance / (Math.Pow(2,depth)) > 5)
                                       mustCalculate = true;
                               }
                       }
@@ -367,7 +367,7 @@ namespace TalbeTo.GpsAssembly
                   double trackLength=0;
                   try
                   {
-                      decimal differenceLon = 0;
+                      decimal segmentLength = 0;
                       if (Count > 0)
                       {
 
@@ -401,9 +401,9 @@ namespace TalbeTo.GpsAssembly
                               // CalcDistance units adds 0.25. Converting NaN or an infinite
                               // distance to decimal throws, which lands in the catch below and
                               // makes the result -1.
-                              differenceLon = (decimal)Math.Abs(GpsUtils.CalcDistance(previouslon, previouslat,
+                              segmentLength = (decimal)Math.Abs(GpsUtils.CalcDistance(previouslon, previouslat,
                                 lon, lat)) / (decimal)chunkSize;
-                              lastCalc += differenceLon;
+                              lastCalc += segmentLength;
                               previouslon = lon;
                               previouslat = lat;
                           }
@@ -507,10 +507,10 @@ namespace TalbeTo.GpsAssembly
                       {
                           for (int i = 0; i < routeDescriptionFirst.directions.routes.items[0].steps.items.Count; i++)
                           {
-                              int nearestTrackPointIndex2 = routeDescriptionFirst.directions.routes.items[0].steps.GetItem(i).NearestTrackPointIndex;
+                              int stepTrackPointIndex = routeDescriptionFirst.directions.routes.items[0].steps.GetItem(i).NearestTrackPointIndex;
                               // Steps are mapped in track order, so the first step at or after the
                               // current track point is the upcoming one.
-                              if (nearestTrackPointIndex2 >= nearestTrackPointIndex)
+                              if (stepTrackPointIndex >= nearestTrackPointIndex)
                               {
                                   descriptionIndex = i;
                                   retval = routeDescriptionFirst.directions.routes.items[0].steps.GetItem(i).descriptionHtml;
@@ -786,17 +786,17 @@ namespace TalbeTo.GpsAssembly
                       {
                           int count = route.track.items.Length;
                           int percentage = 0;
-                          int tenth = 0;
+                          int newPercentage = 0;
                           for (int i = 0; i < count; i++)
                           {
                               retval.Add(new PointLatLng(route.track.items[i].latitude, route.track.items[i].longitude));
                               // Integer percent, reported only when it changes. It never reaches
                               // 100, because i stops at count − 1.
-                              tenth = 100*i/count;
-                              if (tenth != percentage)
+                              newPercentage = 100*i/count;
+                              if (newPercentage != percentage)
                               {
-                              percentage = tenth;
-                              ProgressHandler(this, tenth);
+                              percentage = newPercentage;
+                              ProgressHandler(this, newPercentage);
 
                           }
                           }
@@ -1231,14 +1231,14 @@ namespace TalbeTo.GpsAssembly
               {
                   get
                   {
-                      Line articleInfo = null;
+                      Line line = null;
                       if (index >= 0 && index < base.Count)
-                          articleInfo = (Line)base[index];
+                          line = (Line)base[index];
                       else if (base.Count > 0)
-                          articleInfo = (Line)base[0];
+                          line = (Line)base[0];
                       else
-                          articleInfo = new Line();
-                      return articleInfo;
+                          line = new Line();
+                      return line;
                   }				/* get */
               }	/* this */
           };
