@@ -402,13 +402,13 @@ namespace TalbeTo.GpsAssembly
                               // distance to decimal throws, which lands in the catch below and
                               // makes the result -1.
                               segmentLength = (decimal)Math.Abs(GpsUtils.CalcDistance(previouslon, previouslat,
-                                lon, lat)) / (decimal)chunkSize;
+                                lon, lat)) / chunkSize;
                               lastCalc += segmentLength;
                               previouslon = lon;
                               previouslat = lat;
                           }
                           lastCalcIndex = Count;
-                          trackLength = (double)(double)lastCalc;
+                          trackLength = (double)lastCalc;
                       }
                       else
                       {
