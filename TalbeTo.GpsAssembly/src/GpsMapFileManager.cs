@@ -906,7 +906,7 @@ namespace TalbeTo.GpsAssembly
             {
                 try
                 {
-                    bool b = false;
+                    bool foundInIndex = false;
                     int offset = 0;
                     int length = 0;
                     if (pictureSearcherForCacher != null)
@@ -917,8 +917,8 @@ namespace TalbeTo.GpsAssembly
 
                             if (contains)
                             {
-                                b = pictureSearcherForCacher.Find(xName, yName, out offset, out length);
-                                if (b)
+                                foundInIndex = pictureSearcherForCacher.Find(xName, yName, out offset, out length);
+                                if (foundInIndex)
                                 {
                                     byte[] mapImage = new byte[length];
                                     mapFileToReadForCacher.BaseStream.Seek(offset, SeekOrigin.Begin);
@@ -1074,7 +1074,7 @@ namespace TalbeTo.GpsAssembly
                         {
                             try
                             {
-                                bool b = false;
+                                bool foundInIndex = false;
                                 int offset = 0;
                                 int length = 0;
                                 //find the correct start position of the image
@@ -1086,10 +1086,10 @@ namespace TalbeTo.GpsAssembly
 
                                         if (picture == null)
                                         {
-                                            b = pictureSearcher.Find(xName, yName, out offset, out length);
-                                            if (b)
+                                            foundInIndex = pictureSearcher.Find(xName, yName, out offset, out length);
+                                            if (foundInIndex)
                                             {
-                                                // 2. read the images from disk if b
+                                                // 2. read the images from disk if foundInIndex
                                                 //we can't open the picture immediatly because the map file would stay opened
                                                 //therefore read to image data and then close the map file
                                                 byte[] mapImage = new byte[length];
@@ -1139,7 +1139,7 @@ namespace TalbeTo.GpsAssembly
                                 {
                                     try
                                     {
-                                        bool b = false;
+                                        bool foundInIndex = false;
                                         int offset = 0;
                                         int length = 0;
                                         //find the correct start position of the image
@@ -1151,10 +1151,10 @@ namespace TalbeTo.GpsAssembly
 
                                                 if (picture == null)
                                                 {
-                                                    b = pictureSearcher.Find(xName, yName, out offset, out length);
-                                                    if (b)
+                                                    foundInIndex = pictureSearcher.Find(xName, yName, out offset, out length);
+                                                    if (foundInIndex)
                                                     {
-                                                        // 2. read the images from disk if b
+                                                        // 2. read the images from disk if foundInIndex
                                                         //we can't open the picture immediatly because the map file would stay opened
                                                         //therefore read to image data and then close the map file
                                                         byte[] mapImage = new byte[length];
