@@ -16,8 +16,8 @@ namespace TalbeTo.GpsAssembly
 {
     public partial class GpsMapFileManager
     {
-        private networkTimeoutDelegate r;
-        private ProgressDelegate s;
+        private networkTimeoutDelegate networkTimeout;
+        private ProgressDelegate notifyProgress;
 
         public delegate void ProgressDelegate(object sender, int progress);
 
@@ -52,13 +52,13 @@ namespace TalbeTo.GpsAssembly
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                r = (networkTimeoutDelegate)System.Delegate.Combine(r, value);
+                networkTimeout = (networkTimeoutDelegate)System.Delegate.Combine(networkTimeout, value);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                r = (networkTimeoutDelegate)System.Delegate.Remove(r, value);
+                networkTimeout = (networkTimeoutDelegate)System.Delegate.Remove(networkTimeout, value);
             }
         }
 
@@ -67,13 +67,13 @@ namespace TalbeTo.GpsAssembly
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                s = (ProgressDelegate)System.Delegate.Combine(s, value);
+                notifyProgress = (ProgressDelegate)System.Delegate.Combine(notifyProgress, value);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                s = (ProgressDelegate)System.Delegate.Remove(s, value);
+                notifyProgress = (ProgressDelegate)System.Delegate.Remove(notifyProgress, value);
             }
         }
 
@@ -399,8 +399,8 @@ namespace TalbeTo.GpsAssembly
             rowCount = 0;
             uint cntr = 0;
 
-            string x = "";
-            string y = "";
+            string imageOffset = "";
+            string imageLength = "";
 
             bool ende2 = false;
 
@@ -461,12 +461,12 @@ namespace TalbeTo.GpsAssembly
                                             binWriter.Write(int.Parse(xName));
                                             state = ReadImageState.FindLat;
                                         }
-                                        // s is invoked without a null check, so NotifyProgress
+                                        // notifyProgress is invoked without a null check, so NotifyProgress
                                         // needs a subscriber before this runs; otherwise the
                                         // exception ends the pass and leaves the file truncated.
                                         // Progress is 100*cntr/count, e.g. column 5 of 20 reports
                                         // 25.
-                                        s(this, (int)((100 * cntr) / count));
+                                        notifyProgress(this, (int)((100 * cntr) / count));
                                         cntr++;
                                     }
                                     else
@@ -484,15 +484,15 @@ namespace TalbeTo.GpsAssembly
                                         yName = reader.Value;
                                         reader.MoveToAttribute("o");
                                         reader.ReadAttributeValue();
-                                        x = reader.Value;
+                                        imageOffset = reader.Value;
                                         reader.MoveToAttribute("l");
                                         reader.ReadAttributeValue();
-                                        y = reader.Value;
+                                        imageLength = reader.Value;
                                         // The order y name, offset, length must match what Find
                                         // reads after a y match.
                                         binWriter.Write(int.Parse(yName));
-                                        binWriter.Write(uint.Parse(x));
-                                        binWriter.Write(uint.Parse(y));
+                                        binWriter.Write(uint.Parse(imageOffset));
+                                        binWriter.Write(uint.Parse(imageLength));
                                         //read next sibling
                                         if (!reader.ReadToNextSibling("lat"))
                                         {
@@ -669,7 +669,6 @@ namespace TalbeTo.GpsAssembly
                     // pictureNameCache, pictureCache and usedMapFileNameCache are parallel lists.
                     // Every add and remove must touch all three at the same index, or lookups
                     // return the wrong image or label.
-                    string name = (string)pictureNameCache[0];
                     pictureNameCache.RemoveAt(0);
                     pictureCache.RemoveAt(0);
                     usedMapFileNameCache.RemoveAt(0);
@@ -682,7 +681,6 @@ namespace TalbeTo.GpsAssembly
             // maxImagesInCache.
             if (pictureNameCache.Count > maxImagesInCache)
             {
-                string name = (string)pictureNameCache[0];
                 pictureNameCache.RemoveAt(0);
                 pictureCache.RemoveAt(0);
                 usedMapFileNameCache.RemoveAt(0);
@@ -722,7 +720,6 @@ namespace TalbeTo.GpsAssembly
         {
             usedMapFileName = "Unknown";
             byte[] image = null;
-            DateTime dt1 = DateTime.UtcNow;
             lock (pictureNameCache)
             {
                 int idx = pictureNameCache.IndexOf(type + "_" + xName + "_" + yName + "_" + zoom);
@@ -732,8 +729,6 @@ namespace TalbeTo.GpsAssembly
                     usedMapFileName = (string)usedMapFileNameCache[idx];
                 }
             }
-            DateTime dt2 = DateTime.UtcNow;
-            dt2.Subtract(dt1);
             return image;
         }
 
@@ -852,7 +847,7 @@ namespace TalbeTo.GpsAssembly
                 if (useNetwork && (bmp == null))
                 {
                     netWorkFailureCnt++;
-                    if (r != null) r(this, netWorkFailureCnt, null);
+                    if (networkTimeout != null) networkTimeout(this, netWorkFailureCnt, null);
                 }
             }
 
@@ -867,7 +862,7 @@ namespace TalbeTo.GpsAssembly
                         if (useNetwork)
                         {
                             netWorkFailureCnt++;
-                            if (r != null) r(this, netWorkFailureCnt, (WebException)ex);
+                            if (networkTimeout != null) networkTimeout(this, netWorkFailureCnt, (WebException)ex);
                         }
                     }
                 }
@@ -911,7 +906,7 @@ namespace TalbeTo.GpsAssembly
             {
                 try
                 {
-                    bool b = false;
+                    bool foundInIndex = false;
                     int offset = 0;
                     int length = 0;
                     if (pictureSearcherForCacher != null)
@@ -922,11 +917,11 @@ namespace TalbeTo.GpsAssembly
 
                             if (contains)
                             {
-                                b = pictureSearcherForCacher.Find(xName, yName, out offset, out length);
-                                if (b)
+                                foundInIndex = pictureSearcherForCacher.Find(xName, yName, out offset, out length);
+                                if (foundInIndex)
                                 {
                                     byte[] mapImage = new byte[length];
-                                    mapFileToReadForCacher.BaseStream.Seek((long)offset, SeekOrigin.Begin);
+                                    mapFileToReadForCacher.BaseStream.Seek(offset, SeekOrigin.Begin);
                                     mapFileToReadForCacher.Read(mapImage, 0, length);
                                     retValue = mapImage;
                                     usedMapFileName = this.pictureSearcherForCacher.IndexFileName;
@@ -1079,7 +1074,7 @@ namespace TalbeTo.GpsAssembly
                         {
                             try
                             {
-                                bool b = false;
+                                bool foundInIndex = false;
                                 int offset = 0;
                                 int length = 0;
                                 //find the correct start position of the image
@@ -1091,14 +1086,14 @@ namespace TalbeTo.GpsAssembly
 
                                         if (picture == null)
                                         {
-                                            b = pictureSearcher.Find(xName, yName, out offset, out length);
-                                            if (b)
+                                            foundInIndex = pictureSearcher.Find(xName, yName, out offset, out length);
+                                            if (foundInIndex)
                                             {
-                                                // 2. read the images from disk if b
+                                                // 2. read the images from disk if foundInIndex
                                                 //we can't open the picture immediatly because the map file would stay opened
                                                 //therefore read to image data and then close the map file
                                                 byte[] mapImage = new byte[length];
-                                                mapFileToRead.BaseStream.Seek((long)offset, SeekOrigin.Begin);
+                                                mapFileToRead.BaseStream.Seek(offset, SeekOrigin.Begin);
                                                 mapFileToRead.Read(mapImage, 0, length);
                                                 imageData = mapImage;
                                                 MemoryStream stream = new MemoryStream(mapImage);
@@ -1144,7 +1139,7 @@ namespace TalbeTo.GpsAssembly
                                 {
                                     try
                                     {
-                                        bool b = false;
+                                        bool foundInIndex = false;
                                         int offset = 0;
                                         int length = 0;
                                         //find the correct start position of the image
@@ -1156,14 +1151,14 @@ namespace TalbeTo.GpsAssembly
 
                                                 if (picture == null)
                                                 {
-                                                    b = pictureSearcher.Find(xName, yName, out offset, out length);
-                                                    if (b)
+                                                    foundInIndex = pictureSearcher.Find(xName, yName, out offset, out length);
+                                                    if (foundInIndex)
                                                     {
-                                                        // 2. read the images from disk if b
+                                                        // 2. read the images from disk if foundInIndex
                                                         //we can't open the picture immediatly because the map file would stay opened
                                                         //therefore read to image data and then close the map file
                                                         byte[] mapImage = new byte[length];
-                                                        mapFileToRead.BaseStream.Seek((long)offset, SeekOrigin.Begin);
+                                                        mapFileToRead.BaseStream.Seek(offset, SeekOrigin.Begin);
                                                         mapFileToRead.Read(mapImage, 0, length);
                                                         imageData = mapImage;
                                                         MemoryStream stream = new MemoryStream(mapImage);
@@ -1302,7 +1297,7 @@ namespace TalbeTo.GpsAssembly
                     // The seek is relative to position 16, past the 8-byte header, the first x
                     // name and the first y name; that is why two 4-byte amounts are subtracted.
                     int seekTo = ((int)horCount - 1) * byteOffset - 4 - 4;
-                    reader.BaseStream.Seek((long)seekTo, SeekOrigin.Current);
+                    reader.BaseStream.Seek(seekTo, SeekOrigin.Current);
                     maxXName = reader.ReadInt32();
 
                     byteOffset = 12;

@@ -170,10 +170,8 @@ namespace TalbeTo.GpsAssembly {
 		/// <returns>Returns pictureName Ex. 14\gm_x_y_14.png</returns>
 		public string GetPictureForCoords(int depthToUse,double longitude,double latitude,int x,int y,
 				out LatLongRectangle latLongRectangle, out string xName, out string yName, int centerX, int centerY) {
-			string pictureName="";
-			pictureName=CalcPictureForCoords(depthToUse,longitude,latitude,x,y,out latLongRectangle, out xName,out yName,
+			return CalcPictureForCoords(depthToUse,longitude,latitude,x,y,out latLongRectangle, out xName,out yName,
 				GpsMapFileManager.Instance.MapType, centerX, centerY);
-			return pictureName;
 		}
 		public string CalcPictureForCoords(int depthToUse,double longitude,double latitude,int x,int y,
 				out LatLongRectangle latLongRectangle, out string xName, out string yName, TalbeTo.GMapCF.GMapType mapType, int centerX, int centerY) {
@@ -185,16 +183,16 @@ namespace TalbeTo.GpsAssembly {
 			// Each column away from centerX moves the pixel one 256-pixel tile width sideways
 			// before the tile index is taken.
 			p.X+=(x-centerX)*256;
-			Point p2=gmaps.FromPixelToTileXY(p);
+			Point tile=gmaps.FromPixelToTileXY(p);
 			int curDepth;
 			Point curTilePnt,nextTilePnt; 
 			PointLatLng llg,nextLatLongs; 
 			double leftLng,rightLng,topLat,bottomLat; 
-			xName=p2.X.ToString();
-			yName=p2.Y.ToString();
-			p=gmaps.FromTileXYToPixel(p2);
+			xName=tile.X.ToString();
+			yName=tile.Y.ToString();
+			p=gmaps.FromTileXYToPixel(tile);
 			curDepth=17-depthToUse;
-			curTilePnt=gmaps.FromTileXYToPixel(p2);
+			curTilePnt=gmaps.FromTileXYToPixel(tile);
 			nextTilePnt=new Point(curTilePnt.X,curTilePnt.Y);
 			nextTilePnt.X+=256;
 			nextTilePnt.Y+=256;
@@ -217,8 +215,8 @@ namespace TalbeTo.GpsAssembly {
 			fileName=postFix[depthToUse]+"\\"+preFix+"_"+xyName+"_"+postFix[depthToUse]+""+extension;
 			// Heading, deltas and on-tile position are only updated for the centre tile; neighbour
 			// tiles only get a name and rectangle.
-			bool firstTime=(x==centerX && y==centerY);
-			if (firstTime) { 
+			bool centerTile=(x==centerX && y==centerY);
+			if (centerTile) { 
 			deltaLongitude=Math.Abs(leftLng-rightLng);
 			deltaLatitude=Math.Abs(topLat-bottomLat);
 				prevXPos=xPos;prevYPos=yPos;
@@ -233,8 +231,7 @@ namespace TalbeTo.GpsAssembly {
 					// When the latitude is unchanged the division would be by zero, so the
 					// previous direction is kept and only the quadrant offset below is applied.
 					if (Math.Abs(prevLatitude-latitude)>0) {
-						double newDirection=(Math.Atan((longitude-prevLongitude)/(prevLatitude-latitude))*180)/Math.PI;
-						direction=newDirection;
+						direction=(Math.Atan((longitude-prevLongitude)/(prevLatitude-latitude))*180)/Math.PI;
 					}
 					// Atan only returns -90..90, so the offsets place the heading in the right
 					// quadrant using the signs of the longitude and latitude changes.
@@ -429,7 +426,7 @@ namespace TalbeTo.GpsAssembly {
 		/// <summary>
 		/// Gets the cache path.
 		/// </summary>
-		public string CachePath { get { string retVal=mapSubDir+@"Cache"; return retVal;} }
+		public string CachePath { get { return mapSubDir+@"Cache"; } }
 		/// <summary>
 		/// Gets the delta in longitude to the next subpicture.
 		/// </summary>
