@@ -32,85 +32,85 @@ namespace TalbeTo
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SelectMapType));
-            this.uxMapType1 = new System.Windows.Forms.RadioButton();
-            this.uxMapType2 = new System.Windows.Forms.RadioButton();
-            this.uxMapType3 = new System.Windows.Forms.RadioButton();
-            this.uxMapType4 = new System.Windows.Forms.RadioButton();
-            this.uxMapType5 = new System.Windows.Forms.RadioButton();
-            this.uxMapType6 = new System.Windows.Forms.RadioButton();
-            this.uxMapType7 = new System.Windows.Forms.RadioButton();
+            this.uxGoogleMaps = new System.Windows.Forms.RadioButton();
+            this.uxGoogleSatellite = new System.Windows.Forms.RadioButton();
+            this.uxGoogleTerrain = new System.Windows.Forms.RadioButton();
+            this.uxMicrosoftMaps = new System.Windows.Forms.RadioButton();
+            this.uxMicrosoftSatellite = new System.Windows.Forms.RadioButton();
+            this.uxMicrosoftHybrid = new System.Windows.Forms.RadioButton();
+            this.uxOpenStreetMaps = new System.Windows.Forms.RadioButton();
             this.uxLessButton = new System.Windows.Forms.PictureBox();
             this.SuspendLayout();
             // 
-            // uxMapType1
+            // uxGoogleMaps
             // 
-            this.uxMapType1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
-            this.uxMapType1.Location = new System.Drawing.Point(200, 3);
-            this.uxMapType1.Name = "uxMapType1";
-            this.uxMapType1.Size = new System.Drawing.Size(120, 35);
-            this.uxMapType1.TabIndex = 0;
-            this.uxMapType1.Text = "Google maps";
-            this.uxMapType1.CheckedChanged += new System.EventHandler(this.uxMapType1_CheckedChanged);
+            this.uxGoogleMaps.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
+            this.uxGoogleMaps.Location = new System.Drawing.Point(200, 3);
+            this.uxGoogleMaps.Name = "uxGoogleMaps";
+            this.uxGoogleMaps.Size = new System.Drawing.Size(120, 35);
+            this.uxGoogleMaps.TabIndex = 0;
+            this.uxGoogleMaps.Text = "Google maps";
+            this.uxGoogleMaps.CheckedChanged += new System.EventHandler(this.uxGoogleMaps_CheckedChanged);
             // 
-            // uxMapType2
+            // uxGoogleSatellite
             // 
-            this.uxMapType2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
-            this.uxMapType2.Location = new System.Drawing.Point(200, 44);
-            this.uxMapType2.Name = "uxMapType2";
-            this.uxMapType2.Size = new System.Drawing.Size(120, 35);
-            this.uxMapType2.TabIndex = 1;
-            this.uxMapType2.Text = "Google satellite";
-            this.uxMapType2.CheckedChanged += new System.EventHandler(this.uxMapType2_CheckedChanged);
+            this.uxGoogleSatellite.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
+            this.uxGoogleSatellite.Location = new System.Drawing.Point(200, 44);
+            this.uxGoogleSatellite.Name = "uxGoogleSatellite";
+            this.uxGoogleSatellite.Size = new System.Drawing.Size(120, 35);
+            this.uxGoogleSatellite.TabIndex = 1;
+            this.uxGoogleSatellite.Text = "Google satellite";
+            this.uxGoogleSatellite.CheckedChanged += new System.EventHandler(this.uxGoogleSatellite_CheckedChanged);
             // 
-            // uxMapType3
+            // uxGoogleTerrain
             // 
-            this.uxMapType3.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
-            this.uxMapType3.Location = new System.Drawing.Point(200, 85);
-            this.uxMapType3.Name = "uxMapType3";
-            this.uxMapType3.Size = new System.Drawing.Size(120, 35);
-            this.uxMapType3.TabIndex = 2;
-            this.uxMapType3.Text = "Google Terrain";
-            this.uxMapType3.CheckedChanged += new System.EventHandler(this.uxMapType3_CheckedChanged);
+            this.uxGoogleTerrain.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
+            this.uxGoogleTerrain.Location = new System.Drawing.Point(200, 85);
+            this.uxGoogleTerrain.Name = "uxGoogleTerrain";
+            this.uxGoogleTerrain.Size = new System.Drawing.Size(120, 35);
+            this.uxGoogleTerrain.TabIndex = 2;
+            this.uxGoogleTerrain.Text = "Google Terrain";
+            this.uxGoogleTerrain.CheckedChanged += new System.EventHandler(this.uxGoogleTerrain_CheckedChanged);
             // 
-            // uxMapType4
+            // uxMicrosoftMaps
             // 
-            this.uxMapType4.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(192)))), ((int)(((byte)(192)))));
-            this.uxMapType4.Location = new System.Drawing.Point(3, 111);
-            this.uxMapType4.Name = "uxMapType4";
-            this.uxMapType4.Size = new System.Drawing.Size(120, 35);
-            this.uxMapType4.TabIndex = 3;
-            this.uxMapType4.Text = "Microsoft maps";
-            this.uxMapType4.CheckedChanged += new System.EventHandler(this.uxMapType4_CheckedChanged);
+            this.uxMicrosoftMaps.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(192)))), ((int)(((byte)(192)))));
+            this.uxMicrosoftMaps.Location = new System.Drawing.Point(3, 111);
+            this.uxMicrosoftMaps.Name = "uxMicrosoftMaps";
+            this.uxMicrosoftMaps.Size = new System.Drawing.Size(120, 35);
+            this.uxMicrosoftMaps.TabIndex = 3;
+            this.uxMicrosoftMaps.Text = "Microsoft maps";
+            this.uxMicrosoftMaps.CheckedChanged += new System.EventHandler(this.uxMicrosoftMaps_CheckedChanged);
             // 
-            // uxMapType5
+            // uxMicrosoftSatellite
             // 
-            this.uxMapType5.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(192)))), ((int)(((byte)(192)))));
-            this.uxMapType5.Location = new System.Drawing.Point(3, 152);
-            this.uxMapType5.Name = "uxMapType5";
-            this.uxMapType5.Size = new System.Drawing.Size(120, 35);
-            this.uxMapType5.TabIndex = 4;
-            this.uxMapType5.Text = "Microsoft satellite";
-            this.uxMapType5.CheckedChanged += new System.EventHandler(this.uxMapType5_CheckedChanged);
+            this.uxMicrosoftSatellite.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(192)))), ((int)(((byte)(192)))));
+            this.uxMicrosoftSatellite.Location = new System.Drawing.Point(3, 152);
+            this.uxMicrosoftSatellite.Name = "uxMicrosoftSatellite";
+            this.uxMicrosoftSatellite.Size = new System.Drawing.Size(120, 35);
+            this.uxMicrosoftSatellite.TabIndex = 4;
+            this.uxMicrosoftSatellite.Text = "Microsoft satellite";
+            this.uxMicrosoftSatellite.CheckedChanged += new System.EventHandler(this.uxMicrosoftSatellite_CheckedChanged);
             // 
-            // uxMapType6
+            // uxMicrosoftHybrid
             // 
-            this.uxMapType6.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(192)))), ((int)(((byte)(192)))));
-            this.uxMapType6.Location = new System.Drawing.Point(3, 193);
-            this.uxMapType6.Name = "uxMapType6";
-            this.uxMapType6.Size = new System.Drawing.Size(120, 35);
-            this.uxMapType6.TabIndex = 5;
-            this.uxMapType6.Text = "Microsoft Hybrid";
-            this.uxMapType6.CheckedChanged += new System.EventHandler(this.uxMapType6_CheckedChanged);
+            this.uxMicrosoftHybrid.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(192)))), ((int)(((byte)(192)))));
+            this.uxMicrosoftHybrid.Location = new System.Drawing.Point(3, 193);
+            this.uxMicrosoftHybrid.Name = "uxMicrosoftHybrid";
+            this.uxMicrosoftHybrid.Size = new System.Drawing.Size(120, 35);
+            this.uxMicrosoftHybrid.TabIndex = 5;
+            this.uxMicrosoftHybrid.Text = "Microsoft Hybrid";
+            this.uxMicrosoftHybrid.CheckedChanged += new System.EventHandler(this.uxMicrosoftHybrid_CheckedChanged);
             // 
-            // uxMapType7
+            // uxOpenStreetMaps
             // 
-            this.uxMapType7.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
-            this.uxMapType7.Location = new System.Drawing.Point(197, 193);
-            this.uxMapType7.Name = "uxMapType7";
-            this.uxMapType7.Size = new System.Drawing.Size(120, 35);
-            this.uxMapType7.TabIndex = 6;
-            this.uxMapType7.Text = "OpenStreet maps";
-            this.uxMapType7.CheckedChanged += new System.EventHandler(this.uxMapType7_CheckedChanged);
+            this.uxOpenStreetMaps.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
+            this.uxOpenStreetMaps.Location = new System.Drawing.Point(197, 193);
+            this.uxOpenStreetMaps.Name = "uxOpenStreetMaps";
+            this.uxOpenStreetMaps.Size = new System.Drawing.Size(120, 35);
+            this.uxOpenStreetMaps.TabIndex = 6;
+            this.uxOpenStreetMaps.Text = "OpenStreet maps";
+            this.uxOpenStreetMaps.CheckedChanged += new System.EventHandler(this.uxOpenStreetMaps_CheckedChanged);
             // 
             // uxLessButton
             // 
@@ -126,13 +126,13 @@ namespace TalbeTo
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(320, 240);
             this.Controls.Add(this.uxLessButton);
-            this.Controls.Add(this.uxMapType7);
-            this.Controls.Add(this.uxMapType6);
-            this.Controls.Add(this.uxMapType5);
-            this.Controls.Add(this.uxMapType4);
-            this.Controls.Add(this.uxMapType3);
-            this.Controls.Add(this.uxMapType2);
-            this.Controls.Add(this.uxMapType1);
+            this.Controls.Add(this.uxOpenStreetMaps);
+            this.Controls.Add(this.uxMicrosoftHybrid);
+            this.Controls.Add(this.uxMicrosoftSatellite);
+            this.Controls.Add(this.uxMicrosoftMaps);
+            this.Controls.Add(this.uxGoogleTerrain);
+            this.Controls.Add(this.uxGoogleSatellite);
+            this.Controls.Add(this.uxGoogleMaps);
             this.Font = new System.Drawing.Font("MS Mincho", 8F, System.Drawing.FontStyle.Regular);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Location = new System.Drawing.Point(0, 0);
@@ -149,13 +149,13 @@ namespace TalbeTo
 
         #endregion
 
-        private RadioButton uxMapType1;
-        private RadioButton uxMapType2;
-        private RadioButton uxMapType3;
-        private RadioButton uxMapType4;
-        private RadioButton uxMapType5;
-        private RadioButton uxMapType6;
-        private RadioButton uxMapType7;
+        private RadioButton uxGoogleMaps;
+        private RadioButton uxGoogleSatellite;
+        private RadioButton uxGoogleTerrain;
+        private RadioButton uxMicrosoftMaps;
+        private RadioButton uxMicrosoftSatellite;
+        private RadioButton uxMicrosoftHybrid;
+        private RadioButton uxOpenStreetMaps;
         private PictureBox uxLessButton;  
     }
 }

@@ -18,31 +18,31 @@ namespace TalbeTo
             switch (GpsMapFileManager.Instance.MapType)
             {
                 case GMapType.ROADMAP:
-                    uxMapType1.Checked = true;
+                    uxGoogleMaps.Checked = true;
                     break;
                 case GMapType.SATELLITE:
-                    uxMapType2.Checked = true;
+                    uxGoogleSatellite.Checked = true;
                     break;
                 case GMapType.TERRAIN:
-                    uxMapType3.Checked = true;
+                    uxGoogleTerrain.Checked = true;
                     break;
                 case GMapType.MICROSOFTROAD:
-                    uxMapType4.Checked = true;
+                    uxMicrosoftMaps.Checked = true;
                     break;
                 case GMapType.MICROSOFTSATELLITE:
-                    uxMapType5.Checked = true;
+                    uxMicrosoftSatellite.Checked = true;
                     break;
                 case GMapType.MICROSOFTHYBRID:
-                    uxMapType6.Checked = true;
+                    uxMicrosoftHybrid.Checked = true;
                     break;
                 case GMapType.OPENSTREETROAD:
-                    uxMapType7.Checked = true;
+                    uxOpenStreetMaps.Checked = true;
                     break;
                 // An unknown stored type is replaced by ROADMAP so that one option is always
                 // checked.
                 default:
                     GpsMapFileManager.Instance.MapType = GMapType.ROADMAP;
-                    uxMapType1.Checked = true;
+                    uxGoogleMaps.Checked = true;
                     break;
             }
         }
@@ -61,7 +61,7 @@ namespace TalbeTo
         /// Each handler stores its type on the shared manager at once, so closing the form needs no
         /// separate save.
         /// </summary>
-        private void uxMapType1_CheckedChanged(object sender, EventArgs e)
+        private void uxGoogleMaps_CheckedChanged(object sender, EventArgs e)
         {
             GpsMapFileManager.Instance.MapType = GMapType.ROADMAP;
         }
@@ -71,32 +71,32 @@ namespace TalbeTo
             this.Close();
         }
 
-        private void uxMapType2_CheckedChanged(object sender, EventArgs e)
+        private void uxGoogleSatellite_CheckedChanged(object sender, EventArgs e)
         {
             GpsMapFileManager.Instance.MapType = GMapType.SATELLITE;
         }
 
-        private void uxMapType3_CheckedChanged(object sender, EventArgs e)
+        private void uxGoogleTerrain_CheckedChanged(object sender, EventArgs e)
         {
             GpsMapFileManager.Instance.MapType = GMapType.TERRAIN;
         }
 
-        private void uxMapType4_CheckedChanged(object sender, EventArgs e)
+        private void uxMicrosoftMaps_CheckedChanged(object sender, EventArgs e)
         {
             GpsMapFileManager.Instance.MapType = GMapType.MICROSOFTROAD;
         }
 
-        private void uxMapType5_CheckedChanged(object sender, EventArgs e)
+        private void uxMicrosoftSatellite_CheckedChanged(object sender, EventArgs e)
         {
             GpsMapFileManager.Instance.MapType = GMapType.MICROSOFTSATELLITE;
         }
 
-        private void uxMapType6_CheckedChanged(object sender, EventArgs e)
+        private void uxMicrosoftHybrid_CheckedChanged(object sender, EventArgs e)
         {
             GpsMapFileManager.Instance.MapType = GMapType.MICROSOFTHYBRID;
         }
 
-        private void uxMapType7_CheckedChanged(object sender, EventArgs e)
+        private void uxOpenStreetMaps_CheckedChanged(object sender, EventArgs e)
         {
             GpsMapFileManager.Instance.MapType = GMapType.OPENSTREETROAD;
         }

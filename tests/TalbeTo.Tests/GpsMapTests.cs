@@ -620,7 +620,7 @@ namespace TalbeTo.Tests
                 .Then<FindAndRoutingMenu>(m => Ui.Press(m, "uxMoreButton"))
                 .Then<SelectMapType>(t =>
                 {
-                    ((RadioButton)Ui.Find(t, "uxMapType7")).Checked = true;
+                    ((RadioButton)Ui.Find(t, "uxOpenStreetMaps")).Checked = true;
                     Ui.Press(t, "uxLessButton");
                 })
                 .Wait<GpsInfo>(f => MapReady(f) && CentreTile(f) != before)
